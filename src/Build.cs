@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Build : MonoBehaviour {
+
+	public static bool IsMasterVersion{
+		get {
+			return false;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CarDeliveringUI : MonoBehaviour
+{
+	public Image image;
+	public Text nameText;
+	public Text timeText;
+	public Button button;
+}

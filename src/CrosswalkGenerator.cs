@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+[RequireComponent(typeof(OffMeshLink))]
+public class CrosswalkGenerator : MonoBehaviour
+{
+}

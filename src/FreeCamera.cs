@@ -1,0 +1,25 @@
+/*
+ * Moves the object along its own forward and right axes from the input axes, at Speed units per
+ * second, doubled while Left Shift is held.
+ */
+using UnityEngine;
+
+public class FreeCamera : MonoBehaviour
+{
+    public float Speed = 10.0f;
+
+    void Start()
+    {
+     
+    }
+
+    void Update()
+    {
+        float FastMode = 1.0f;
+        if (Input.GetKey(KeyCode.LeftShift))
+        {
+            FastMode = 2.0f;
+        }
+        this.transform.position += ((((this.transform.forward * Input.GetAxis("Vertical")) + (this.transform.right * Input.GetAxis("Horizontal")))) * this.Speed * FastMode * Time.deltaTime);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GirlPosition : MonoBehaviour
+{
+    public Transform girl;
+    public Transform trigger;
+}

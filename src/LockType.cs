@@ -1,0 +1,11 @@
+/*
+ * Lists lock kinds: none, money, donate and ad.
+ */
+using UnityEngine;
+
+public enum LockType {
+    NONE,
+    MONEY,
+    DONATE,
+    AD
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MoneyPickupOnlineItem : MoneyPickup
+{
+    public override void OnPickup()    
+    {
+    }
+}

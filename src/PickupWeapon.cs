@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PickupWeapon : MonoBehaviour
+{
+	public string id;
+
+	[Space]
+	public Weapon weapon;
+}

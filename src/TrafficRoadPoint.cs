@@ -1,0 +1,28 @@
+/*
+ * A road node that adds a small trigger sphere to itself and returns a random successor, or null
+ * when it has none.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TrafficRoadPoint : MonoBehaviour
+{
+    public List<TrafficRoadPoint> nextPoints = new List<TrafficRoadPoint>();
+
+    void Awake()
+    {
+        SphereCollider sa = gameObject.AddComponent<SphereCollider>();
+        sa.isTrigger = true;
+        sa.radius = 0.3f;
+    }
+
+    public TrafficRoadPoint GetNextPoint()
+    {
+        if (nextPoints.Count > 0)
+        {
+            return nextPoints[Random.Range(0, nextPoints.Count)];
+        }
+
+        return null;
+    }
+}

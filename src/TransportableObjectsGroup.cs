@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TransportableObjectsGroup : MonoBehaviour
+{
+    public TransportableObject[] objects = new TransportableObject[0];
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class URLLinker : MonoBehaviour
+{
+    public void OpenLink(string url)
+    {
+        Application.OpenURL(url);
+    }
+}
