@@ -123,7 +123,7 @@ public class CarCanvas : MonoBehaviour {
             {
                 // The front-left door is not counted; only the boot and the other three doors
                 // light the indicator.
-                if (part.type == CarPartType.BOOT || part.type == CarPartType.DOOR_FR ||
+                if (part.type == CarPartType.TRUNK || part.type == CarPartType.DOOR_FR ||
                     part.type == CarPartType.DOOR_RL || part.type == CarPartType.DOOR_RR)
                     return true;
             }

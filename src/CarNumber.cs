@@ -12,6 +12,7 @@ public class CarNumber : MonoBehaviour {
         onNumberUpdate.Invoke(number);
     }
 
+    [System.Serializable]
     public class StringEvent : UnityEvent<string> {
 
     }

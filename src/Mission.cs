@@ -22,7 +22,7 @@ public abstract class Mission : PhotonMatchmakerBehaviour {
 	public delegate void MissionStageDelegate(Stage stage, Mission mission);
 
 	public enum Type {
-		MAIN, SIDE, INSTANT, 
+		MAIN, SIDE, INSTANT, QUEST, 
 	}
 
 	private const float TIMER_UPDATE_TIME = .5f;

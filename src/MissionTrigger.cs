@@ -3,7 +3,7 @@ using UnityEngine;
 public class MissionTrigger : ColliderTrigger {
 
 	public enum Type {
-		START, FINISH,
+		START, FINISH, ACTIVATOR, TARGET,
 	}
 
 	protected Mission mission;
@@ -27,7 +27,7 @@ public class MissionTrigger : ColliderTrigger {
 		base.OnTriggerEnter(c);
 
 		if (Utilities.IsMaskContainsLayer(mask, c.gameObject.layer) && 
-			type == Type.START) {
+			type != Type.FINISH) {
 			mission.OnPlayerInMissionTrigger(type, true);
 		}
 
@@ -39,7 +39,7 @@ public class MissionTrigger : ColliderTrigger {
 		base.OnTriggerExit(c);
 
 		if (Utilities.IsMaskContainsLayer(mask, c.gameObject.layer) &&
-			type == Type.START) {
+			type != Type.FINISH) {
 
 			mission.OnPlayerInMissionTrigger(type, false);
 		}

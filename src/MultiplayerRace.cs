@@ -167,7 +167,7 @@ public class MultiplayerRace : OnlineMission
     {
         base.OnPlayerInMissionTrigger(type, inTrigger);
 
-        if (type == MissionTrigger.Type.EnterMission && inTrigger && ui.reward)
+        if (type == MissionTrigger.Type.START && inTrigger && ui.reward)
         {
             ui.reward.text = reward.ToString();
         }

@@ -92,7 +92,7 @@ public class SinglePlayerRace : BaseRace
             }
             else
             {
-                TuningController.State randomState = tctrl.CreateRandomState(1);
+                TuningState randomState = tctrl.CreateRandomState(1);
                 tctrl.ApplyState(randomState);
             }
 

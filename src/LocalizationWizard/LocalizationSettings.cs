@@ -1,0 +1,59 @@
+/*
+ * Language setup asset loaded from Resources: the offered languages with their names and icons,
+ * and the default one. The user's pick is kept in PlayerPrefs; changing it notifies
+ * LocalizationManager.onLanguageChanged.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace LocalizationWizard
+{
+    public class LocalizationSettings : ScriptableObject
+    {
+        const string RESOURCE_NAME = "LocalizationSettings";
+        const string USER_LANGUAGE_KEY = "user_language";
+
+        public SystemLanguage defaultLanguage = SystemLanguage.English;
+        public List<LanguageState> LanguageStates = new List<LanguageState>();
+
+        static LocalizationSettings instance;
+
+        public List<SystemLanguage> Languages
+        {
+            get { return LanguageStates.ConvertAll(state => state.language); }
+        }
+
+        public static LocalizationSettings GetSettings()
+        {
+            if (instance == null)
+            {
+                instance = Resources.Load<LocalizationSettings>(RESOURCE_NAME);
+            }
+            return instance;
+        }
+
+        public static SystemLanguage UserLanguage
+        {
+            get
+            {
+                return (SystemLanguage)PlayerPrefs.GetInt(USER_LANGUAGE_KEY, (int)GetSettings().defaultLanguage);
+            }
+            set
+            {
+                if (value != UserLanguage)
+                {
+                    PlayerPrefs.SetInt(USER_LANGUAGE_KEY, (int)value);
+                    LocalizationManager.OnLanguageChanged(value);
+                }
+            }
+        }
+
+        [System.Serializable]
+        public class LanguageState
+        {
+            public string name;
+            public Sprite icon;
+            public SystemLanguage language;
+        }
+    }
+}

@@ -1,0 +1,200 @@
+// Stand-in for Unity's UI controls: Selectable, Button, Toggle, ToggleGroup, Slider, InputField, Dropdown, ScrollRect (state and events, no drawing).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public Graphic targetGraphic { get; set; }
+
+        public Image image
+        {
+            get { return targetGraphic as Image; }
+            set { targetGraphic = value; }
+        }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        public Graphic graphic;
+        public ToggleGroup group;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool m_IsOn;
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (value != m_IsOn && (value || !InGroup || group.allowSwitchOff))
+                    Set(value);
+            }
+        }
+
+        bool InGroup
+        {
+            get { return group && enabled && gameObject.activeInHierarchy; }
+        }
+
+        void Set(bool value)
+        {
+            m_IsOn = value;
+            if (value && InGroup)
+                foreach (var t in FindObjectsOfType<Toggle>())
+                    if (t != this && t.group == group && t.m_IsOn)
+                        t.Set(false);
+            onValueChanged.Invoke(value);
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        SliderEvent m_OnValueChanged = new SliderEvent();
+        float m_Min, m_Max = 1f, m_Value;
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public float minValue
+        {
+            get { return m_Min; }
+            set { m_Min = value; this.value = m_Value; }
+        }
+
+        public float maxValue
+        {
+            get { return m_Max; }
+            set { m_Max = value; this.value = m_Value; }
+        }
+
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = value < m_Min ? m_Min : value > m_Max ? m_Max : value;
+                if (v == m_Value)
+                    return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+
+        public float normalizedValue
+        {
+            get { return m_Max == m_Min ? 0f : (m_Value - m_Min) / (m_Max - m_Min); }
+            set { this.value = m_Min + (m_Max - m_Min) * value; }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public string text { get; set; } = "";
+    }
+
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+            public Sprite image;
+
+            public OptionData(string text, Sprite image)
+            {
+                this.text = text;
+                this.image = image;
+            }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        List<OptionData> m_Options = new List<OptionData>();
+        DropdownEvent m_OnValueChanged = new DropdownEvent();
+        int m_Value;
+
+        public List<OptionData> options
+        {
+            get { return m_Options; }
+            set { m_Options = value; }
+        }
+
+        public DropdownEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public int value
+        {
+            get { return m_Value; }
+            set
+            {
+                int v = Math.Max(0, Math.Min(value, m_Options.Count - 1));
+                if (v == m_Value)
+                    return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+
+        public void ClearOptions()
+        {
+            m_Options.Clear();
+            m_Value = 0;
+        }
+
+        public void RefreshShownValue()
+        {
+        }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content { get; set; }
+        public float horizontalNormalizedPosition { get; set; }
+        public float verticalNormalizedPosition { get; set; }
+    }
+}
