@@ -297,9 +297,48 @@ namespace GameHost
             dialog.speedUpButton.onClick.AddListener(dialog.OnSpeedUpClick);
         }
 
-        // Parts the later jobs add to the prefabs and scenes.
-        static partial void BuildCarParts(GameObject car, string id);
-        static partial void BuildMenuParts(GameObject canvas);
-        static partial void BuildCityParts(GameObject game, GlobalEventsBehaviour events);
+        static void BuildCarParts(GameObject car, string id)
+        {
+            CarParts7(car, id);
+            CarParts8(car, id);
+            CarParts11(car, id);
+            CarParts12(car, id);
+        }
+
+        static void BuildMenuParts(GameObject canvas)
+        {
+            MenuParts8(canvas);
+            MenuParts9(canvas);
+            MenuParts13(canvas);
+        }
+
+        static void BuildCityParts(GameObject game, GlobalEventsBehaviour events)
+        {
+            CityParts7(game, events);
+            CityParts8(game, events);
+            CityParts9(game, events);
+            CityParts10(game, events);
+            CityParts11(game, events);
+            CityParts12(game, events);
+            CityParts13(game, events);
+            CityParts14(game, events);
+        }
+
+        // Parts each group of jobs adds to the prefabs and scenes (Scenes.Jobs<N>.cs).
+        static partial void CarParts7(GameObject car, string id);
+        static partial void CarParts8(GameObject car, string id);
+        static partial void CarParts11(GameObject car, string id);
+        static partial void CarParts12(GameObject car, string id);
+        static partial void MenuParts8(GameObject canvas);
+        static partial void MenuParts9(GameObject canvas);
+        static partial void MenuParts13(GameObject canvas);
+        static partial void CityParts7(GameObject game, GlobalEventsBehaviour events);
+        static partial void CityParts8(GameObject game, GlobalEventsBehaviour events);
+        static partial void CityParts9(GameObject game, GlobalEventsBehaviour events);
+        static partial void CityParts10(GameObject game, GlobalEventsBehaviour events);
+        static partial void CityParts11(GameObject game, GlobalEventsBehaviour events);
+        static partial void CityParts12(GameObject game, GlobalEventsBehaviour events);
+        static partial void CityParts13(GameObject game, GlobalEventsBehaviour events);
+        static partial void CityParts14(GameObject game, GlobalEventsBehaviour events);
     }
 }
