@@ -79,6 +79,7 @@ namespace UnityEngine
         {
             pendingDestroys.Clear();
             buildingAsset = deferring = 0;
+            buildingScene = -1;
             for (int i = 0; i < 4 && objects.Count > 0; i++)
             {
                 foreach (GameObject g in objects.ToArray())
@@ -99,8 +100,7 @@ namespace UnityEngine
             Resources.cache.Clear();
             JsonUtility.written.Clear();
             OpenedUrls.Clear();
-            activeScene = buildingScene = -1;
-            buildingAsset = deferring = 0;
+            activeScene = -1;
             Time.now = Time.unscaled = Time.levelStart = fixedClock = 0;
             Time.frameDelta = 0f;
             Time.frameCount = 0;
