@@ -28,7 +28,7 @@ public class GUIAnalyticsButton : MonoBehaviour
         {
             Analytics.CustomEvent(eventName, new System.Collections.Generic.Dictionary<string, object>
             {
-                { "arg", arg }
+                { argName, arg }
             });
         }
     }

@@ -52,7 +52,7 @@ namespace RALNEDEX
 		#region Events_Functions
 		/// <summary>
 		/// One-shot success handler added by ShowRewardedVideoWithCallback. It is kept so
-		/// RewardUser, or a show that fails to start, can remove it from onRewardWatched.
+		/// RewardUser, OnRewardFail, or a show that fails to start, can remove it from onRewardWatched.
 		/// </summary>
 		private VoidDelegate tempRewardWatchedDelegate;
 		#endregion
@@ -427,6 +427,12 @@ namespace RALNEDEX
 			if (onRewardWatchFail != null) 
 			{
 				onRewardWatchFail ();
+			}
+
+			if (tempRewardWatchedDelegate != null)
+			{
+				onRewardWatched -= tempRewardWatchedDelegate;
+				tempRewardWatchedDelegate = null;
 			}
 		}
 		#endregion
