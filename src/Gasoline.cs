@@ -39,6 +39,7 @@ public class Gasoline : MonoBehaviour
     {
         car = GetComponent<RCC_CarControllerV3>();
         enterExit = GetComponent<RCC_EnterExitCar>();
+        carId = GetComponent<TuningController>().carId;
         engineRunning = car && car.engineRunning && car.canControl;
     }
 

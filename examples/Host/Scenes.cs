@@ -99,7 +99,7 @@ namespace GameHost
             enterExit.getOutPosition = Go("GetOutPosition", root).transform;
             enterExit.getOutPosition.localPosition = new Vector3(-1.5f, 0, 0.5f);
             root.AddComponent<CarBehaviour>();
-            root.AddComponent<Gasoline>().carId = id;
+            root.AddComponent<Gasoline>();
             root.AddComponent<Odometer>().carId = id;
             root.AddComponent<TuningController>().carId = id;
             var names = new[] { "FL", "FR", "RL", "RR" };
@@ -189,8 +189,6 @@ namespace GameHost
         static void BuildCity()
         {
             Add<TextLocalizationManager>("Localization");
-            var game = Add<GameController>("GameController");
-            var events = game.gameObject.AddComponent<GlobalEventsBehaviour>();
             Add<PlayerMoney>("PlayerMoney");
 
             var settingsCanvas = Add<Canvas>("SettingsCanvas").gameObject;
@@ -199,6 +197,8 @@ namespace GameHost
             settings.damage = SettingsToggleOf("Damage", settings.ui.gameObject, "damage", true);
             settings.transmission = SettingsToggleOf("Transmission", settings.ui.gameObject, "transmission", false);
             settings.inverse = SettingsToggleOf("Inverse", settings.ui.gameObject, "inverse", false);
+            var game = Add<GameController>("GameController");
+            var events = game.gameObject.AddComponent<GlobalEventsBehaviour>();
             settings.onClose.AddListener(game.OnUpdateGameSettings);
 
             var managerUI = Add<CarManagerUI>("CarManagerUI");

@@ -7,6 +7,12 @@ public class RCC_Camera : MonoBehaviour
     public RCC_CarControllerV3 playerCar;
     public float orbitX;
 
+    void LateUpdate()
+    {
+        if (playerCar)
+            transform.position = playerCar.transform.position;
+    }
+
     public void OnDrag(BaseEventData data)
     {
         var pointer = data as PointerEventData;

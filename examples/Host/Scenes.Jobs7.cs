@@ -1,0 +1,98 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GameHost
+{
+    // The city and car parts of jobs J01–J09: interactive thumbs, in-car controls, dashboard and fuel gauge.
+    public static partial class Scenes
+    {
+        public const string ButtonThumbPrefab = "UI/ButtonThumb";
+        public const string ToggleThumbPrefab = "UI/ToggleThumb";
+
+        static bool thumbsRegistered;
+
+        static void RegisterThumbs()
+        {
+            if (thumbsRegistered)
+                return;
+            thumbsRegistered = true;
+            Host.RegisterPrefab(ButtonThumbPrefab, root =>
+            {
+                root.AddComponent<RectTransform>();
+                var image = root.AddComponent<Image>();
+                var thumb = root.AddComponent<InteractiveThumbButton>();
+                thumb.image = image;
+                thumb.button.targetGraphic = image;
+            });
+            Host.RegisterPrefab(ToggleThumbPrefab, root =>
+            {
+                root.AddComponent<RectTransform>();
+                var image = root.AddComponent<Image>();
+                var thumb = root.AddComponent<InteractiveThumbToggle>();
+                thumb.image = image;
+                thumb.toggle.targetGraphic = image;
+                thumb.toggle.graphic = Add<Image>("Checkmark", root);
+            });
+        }
+
+        static T ThumbOf<T>(string name, GameObject parent, Vector3 position) where T : InteractiveThumb
+        {
+            var go = Go(name, parent);
+            go.layer = InteractiveLayer;
+            go.transform.localPosition = position;
+            return go.AddComponent<T>();
+        }
+
+        static partial void CarParts7(GameObject car, string id)
+        {
+            RegisterThumbs();
+            car.AddComponent<CarMapProjectable>();
+            var source = car.GetComponentInChildren<Horn>().GetComponent<AudioSource>();
+            source.clip = Resources.Load<AudioClip>("Audio/Horn");
+            source.playOnAwake = false;
+            source.loop = true;
+
+            var parts = car.GetComponentsInChildren<CarPart>();
+            var doorFL = System.Array.Find(parts, p => p.type == CarPartType.DOOR_FL).GetComponent<InteractiveCarPart>();
+            foreach (var part in parts)
+            {
+                var thumb = ThumbOf<CarPartThumb>("Thumb", part.gameObject, new Vector3(0, 1, 0));
+                thumb.attachedObject = part.GetComponent<InteractiveCarPart>();
+                if (part.type == CarPartType.HOOD)
+                {
+                    thumb.dependedObject = doorFL;
+                    thumb.visibleOnOpenDepended = true;
+                }
+            }
+            ThumbOf<EmergencyThumb>("EmergencyThumb", car, new Vector3(0, 1.1f, 0.6f)).prefab = Resources.Load<GameObject>(ToggleThumbPrefab);
+            ThumbOf<HornThumb>("HornThumb", car, new Vector3(-0.4f, 1f, 0.5f));
+
+            var dashboard = Add<Dashboard>("Dashboard", car);
+            dashboard.rpm.transform = Go("RpmNeedle", dashboard.gameObject).transform;
+            dashboard.rpm.text = Label("Rpm", dashboard.gameObject);
+            dashboard.speed.transform = Go("SpeedNeedle", dashboard.gameObject).transform;
+            dashboard.speed.text = Label("Speed", dashboard.gameObject);
+        }
+
+        static partial void CityParts7(GameObject game, GlobalEventsBehaviour events)
+        {
+            RegisterThumbs();
+            var canvas = Add<InteractiveCanvas>("InteractiveCanvas");
+            canvas.container = Go("Thumbs", canvas.gameObject).transform;
+            canvas.defaultPrefab = Resources.Load<GameObject>(ButtonThumbPrefab);
+
+            var carCamera = Object.FindObjectOfType<RCC_Camera>();
+            var inCar = Add<PlayerBehaviour>("InCarPlayer", carCamera.gameObject);
+            inCar.radius = 4;
+            inCar.interactiveLayer = 1 << InteractiveLayer;
+
+            var carCanvas = Object.FindObjectOfType<CarCanvas>();
+            ToggleOf("Emergency", carCanvas.gameObject).onValueChanged.AddListener(carCanvas.OnEmergencyEnabled);
+            ToggleOf("Horn", carCanvas.gameObject).onValueChanged.AddListener(carCanvas.OnHornEnabled);
+
+            var gasolineUI = Object.FindObjectOfType<GasolineUI>();
+            var fill = Add<GasolineImageFillGradient>("Fill", gasolineUI.gameObject).GetComponent<Image>();
+            gasolineUI.onGasolineChanged.AddListener(value => fill.fillAmount = value);
+        }
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Scenes = GameHost.Scenes;
+
+namespace Tests
+{
+    public class Jobs7 : GameTest
+    {
+        static GameController Game { get { return Find<GameController>(); } }
+
+        static CarManager.Car Car { get { return Game.CurrentCar; } }
+
+        static string Key(string format, string id)
+        {
+            return string.Format(format, id).GetHashCode().ToString();
+        }
+
+        static void Deliver(string id, long boughtAt)
+        {
+            PlayerPrefs.SetInt(Key("car_available_{0}", id), 1);
+            ExtendedPrefs.SetLong(Key("car_bought_{0}", id), boughtAt);
+        }
+
+        static CarPartThumb PartThumb(CarPartType type)
+        {
+            return Car.controller.GetComponentsInChildren<CarPartThumb>().First(t => t.attachedObject.GetComponent<CarPart>().type == type);
+        }
+
+        static void Press(InteractiveThumb thumb)
+        {
+            var canvas = Find<InteractiveCanvas>();
+            Assert.True(canvas.IsThumbShown(thumb));
+            canvas.ShowInteractive(thumb).GetComponent<Button>().onClick.Invoke();
+        }
+
+        static void EnterCar()
+        {
+            Host.Run(0.5f);
+            Press(PartThumb(CarPartType.DOOR_FL));
+            Host.Run(0.7f);
+            Find<FPSCanvas>().carEnterButton.onClick.Invoke();
+            Host.Run(0.5f);
+        }
+
+        static void Reload()
+        {
+            Load(Scenes.CityScene);
+            Host.Step();
+        }
+
+        [Fact]
+        public void J01_CitySceneStarts()
+        {
+            Deliver("pickup", 1);
+            Deliver("hatchback", GameTimer.Now);
+            GameState.DefaultCar = "pickup";
+            var spawned = new List<string>();
+            CarManager.CarDelegate onSpawned = car => spawned.Add(car.GetComponent<CarStateHolder>().state.id);
+            CarManager.onCarSpawnedInGarage += onSpawned;
+            try
+            {
+                Reload();
+            }
+            finally
+            {
+                CarManager.onCarSpawnedInGarage -= onSpawned;
+            }
+
+            Assert.Equal(new[] { "sedan", "pickup" }, spawned);
+            Assert.Equal(2, Find<CarManager>().playerCars.Count);
+            Assert.Equal("pickup", Car.controller.GetComponent<CarStateHolder>().state.id);
+            var getOut = Car.enterExit.getOutPosition;
+            Assert.True((getOut.position - getOut.forward - Game.player.transform.position).magnitude < 0.01f);
+            Assert.True(PlayerPrefs.HasKey(Key("{0}", "pickup")));
+            Assert.True(Game.fpsCanvas.gameObject.activeSelf);
+            Assert.False(Game.carCanvas.gameObject.activeSelf);
+            Assert.False(Game.carCamera.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J02_WalkAndLookOnFoot()
+        {
+            Reload();
+            var canvas = Find<FPSCanvas>();
+            var motor = Game.player;
+            var look = Game.fpsInput.FPSmotor.FPSmain;
+            var start = motor.transform.position;
+            for (int i = 0; i < 60; i++)
+            {
+                canvas.OnMove(new Vector3(0, 1, 0));
+                Host.Step();
+            }
+            Assert.True(motor.boostMults > 1.3f);
+            Assert.True((look.forward - motor.inputMoveDirection).magnitude < 0.01f);
+            Assert.True(Vector3.Dot(motor.transform.position - start, look.forward) > 7f);
+
+            canvas.OnDrag(new PointerEventData { delta = new Vector2(200, 0) });
+            Host.Run(1f);
+            Assert.Equal(10f, look.localEulerAngles.y, 1);
+
+            var settings = Find<GameSettings>();
+            settings.Show();
+            settings.inverse.GetComponent<Toggle>().isOn = true;
+            settings.Hide();
+            canvas.OnDrag(new PointerEventData { delta = new Vector2(100, 0) });
+            Host.Run(1f);
+            Assert.True(Game.fpsInput.Inverted);
+            Assert.Equal(5f, look.localEulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void J03_EnterAndLeaveACar()
+        {
+            Reload();
+            Host.Run(0.5f);
+            Assert.False(Game.fpsCanvas.carEnterButton.gameObject.activeSelf);
+
+            EnterCar();
+            Assert.True(Game.IsPlayerInCar);
+            Assert.True(Car.enterExit.isPlayerIn);
+            Assert.True(Game.carCanvas.gameObject.activeSelf);
+            Assert.False(Game.fpsCanvas.gameObject.activeSelf);
+            Assert.True(Game.carCamera.gameObject.activeSelf);
+            Assert.Equal("sedan", PlayerPrefs.GetString("player_car"));
+            Assert.Same(Car.controller.GetComponent<Gasoline>(), Game.gasolineUI.gasoline);
+
+            Assert.True(Game.carCanvas.carExitButton.gameObject.activeSelf);
+            Game.carCanvas.carExitButton.onClick.Invoke();
+            Host.Step();
+            Assert.False(Game.IsPlayerInCar);
+            Assert.False(Car.enterExit.isPlayerIn);
+            Assert.True(Game.fpsCanvas.gameObject.activeSelf);
+            Assert.False(Game.carCanvas.gameObject.activeSelf);
+            Assert.True(Game.player.gameObject.activeInHierarchy);
+            Assert.Equal(Car.enterExit.getOutPosition.position, Game.player.transform.position);
+        }
+
+        [Fact]
+        public void J04_OpenAndCloseCarParts()
+        {
+            Reload();
+            Host.Run(0.5f);
+            var door = PartThumb(CarPartType.DOOR_FL);
+            var hood = PartThumb(CarPartType.HOOD);
+            var changes = new List<bool>();
+            Car.behaviour.onCarPartStateChanged += (part, opened) => changes.Add(opened);
+            Assert.True(Find<InteractiveCanvas>().IsThumbShown(hood));
+            Assert.False(hood.IsVisible);
+
+            Press(door);
+            Host.Run(0.7f);
+            Assert.True(Car.behaviour.IsCarPartOpened(CarPartType.DOOR_FL));
+            Assert.Equal(((InteractiveCarPart)door.attachedObject).targetLocalRotation.y, door.attachedObject.transform.localEulerAngles.y, 1);
+            Assert.True(hood.IsVisible);
+            Assert.True(Game.fpsCanvas.carEnterButton.gameObject.activeSelf);
+
+            Press(door);
+            Host.Run(0.7f);
+            Assert.False(Car.behaviour.IsCarPartOpened(CarPartType.DOOR_FL));
+            Assert.Equal(0f, door.attachedObject.transform.localEulerAngles.y, 1);
+            Assert.False(hood.IsVisible);
+            Assert.False(Game.fpsCanvas.carEnterButton.gameObject.activeSelf);
+            Assert.Equal(new[] { true, false }, changes);
+        }
+    }
+}
