@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -166,6 +165,115 @@ namespace Tests
             Assert.False(hood.IsVisible);
             Assert.False(Game.fpsCanvas.carEnterButton.gameObject.activeSelf);
             Assert.Equal(new[] { true, false }, changes);
+        }
+            [Fact]
+        public void J05_CarControls()
+        {
+            Reload();
+            EnterCar();
+            var canvas = Game.carCanvas;
+            var car = Car.controller;
+            var toggles = canvas.GetComponentsInChildren<Toggle>();
+            var horns = new List<RCC_CarControllerV3>();
+            GlobalEvents.GlobalDelegate<RCC_CarControllerV3> onHorn = horns.Add;
+            GlobalEvents.onCarHorn += onHorn;
+            try
+            {
+                canvas.lightsToggle.isOn = true;
+                Assert.True(car.lowBeamHeadLightsOn && car.highBeamHeadLightsOn);
+                canvas.leftToggle.isOn = true;
+                Assert.Equal(RCC_CarControllerV3.IndicatorsOn.Left, car.indicatorsOn);
+                canvas.leftToggle.isOn = false;
+                canvas.rightToggle.isOn = true;
+                Assert.Equal(RCC_CarControllerV3.IndicatorsOn.Right, car.indicatorsOn);
+                canvas.rightToggle.isOn = false;
+
+                var emergency = car.GetComponentInChildren<EmergencyThumb>();
+                var thumbs = Find<InteractiveCanvas>();
+                Assert.True(thumbs.IsThumbShown(emergency));
+                var emergencyToggle = thumbs.ShowInteractive(emergency).GetComponent<Toggle>();
+                toggles.First(t => t.name == "Emergency").isOn = true;
+                Assert.Equal(RCC_CarControllerV3.IndicatorsOn.All, car.indicatorsOn);
+                Assert.True(emergencyToggle.isOn);
+                emergencyToggle.isOn = false;
+                Assert.Equal(RCC_CarControllerV3.IndicatorsOn.Off, car.indicatorsOn);
+                car.indicatorsOn = RCC_CarControllerV3.IndicatorsOn.Left;
+                Assert.True(canvas.leftToggle.isOn);
+
+                var horn = car.GetComponentInChildren<Horn>().source;
+                toggles.First(t => t.name == "Horn").isOn = true;
+                Assert.True(horn.isPlaying);
+                toggles.First(t => t.name == "Horn").isOn = false;
+                Assert.False(horn.isPlaying);
+                Press(car.GetComponentInChildren<HornThumb>());
+                Assert.Equal(new[] { car, car }, horns);
+            }
+            finally
+            {
+                GlobalEvents.onCarHorn -= onHorn;
+            }
+
+            car.gasInput = 1;
+            Host.Run(1f);
+            string speed = ((int)car.speed).ToString();
+            Assert.NotEqual("0", speed);
+            Assert.Equal(speed, canvas.speedText.text);
+            Assert.Equal(speed, car.GetComponentInChildren<Dashboard>().speed.text.text);
+            Assert.Equal(((int)car.engineRPM).ToString(), car.GetComponentInChildren<Dashboard>().rpm.text.text);
+            Assert.Equal("000000", canvas.odometerText.text);
+        }
+
+        [Fact]
+        public void J06_FuelUseAndCutOut()
+        {
+            Deliver("pickup", 1);
+            Reload();
+            EnterCar();
+            var car = Car.controller;
+            var gasoline = car.GetComponent<Gasoline>();
+            var fill = Game.gasolineUI.GetComponentInChildren<GasolineImageFillGradient>().GetComponent<Image>();
+            gasoline.gasoline = 0.0103f;
+            Host.Run(1f);
+            Assert.True(gasoline.gasoline < 0.0103f && car.engineRunning);
+            Host.Run(4f);
+            Assert.True(gasoline.gasoline < Gasoline.GASOLINE_TRESHOLD);
+            Assert.False(car.engineRunning);
+            Assert.Equal(gasoline.gasoline, fill.fillAmount);
+
+            gasoline.Refuel(0.5f);
+            Host.Run(1f);
+            Assert.True(car.engineRunning);
+            float level = gasoline.gasoline;
+            Assert.True(level < 0.51f);
+
+            Reload();
+            var levels = Find<CarManager>().playerCars.ToDictionary(c => c.GetComponent<CarStateHolder>().state.id, c => c.GetComponent<Gasoline>().gasoline);
+            Assert.Equal(level, levels["sedan"], 5);
+            Assert.Equal(1f, levels["pickup"]);
+            Assert.Equal(level, PlayerPrefs.GetFloat(Key("{0}_gasoline", "sedan")), 5);
+        }
+
+        [Fact]
+        public void J09_Odometer()
+        {
+            Reload();
+            EnterCar();
+            var car = Car.controller;
+            var odometer = car.GetComponent<Odometer>();
+            var start = car.transform.position;
+            car.gasInput = 1;
+            Host.Run(4f);
+            float driven = (car.transform.position - start).magnitude / 1000;
+            Assert.InRange(odometer.PassedDistance, driven * 0.95f, driven * 1.05f);
+
+            Game.carCanvas.carExitButton.onClick.Invoke();
+            float total = odometer.PassedDistance;
+            Host.Run(1f);
+            Assert.Equal(total, odometer.PassedDistance);
+
+            Reload();
+            Assert.Equal(total, Car.controller.GetComponent<Odometer>().PassedDistance);
+            Assert.Equal(total, PlayerPrefs.GetFloat(Key("{0}_passed_distance", "sedan")));
         }
     }
 }
