@@ -139,6 +139,12 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Broadcast("OnGUI");
             RunCoroutines(WaitEnd);
+            FlushDestroys();
+            Compact();
+        }
+
+        static void FlushDestroys()
+        {
             foreach (var d in pendingDestroys.ToArray())
             {
                 if (d.Value <= Time.now + 1e-6 && pendingDestroys.Remove(d))
@@ -146,7 +152,6 @@ namespace UnityEngine
                     DestroyNow(d.Key);
                 }
             }
-            Compact();
         }
 
         static void Compact()
@@ -374,6 +379,7 @@ namespace UnityEngine
                 {
                     Refresh(c);
                 }
+                FlushDestroys();
             }
         }
 
