@@ -135,6 +135,8 @@ public class CarService : TuningBehaviour
 		
 		CarNeedsRepair				= (carController.useDamage && !carController.repaired);
 
+		ui.Show (car);
+
 		if (CarNeedsRepair)
 		{
 			ApplyCost				= car.config.maxRepairCost;
@@ -142,8 +144,6 @@ public class CarService : TuningBehaviour
 		}
 		else
 			OnServiceCategoryChanged (defaultCategory);
-
-		ui.Show (car);
 
 		camTransform.position		= defaultCategory.cameraPos.position;
 		camTransform.rotation		= defaultCategory.cameraPos.rotation;

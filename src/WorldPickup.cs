@@ -61,6 +61,7 @@ public class WorldPickup : MonoBehaviour
 	private void Item_onItemPickedUp(WorldPickupItem item)
 	{
 		item.onItemPickedUp -= Item_onItemPickedUp;
+		item.gameObject.SetActive(false);
 
 		activeItems.Remove(item);
 	}

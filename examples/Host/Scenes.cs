@@ -224,7 +224,7 @@ namespace GameHost
                 var trigger = dealer.gameObject.AddComponent<BoxCollider>();
                 trigger.isTrigger = true;
                 trigger.size = new Vector3(4, 2, 4);
-                dealer.gameObject.AddComponent<DealerTrigger>();
+                dealer.gameObject.AddComponent<DealerTrigger>().mask = 1 << PlayerLayer;
             }
 
             var player = Go("Player");
