@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-    // The city parts of jobs J07, J08, J10–J14: gas station, money pickups, shop and popup, car service.
+    // The city parts of jobs J07, J08, J10–J14: gas station, money pickups, popup, car service.
     public static partial class Scenes
     {
         public const string MoneyPickupPrefab = "Pickups/Money";
@@ -20,9 +20,6 @@ namespace GameHost
                 Host.RegisterPrefab(MoneyPickupPrefab, root => PickupOf(root, 100, false, null));
             }
             var canvas = Add<Canvas>("MoneyCanvas").gameObject;
-            var shop = canvas.AddComponent<ShopBehaviour>();
-            shop.gui = Group("ShopUI", canvas);
-            shop.purchaseLoader = Group("PurchaseLoader", canvas);
             var popup = Add<UIPopup>("UIPopup", canvas);
             popup.popupTransform = Add<RectTransform>("Popup", popup.gameObject);
             popup.popupTransform.gameObject.AddComponent<TimedPopup>();
