@@ -27,7 +27,7 @@ public class BackButton : MobileBehaviour
 
     protected override void OnBackPressed()
     {
-        if (IsActive && backButtons.Count > 0)
+        if (IsActive && backButtons.Count > 0 && backButtons[0] == this)
         {
             backButtons[backButtons.Count - 1].GetComponent<Button>().onClick.Invoke();
         }

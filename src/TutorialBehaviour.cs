@@ -31,10 +31,10 @@ public class TutorialBehaviour : MonoBehaviour {
 	[Space]public bool hyerarhycal;
 	public TutorialBehaviour previous;
 	/// <summary>
-	/// True only when the tutorial is not yet viewed; if hyerarhycal is set, previous must exist
-	/// and be viewed; if depended is set, the key dependedTutorialId must hold 1 in PlayerPrefs.
+	/// True when the tutorial is not yet viewed or showAlways is set; if hyerarhycal is set, previous
+	/// must exist and be viewed; if depended is set, the key dependedTutorialId must hold 1 in PlayerPrefs.
 	/// </summary>
-	public bool NeedToStart { get { return !IsViewed && (!hyerarhycal || (hyerarhycal && previous && previous.IsViewed)) && (!depended || (depended && IsTutorialViewed(dependedTutorialId))); } }
+	public bool NeedToStart { get { return (showAlways || !IsViewed) && (!hyerarhycal || (hyerarhycal && previous && previous.IsViewed)) && (!depended || (depended && IsTutorialViewed(dependedTutorialId))); } }
 
 	protected int StagesCount { get { return tutorialStages.Length; } }
 	protected TutorialStage Current { get { return (currentStageIndex >= 0 && currentStageIndex < StagesCount) ? tutorialStages[currentStageIndex] : null; } }

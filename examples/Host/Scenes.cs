@@ -189,8 +189,6 @@ namespace GameHost
         static void BuildCity()
         {
             Add<TextLocalizationManager>("Localization");
-            var game = Add<GameController>("GameController");
-            var events = game.gameObject.AddComponent<GlobalEventsBehaviour>();
             Add<PlayerMoney>("PlayerMoney");
 
             var settingsCanvas = Add<Canvas>("SettingsCanvas").gameObject;
@@ -199,6 +197,8 @@ namespace GameHost
             settings.damage = SettingsToggleOf("Damage", settings.ui.gameObject, "damage", true);
             settings.transmission = SettingsToggleOf("Transmission", settings.ui.gameObject, "transmission", false);
             settings.inverse = SettingsToggleOf("Inverse", settings.ui.gameObject, "inverse", false);
+            var game = Add<GameController>("GameController");
+            var events = game.gameObject.AddComponent<GlobalEventsBehaviour>();
             settings.onClose.AddListener(game.OnUpdateGameSettings);
 
             var managerUI = Add<CarManagerUI>("CarManagerUI");
@@ -301,6 +301,7 @@ namespace GameHost
         {
             CarParts7(car, id);
             CarParts8(car, id);
+            CarParts9(car, id);
             CarParts11(car, id);
             CarParts12(car, id);
         }
@@ -327,6 +328,7 @@ namespace GameHost
         // Parts each group of jobs adds to the prefabs and scenes (Scenes.Jobs<N>.cs).
         static partial void CarParts7(GameObject car, string id);
         static partial void CarParts8(GameObject car, string id);
+        static partial void CarParts9(GameObject car, string id);
         static partial void CarParts11(GameObject car, string id);
         static partial void CarParts12(GameObject car, string id);
         static partial void MenuParts8(GameObject canvas);
