@@ -49,6 +49,7 @@ namespace Tests
             Named<Slider>("Look", settings).value = 1;
             Named<Slider>("Car", settings).value = 10;
             Named<Toggle>("GraphicsPageTab", settings).isOn = true;
+            Find<LayerCullDistances>().layerDistances[0].distance = 400;
             Named<Toggle>("High", settings).isOn = true;
             Named<Button>("Close", settings).onClick.Invoke();
 
@@ -62,7 +63,7 @@ namespace Tests
             Assert.Equal(3f, RCC_Settings.Instance.UIButtonSensitivity);
             Assert.Equal(3f, RCC_Settings.Instance.gyroSensitivity);
             Assert.Equal(2, QualitySettings.GetQualityLevel());
-            Assert.Equal(300f, Find<FPSController>().FPSCamera.layerCullDistances[CarLayer]);
+            Assert.Equal(400f, Find<FPSController>().FPSCamera.layerCullDistances[CarLayer]);
             Assert.Equal(1, PlayerPrefs.GetInt("settings_tab"));
             Assert.False(RCC_Settings.Instance.autoReverse);
             Assert.False(Find<GameController>().CurrentCar.controller.useDamage);
@@ -75,8 +76,8 @@ namespace Tests
             Assert.Equal(1f, RCC_Settings.Instance.UIButtonSensitivity);
             Assert.True(Find<FPSInputController>().Inverted);
             GameSettings.Instance.Show();
-            Assert.True(Named<Toggle>("GraphicsPageTab").isOn);
-            Assert.True(Named<Toggle>("High").isOn);
+            Assert.True(Named<Toggle>("GraphicsPageTab", GameSettings.Instance).isOn);
+            Assert.True(Named<Toggle>("High", GameSettings.Instance).isOn);
         }
 
         [Fact]
@@ -174,7 +175,7 @@ namespace Tests
             Assert.True(city.IsActive);
             for (int i = 0; i < 2; i++)
             {
-                var hint = Named<GUIGroup>("Hint");
+                var hint = Named<GUIGroup>("Hint", city);
                 Assert.Equal("Stage" + i, hint.transform.parent.name);
                 hint.GetComponentInChildren<Button>().onClick.Invoke();
             }
@@ -235,14 +236,14 @@ namespace Tests
             Near(new Vector3(-200, -100, 0), map.minimapRect.localPosition);
             var garage = map.minimapRect.GetComponentsInChildren<Image>().First(i => i.sprite == Resources.Load<Sprite>("Icons/Garage"));
             Near(new Vector3(10, -20, 0), garage.transform.localPosition);
-            Assert.Equal("x2", Named<Text>("Zoom").text);
+            Assert.Equal("x2", Named<Text>("Zoom", map).text);
             var compass = Find<MinimapController>();
             Near(new Vector3(26.1f, 13.05f, 0), compass.positionRect.localPosition);
 
-            Named<Button>("ZoomIn").onClick.Invoke();
+            Named<Button>("ZoomIn", map).onClick.Invoke();
             Host.Run(0.5f);
             Assert.Equal(4f, map.ZoomFactor, 3);
-            Assert.Equal("x4", Named<Text>("Zoom").text);
+            Assert.Equal("x4", Named<Text>("Zoom", map).text);
             Near(new Vector3(-400, -200, 0), map.minimapRect.localPosition);
             Vector2 offset = map.offset;
             map.OnDrag(new PointerEventData { delta = new Vector2(40, 0) });

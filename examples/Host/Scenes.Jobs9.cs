@@ -21,6 +21,7 @@ namespace GameHost
             Host.RegisterPrefab("UI/MapIcon", root => root.AddComponent<Image>());
             Host.RegisterPrefab("UI/CameraTarget", root =>
             {
+                root.AddComponent<RectTransform>();
                 var target = root.AddComponent<CameraTargetController>();
                 target.titleText = Label("Title", root);
                 target.titleText.GetComponent<RectTransform>().sizeDelta = new Vector2(60, 20);
