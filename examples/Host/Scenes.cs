@@ -301,6 +301,7 @@ namespace GameHost
         {
             CarParts7(car, id);
             CarParts8(car, id);
+            CarParts9(car, id);
             CarParts11(car, id);
             CarParts12(car, id);
         }
@@ -327,6 +328,7 @@ namespace GameHost
         // Parts each group of jobs adds to the prefabs and scenes (Scenes.Jobs<N>.cs).
         static partial void CarParts7(GameObject car, string id);
         static partial void CarParts8(GameObject car, string id);
+        static partial void CarParts9(GameObject car, string id);
         static partial void CarParts11(GameObject car, string id);
         static partial void CarParts12(GameObject car, string id);
         static partial void MenuParts8(GameObject canvas);
