@@ -46,7 +46,7 @@ namespace GameHost
         static partial void CarParts7(GameObject car, string id)
         {
             RegisterThumbs();
-            car.AddComponent<CarMapProjectable>();
+            car.AddComponent<CarMapProjectable>().icon = Resources.Load<Sprite>("Icons/Car");
             var source = car.GetComponentInChildren<Horn>().GetComponent<AudioSource>();
             source.clip = Resources.Load<AudioClip>("Audio/Horn");
             source.playOnAwake = false;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-    // The city parts of jobs J07, J08, J10–J14: gas station, money pickups, popup, car service.
+    // The city parts of jobs J07, J08, J10–J14: gas station, money pickups, car service.
     public static partial class Scenes
     {
         public const string MoneyPickupPrefab = "Pickups/Money";
@@ -20,11 +20,6 @@ namespace GameHost
                 Host.RegisterPrefab(MoneyPickupPrefab, root => PickupOf(root, 100, false, null));
             }
             var canvas = Add<Canvas>("MoneyCanvas").gameObject;
-            var popup = Add<UIPopup>("UIPopup", canvas);
-            popup.popupTransform = Add<RectTransform>("Popup", popup.gameObject);
-            popup.popupTransform.gameObject.AddComponent<TimedPopup>();
-            popup.title = Label("Title", popup.popupTransform.gameObject);
-            popup.message = Label("Message", popup.popupTransform.gameObject);
 
             var managerUI = Object.FindObjectOfType<CarManagerUI>();
             ButtonOf("SpeedUp", managerUI.speedUpDialog.gameObject).onClick.AddListener(managerUI.OnSpeedUpButtonClick);

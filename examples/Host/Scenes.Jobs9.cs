@@ -37,11 +37,6 @@ namespace GameHost
             road.AddComponent<PlaceMapProjectable>().icon = Resources.Load<Sprite>("Icons/Road");
         }
 
-        static partial void CarParts9(GameObject car, string id)
-        {
-            car.AddComponent<CarMapProjectable>().icon = Resources.Load<Sprite>("Icons/Car");
-        }
-
         static partial void MenuParts9(GameObject canvas)
         {
             Register9();

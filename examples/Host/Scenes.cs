@@ -301,7 +301,6 @@ namespace GameHost
         {
             CarParts7(car, id);
             CarParts8(car, id);
-            CarParts9(car, id);
             CarParts11(car, id);
             CarParts12(car, id);
         }
@@ -328,7 +327,6 @@ namespace GameHost
         // Parts each group of jobs adds to the prefabs and scenes (Scenes.Jobs<N>.cs).
         static partial void CarParts7(GameObject car, string id);
         static partial void CarParts8(GameObject car, string id);
-        static partial void CarParts9(GameObject car, string id);
         static partial void CarParts11(GameObject car, string id);
         static partial void CarParts12(GameObject car, string id);
         static partial void MenuParts8(GameObject canvas);
