@@ -23,8 +23,9 @@ public class MoneyPickupOnlineAI : MonoBehaviour
         float radius = 15f;
         Collider[] values = Physics.OverlapSphere(transform.position + transform.forward * radius, radius);
         WorldPickupItem item = null;
+        ai.targetChase = null;
 
-        while (item == null)
+        while (item == null && radius < 1000f)
         { 
             foreach (Collider collider in values)
             {

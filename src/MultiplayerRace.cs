@@ -139,6 +139,7 @@ public class MultiplayerRace : OnlineMission
         base.OnRaceStart();
 
         RacePlayerCar.controller.handbrakeInput = 0;
+        StartCoroutine(LeaderboardUpdateCoroutine());
     }
 
     [PunRPC]

@@ -35,6 +35,7 @@ public class NetworkTrigger : ColliderTrigger
 	protected override void OnTriggerStay (Collider c)
 	{
 		base.OnTriggerStay (c);
-		Free = false;
+		if(Utilities.IsMaskContainsLayer(mask, c.gameObject.layer))
+			Free = false;
 	}
 }

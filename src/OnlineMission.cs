@@ -152,7 +152,7 @@ public abstract class OnlineMission : TimedMission {
 
 		Transform spawnPos = GetPlayerSpawnPosition();
         
-		GameObject carObject = CarSettings.Instance.FindCarById(GameState.DefaultCar).InstantiateGameModel(
+		GameObject carObject = CarSettings.Instance.FindCarById(GameState.DefaultCar).InstantiateMultiplayerModel(
 			                       spawnPos.position, spawnPos.rotation);
 
 		RacePlayerCar = new CarManager.Car(carObject);

@@ -88,8 +88,13 @@ public static class PhotonNetwork
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null)
     {
+        return InstantiateRemote(player, prefabName, position, rotation, data);
+    }
+
+    public static GameObject InstantiateRemote(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
+    {
         GameObject go;
-        spawnOwner = player;
+        spawnOwner = owner;
         try
         {
             go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefabName), position, rotation);
@@ -100,11 +105,11 @@ public static class PhotonNetwork
         }
         foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
         {
-            view.ownerPlayer = player;
-            view.viewID = player.ID * 1000 + ++lastViewID;
+            view.ownerPlayer = owner;
+            view.viewID = owner.ID * 1000 + ++lastViewID;
             view.instantiationData = data;
         }
-        PhotonMessageInfo info = new PhotonMessageInfo(player);
+        PhotonMessageInfo info = new PhotonMessageInfo(owner);
         foreach (UnityEngine.MonoBehaviour script in go.GetComponents<UnityEngine.MonoBehaviour>())
         {
             Host.Send(script, "OnPhotonInstantiate", info);
