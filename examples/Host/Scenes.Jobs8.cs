@@ -52,7 +52,7 @@ namespace GameHost
             item.money = money;
             item.isStatic = isStatic;
             item.id = id;
-            item.mask = 1 << PlayerLayer | 1 << CarLayer;
+            item.mask = 1 << PlayerLayer;
         }
 
         static TriggerEvents TriggerOf(string name, GameObject parent, Vector3 position, Vector3 size, int layer)
