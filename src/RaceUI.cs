@@ -28,15 +28,17 @@ public class RaceUI : OnlineMissionUI
         while (true)
         {
             yield return new WaitForSeconds(Time.deltaTime * 2);
+            List<RaceCar> cars = race ? race.leaderboard : ((BaseRace)AttachedMission).leaderboard;
+            RaceCar player = race ? race.PlayerCar : ((BaseRace)AttachedMission).playerCar;
 
             for (int i = 0; i < leaderboard.Count; i++)
             {
                 PlayerUI playerUI = leaderboard[i];
 
-                if (i < race.leaderboard.Count)
+                if (i < cars.Count)
                 {
-                    RaceCar playerCar = race.leaderboard[i];
-                    BaseRacer racer = race.leaderboard[i].racer;
+                    RaceCar playerCar = cars[i];
+                    BaseRacer racer = cars[i].racer;
 
                     playerUI.gameObject.SetActive(true);
                     playerUI.avatar.sprite = racer.GetAvatar() ? racer.GetAvatar() : avatarPlaceholder;
@@ -57,7 +59,7 @@ public class RaceUI : OnlineMissionUI
                     }
                     else
                     {
-                        float distance = race.PlayerCar.GetTotalPassedDistance() - playerCar.GetTotalPassedDistance();
+                        float distance = player.GetTotalPassedDistance() - playerCar.GetTotalPassedDistance();
                         playerUI.distance.color = distance > 0 ? Color.green : Color.red;
 
                         playerUI.distance.text = distance > 200 ? $"{(distance / 1000):0.00}km" : $"{(int)distance}m";

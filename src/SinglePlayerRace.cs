@@ -59,6 +59,7 @@ public class SinglePlayerRace : BaseRace
             car.transform.rotation = t.rotation;
 
             RCC_AICarController carController = car.AddComponent<RCC_AICarController>();
+            carController.waypointsContainer = waypoints;
             RaceCar raceCar = car.AddComponent<RaceCar>();
             raceCar.isPlayerCar = (i == playerSpawnPoint);
 
@@ -72,7 +73,6 @@ public class SinglePlayerRace : BaseRace
             }
 
             carController.ControlCar = (i != playerSpawnPoint);
-            carController.waypointsContainer = waypoints;
             carController.obstacleLayers = obstacle;
             carController.currentWaypoint = 0;
             carController.sideRayLength = 2;

@@ -75,7 +75,7 @@ public class StealingATM : TimedMission
 
             UpdateObjects();
 
-            StartMissionTimer();
+            if (!IsTimerActive) StartMissionTimer();
 
             ApplyTarget(endTrigger.transform, destinationTargetTextId, true, false);
         }
@@ -97,7 +97,7 @@ public class StealingATM : TimedMission
     protected override void OnMissionEnd(bool success)
     {
         base.OnMissionEnd(success);
-        trailer.Connection.Disconnect(transform);
+        if (trailer.IsConnected) trailer.Connection.Disconnect(transform);
 
         trailer.transform.position = trailerPos;
         trailer.transform.rotation = trailerRot;

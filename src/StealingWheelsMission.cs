@@ -39,7 +39,7 @@ public class StealingWheelsMission : ObjectTransportationMission
             alarm.IsOn = true;
         }
 
-        if (!IsTimerActive)
+        if (Started && !Finished && !IsTimerActive)
         {
             StartMissionTimer();
         }

@@ -57,7 +57,7 @@ public class TrailerTransportation : TimedMission {
 
     protected override void OnMissionEnd(bool success) {
         base.OnMissionEnd(success);
-        trailer.Connection.Disconnect(transform);
+        if (trailer.IsConnected) trailer.Connection.Disconnect(transform);
     }
 
     protected override void OnMissionReset() {

@@ -1,0 +1,262 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GameHost
+{
+    // J27–J30: trunk cargo and wheels, jewelry robbery, trailer and ATM theft, single-player race.
+    public static partial class Scenes
+    {
+        const string Thumb11 = "UI/InteractiveThumb11";
+
+        static partial void CarParts11(GameObject car, string id)
+        {
+            var trunk = Add<TrunkController>("TrunkCargo", car);
+            trunk.transform.localPosition = new Vector3(0, 0.8f, -1.8f);
+            for (int i = 0; i < 4; i++)
+                Add<TrunkItem>("Slot" + i, trunk.gameObject).transform.localPosition = new Vector3(i * 0.4f - 0.6f, 0, 0);
+            var hitch = car.AddComponent<TrailerConnection>();
+            hitch.anchor = Go("TrailerAnchor", car).transform;
+            hitch.anchor.localPosition = new Vector3(0, 0, -3.5f);
+        }
+
+        static partial void CityParts11(GameObject game, GlobalEventsBehaviour events)
+        {
+            Host.RegisterPrefab(Thumb11, BuildThumb11);
+            var carCamera = Object.FindObjectOfType<RCC_Camera>();
+            if (!carCamera.GetComponentInChildren<PlayerBehaviour>(true))
+            {
+                var inCar = Add<PlayerBehaviour>("InCarInteraction", carCamera.gameObject);
+                inCar.radius = 4;
+                inCar.interactiveLayer = 1 << InteractiveLayer;
+                inCar.carLayer = 1 << CarLayer;
+            }
+            if (!Object.FindObjectOfType<InteractiveCanvas>())
+            {
+                var canvas = Add<InteractiveCanvas>("InteractiveCanvas");
+                canvas.container = canvas.transform;
+                canvas.defaultPrefab = Resources.Load<GameObject>(Thumb11);
+            }
+            if (!Object.FindObjectOfType<UIPopup>())
+            {
+                var popup = Add<UIPopup>("Popup");
+                popup.popupTransform = Add<RectTransform>("Window", popup.gameObject);
+                popup.popupTransform.gameObject.AddComponent<TimedPopup>();
+                popup.title = Label("Title", popup.popupTransform.gameObject);
+                popup.message = Label("Message", popup.popupTransform.gameObject);
+            }
+
+            var ui = MissionUIOf11<MissionUI>("MissionCanvas11");
+            ui.timerUI = Group("TimerUI", ui.mainUI.gameObject);
+            ui.timer = Label("Timer", ui.timerUI.gameObject);
+
+            var cargo = MissionOf11<ObjectTransportationMission>("TrunkCargo", "trunk_cargo", 1100, ui);
+            for (int i = 0; i < 3; i++)
+                Transportable11("Box" + i, cargo.gameObject, new Vector3(10 + i, 0, 0));
+
+            var wheels = MissionOf11<StealingWheelsMission>("StealingWheels", "stealing_wheels", 1150, ui);
+            wheels.startTimerAtStart = false;
+            wheels.missionTime = 30;
+            wheels.car = Go("ParkedCar", wheels.gameObject);
+            wheels.car.transform.localPosition = new Vector3(10, 0, 0);
+            Add<AlarmSystem>("Alarm", wheels.car).gameObject.AddComponent<AudioSource>();
+            for (int i = 0; i < 4; i++)
+                Transportable11("Wheel" + i, wheels.car, new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.35f, i < 2 ? 1.4f : -1.4f));
+
+            var jewelry = MissionOf11<JewelryStoreRobbery>("JewelryStore", "jewelry_store", 1200, ui);
+            jewelry.startTimerAtStart = false;
+            jewelry.applyTargetsAtStart = false;
+            jewelry.rewardPerObject = 1000;
+            jewelry.objectTargetTextId = "target_jewel";
+            jewelry.smashTargetTextId = "target_smash";
+            jewelry.helpMessageTextId = "mission_jewelry_help";
+            var store = Go("Store", jewelry.gameObject);
+            store.transform.localPosition = new Vector3(10, 0, 0);
+            jewelry.jewelryStore = store.transform;
+            Add<AlarmSystem>("Alarm", store).gameObject.AddComponent<AudioSource>();
+            jewelry.mainGlass = Add<Brokable>("MainGlass", store);
+            jewelry.bagTransform = Go("Bag", store, false).transform;
+            for (int c = 0; c < 2; c++)
+            {
+                var glass = Add<BrokableGlassGroup>("CaseGlass" + c, store);
+                glass.transform.localPosition = new Vector3(c * 2, 0, 3);
+                glass.group = Add<TransportableObjectsGroup>("Case" + c, store);
+                glass.group.transform.localPosition = glass.transform.localPosition;
+                glass.group.objects = new[] { Transportable11("Jewel0", glass.group.gameObject, Vector3.zero), Transportable11("Jewel1", glass.group.gameObject, Vector3.right * 0.5f) };
+            }
+
+            var delivery = MissionOf11<TrailerTransportation>("TrailerDelivery", "trailer_delivery", 1250, ui);
+            delivery.trailer = Trailer11(delivery.gameObject);
+            delivery.endTrigger = EndOf11(delivery);
+            delivery.trailerTargetTextId = "target_trailer";
+            delivery.destinationTargetTextId = "target_destination";
+
+            var atm = MissionOf11<StealingATM>("AtmTheft", "atm_theft", 1300, ui);
+            atm.missionTime = 30;
+            atm.trailer = Trailer11(atm.gameObject);
+            atm.endTrigger = EndOf11(atm);
+            atm.stealedAtmContainer = Go("AtmPlace", atm.trailer.gameObject).transform;
+            atm.stealedAtmContainer.localPosition = new Vector3(0, 0.5f, -1.5f);
+            atm.atm = Add<InteractiveObject>("ATM", atm.gameObject);
+            atm.atm.transform.localPosition = new Vector3(10, 0, 20);
+            Thumb11Of<InteractiveButtonThumb>(atm.atm.gameObject, atm.atm);
+            atm.atmTargetTextId = "target_atm";
+            atm.trailerTargetTextId = "target_trailer";
+            atm.destinationTargetTextId = "target_destination";
+
+            BuildRace11();
+        }
+
+        static void BuildRace11()
+        {
+            var ui = MissionUIOf11<RaceUI>("RaceCanvas11");
+            ui.countdownUI = Group("Countdown", ui.gameObject);
+            ui.countdownText = Label("CountdownText", ui.countdownUI.gameObject);
+            ui.gameUI = Group("GameUI", ui.gameObject);
+            ui.timer = Label("Timer", ui.gameUI.gameObject);
+            ui.timerMillsText = Label("TimerMills", ui.gameUI.gameObject);
+            ui.bestLapText = Label("BestLap", ui.gameUI.gameObject);
+            ui.bestLapMillsText = Label("BestLapMills", ui.gameUI.gameObject);
+            ui.lapText = Label("Lap", ui.gameUI.gameObject);
+            ui.placeText = Label("Place", ui.gameUI.gameObject);
+            for (int i = 0; i < 3; i++)
+            {
+                var row = Add<PlayerUI>("Racer" + i, ui.gameUI.gameObject);
+                row.avatar = Add<Image>("Avatar", row.gameObject);
+                row.name = Label("Name", row.gameObject);
+                row.number = Label("Number", row.gameObject);
+                row.distance = Label("Distance", row.gameObject);
+                row.disconnected = Add<RectTransform>("Disconnected", row.gameObject);
+            }
+
+            var race = MissionOf11<SinglePlayerRace>("Race", "city_race", 1400, ui);
+            race.laps = 1;
+            race.reward = 800;
+            ButtonOf("Exit", ui.finishUI.gameObject).onClick.AddListener(race.OnRaceExit);
+            ButtonOf("Exit", ui.failUI.gameObject).onClick.AddListener(race.OnRaceExit);
+            var spawn = Add<SpawnPoints>("Spawn", race.gameObject);
+            for (int i = 0; i < 3; i++)
+            {
+                spawn.points.Add(Go("Point" + i, spawn.gameObject).transform);
+                spawn.points[i].localPosition = new Vector3(i * 4 - 4, 0, -10);
+            }
+            var path = Add<RCC_AIWaypointsContainer>("Waypoints", race.gameObject);
+            var corners = new[] { new Vector3(0, 0, 40), new Vector3(40, 0, 40), new Vector3(40, 0, 0), Vector3.zero };
+            foreach (var corner in corners)
+            {
+                var point = Go("Waypoint", path.gameObject).transform;
+                point.localPosition = corner;
+                path.waypoints.Add(point);
+                var checkpoint = Add<RaceWaypoint>("Checkpoint", race.gameObject, false);
+                checkpoint.transform.localPosition = corner;
+                checkpoint.arrow = Add<Image>("Arrow", checkpoint.gameObject);
+                checkpoint.finish = Add<Image>("Finish", checkpoint.gameObject);
+                var box = checkpoint.gameObject.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(12, 4, 2);
+            }
+        }
+
+        static T MissionUIOf11<T>(string name) where T : MissionUI
+        {
+            var canvas = Add<Canvas>(name).gameObject;
+            var ui = canvas.AddComponent<T>();
+            ui.enterDialog = Group("EnterDialog", canvas, false);
+            ui.enterUI = Group("EnterUI", ui.enterDialog.gameObject);
+            ui.reward = Label("Reward", ui.enterUI.gameObject);
+            ButtonOf("Start", ui.enterUI.gameObject).onClick.AddListener(ui.OnStartMission);
+            ui.enterTimerUI = Group("EnterTimerUI", ui.enterDialog.gameObject);
+            ui.lockTimerText = Label("LockTimer", ui.enterTimerUI.gameObject);
+            ui.mainUI = Group("MainUI", canvas, false);
+            ButtonOf("Exit", ui.mainUI.gameObject).onClick.AddListener(ui.OnExitMission);
+            ui.finishUI = Group("FinishUI", canvas, false);
+            ui.finalReward = Label("FinalReward", ui.finishUI.gameObject);
+            ui.failUI = Group("FailUI", canvas, false);
+            return ui;
+        }
+
+        static T MissionOf11<T>(string name, string id, float x, MissionUI ui) where T : Mission
+        {
+            var mission = Add<T>(name);
+            mission.transform.position = new Vector3(x, 0, 0);
+            mission.missionID = id;
+            mission.missionName = name;
+            mission.ui = ui;
+            MissionTrigger11(mission, MissionTrigger.Type.START, Vector3.zero);
+            if (!(mission is BaseRace))
+                MissionTrigger11(mission, MissionTrigger.Type.FINISH, new Vector3(0, 0, 100));
+            var cargo = mission as ObjectTransportationMission;
+            if (cargo)
+            {
+                cargo.endTrigger = EndOf11(mission);
+                cargo.titleTextId = "popup_trunk_title";
+                cargo.messageTrunkClosedId = "popup_trunk_closed";
+                cargo.messageTrunkFullId = "popup_trunk_full";
+                cargo.objectTargetTextId = "target_object";
+                cargo.destinationTargetTextId = "target_destination";
+            }
+            return mission;
+        }
+
+        static Transform EndOf11(Mission mission)
+        {
+            return mission.GetComponentsInChildren<MissionTrigger>()[1].transform;
+        }
+
+        static MissionTrigger MissionTrigger11(Mission mission, MissionTrigger.Type type, Vector3 position)
+        {
+            var trigger = Add<MissionTrigger>(type + "Trigger", mission.gameObject);
+            trigger.transform.localPosition = position;
+            trigger.type = type;
+            trigger.mask = (1 << CarLayer) | (1 << PlayerLayer);
+            var box = trigger.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(8, 3, 8);
+            return trigger;
+        }
+
+        static TransportableObject Transportable11(string name, GameObject parent, Vector3 position)
+        {
+            var item = Add<TransportableObject>(name, parent);
+            item.transform.localPosition = position;
+            item.model = Go("Model", item.gameObject).transform;
+            Thumb11Of<InteractiveButtonThumb>(item.gameObject, item);
+            return item;
+        }
+
+        static T Thumb11Of<T>(GameObject parent, InteractiveObject attached) where T : InteractiveThumb
+        {
+            var thumb = Add<T>("Thumb", parent);
+            thumb.gameObject.layer = InteractiveLayer;
+            thumb.prefab = Resources.Load<GameObject>(Thumb11);
+            thumb.attachedObject = attached;
+            return thumb;
+        }
+
+        static Trailer Trailer11(GameObject mission)
+        {
+            var go = Go("Trailer", mission);
+            go.transform.localPosition = new Vector3(10, 0, 0);
+            go.AddComponent<Rigidbody>().mass = 600;
+            go.AddComponent<ConfigurableJoint>();
+            var box = go.AddComponent<BoxCollider>();
+            box.size = new Vector3(2, 1.5f, 3);
+            box.center = new Vector3(0, 0.75f, -1.5f);
+            var trailer = go.AddComponent<Trailer>();
+            trailer.COM = Go("COM", go).transform;
+            Add<RCC_WheelCollider>("WheelL", go).transform.localPosition = new Vector3(-0.9f, 0.35f, -2);
+            Add<RCC_WheelCollider>("WheelR", go).transform.localPosition = new Vector3(0.9f, 0.35f, -2);
+            var hitch = Thumb11Of<TrailerInteractiveThumb>(go, null);
+            hitch.transform.localPosition = new Vector3(0, 1, 0.5f);
+            hitch.carLayer = 1 << CarLayer;
+            hitch.popupTitleTextId = "popup_trailer_title";
+            hitch.noCarsNearMessageTextId = "popup_trailer_no_car";
+            return trailer;
+        }
+
+        static void BuildThumb11(GameObject root)
+        {
+            root.AddComponent<RectTransform>();
+            root.AddComponent<InteractiveThumbButton>().image = root.AddComponent<Image>();
+        }
+    }
+}

@@ -1,0 +1,251 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class Jobs11 : GameTest
+    {
+        [Fact]
+        public void J27_TransportObjectsInTheTrunkStealWheels()
+        {
+            var game = LoadCity();
+            var money = Find<PlayerMoney>();
+            var cargo = Mission<ObjectTransportationMission>("trunk_cargo");
+            var boxes = cargo.GetComponentsInChildren<TransportableObject>();
+            StartAt(cargo, game.player.transform);
+
+            boxes[0].Interact();
+            Assert.Equal("Open the trunk first.", Find<UIPopup>().message.text);
+            Assert.Equal(0, cargo.CapturedObjects);
+
+            OpenTrunk(game);
+            boxes[0].Interact();
+            boxes[1].Interact();
+            var trunk = game.CurrentCar.controller.GetComponentInChildren<TrunkController>();
+            Assert.Equal(2, cargo.CapturedObjects);
+            Assert.Same(trunk.Items[1].transform, boxes[1].model.parent);
+            Assert.False(boxes[1].gameObject.activeSelf);
+
+            Drive(game, cargo.endTrigger);
+            Assert.True(cargo.Success);
+            Assert.Equal(2 * cargo.rewardPerObject, money.Money);
+            Assert.True(trunk.Items.All(i => i.Empty));
+            Assert.Same(boxes[1].transform, boxes[1].model.parent);
+            Assert.True(boxes[1].gameObject.activeSelf);
+
+            var wheels = Mission<StealingWheelsMission>("stealing_wheels");
+            var wheel = wheels.GetComponentsInChildren<TransportableObject>()[0];
+            var alarm = wheels.GetComponentInChildren<AlarmSystem>();
+            wheel.Interact();
+            Assert.False(wheels.IsTimerActive);
+
+            StartAt(wheels, game.CurrentCar.controller.transform);
+            Assert.False(alarm.IsOn || wheels.IsTimerActive);
+            wheel.Interact();
+            Assert.True(alarm.IsOn && wheels.IsTimerActive);
+            Assert.Same(trunk.Items[0].transform, wheel.model.parent);
+
+            Host.Run(wheels.missionTime + 1);
+            Assert.True(wheels.Finished);
+            Assert.False(wheels.Success || alarm.IsOn);
+            Assert.Equal(2 * cargo.rewardPerObject, money.Money);
+            Assert.Same(wheel.transform, wheel.model.parent);
+        }
+
+        [Fact]
+        public void J28_JewelryStoreRobbery()
+        {
+            var game = LoadCity();
+            var robbery = Mission<JewelryStoreRobbery>("jewelry_store");
+            var alarm = robbery.jewelryStore.GetComponentInChildren<AlarmSystem>();
+            var glass = robbery.GetComponentsInChildren<BrokableGlassGroup>()[0];
+            var thumbs = glass.group.objects.Select(o => o.GetComponentInChildren<InteractiveThumb>(true)).ToArray();
+            StartAt(robbery, game.player.transform);
+            Assert.False(robbery.IsTimerActive || thumbs[0].gameObject.activeSelf);
+
+            robbery.mainGlass.Hit(null, game.player.gameObject);
+            Assert.True(alarm.IsOn && robbery.IsTimerActive);
+            glass.Hit(null, game.player.gameObject);
+            Assert.True(thumbs.All(t => t.gameObject.activeSelf));
+
+            OpenTrunk(game);
+            foreach (var thumb in thumbs)
+                thumb.OnInteract();
+            Assert.Equal(2, robbery.CapturedObjects);
+            Assert.True(robbery.bagTransform.gameObject.activeInHierarchy);
+            Assert.NotNull(robbery.bagTransform.GetComponentInParent<TrunkController>());
+
+            Host.Run(10);
+            Drive(game, robbery.endTrigger);
+            Assert.True(robbery.Success);
+            Assert.Equal(2 * robbery.rewardPerObject, Find<PlayerMoney>().Money);
+            Assert.False(alarm.IsOn);
+            Assert.Same(robbery.jewelryStore, robbery.bagTransform.parent);
+        }
+
+        [Fact]
+        public void J29_TrailerDeliveryAndAtmTheft()
+        {
+            var game = LoadCity();
+            var money = Find<PlayerMoney>();
+            var car = game.CurrentCar.controller;
+            var delivery = Mission<TrailerTransportation>("trailer_delivery");
+            var trailer = delivery.trailer;
+            var hitch = trailer.GetComponentInChildren<TrailerInteractiveThumb>(true);
+            StartAt(delivery, game.player.transform);
+            Walk(game, hitch.transform.position);
+            hitch.OnInteract();
+            Assert.Equal("No car nearby.", Find<UIPopup>().message.text);
+            Assert.False(trailer.IsConnected);
+
+            var states = new List<bool>();
+            trailer.onConnectionStateChanged += (t, connected) => states.Add(connected);
+            car.transform.position = trailer.transform.position + Vector3.forward * 4;
+            Walk(game, hitch.transform.position);
+            hitch.OnInteract();
+            Assert.Same(car.transform, trailer.transform.parent);
+            Assert.Same(car.GetComponent<Rigidbody>(), trailer.GetComponent<ConfigurableJoint>().connectedBody);
+            hitch.OnInteract();
+            Assert.Null(trailer.transform.parent);
+            hitch.OnInteract();
+            Assert.Equal(new[] { true, false, true }, states);
+            Assert.True(delivery.endTrigger.gameObject.activeSelf);
+
+            Drive(game, delivery.endTrigger);
+            Assert.True(delivery.Success);
+            Assert.Equal(delivery.reward, money.Money);
+            Assert.Same(delivery.transform, trailer.transform.parent);
+            Assert.Null(trailer.GetComponent<ConfigurableJoint>().connectedBody);
+
+            var theft = Mission<StealingATM>("atm_theft");
+            var atmThumb = theft.atm.GetComponentInChildren<InteractiveThumb>(true);
+            hitch = theft.trailer.GetComponentInChildren<TrailerInteractiveThumb>(true);
+            GlobalEvents.OnPlayerInCarStateChanged(false, game.CurrentCar.enterExit);
+            StartAt(theft, game.player.transform);
+            Assert.False(atmThumb.gameObject.activeSelf);
+            car.transform.position = theft.trailer.transform.position + Vector3.forward * 4;
+            Walk(game, hitch.transform.position);
+            hitch.OnInteract();
+            Assert.True(atmThumb.gameObject.activeSelf);
+            Host.Run(10);
+            atmThumb.OnInteract();
+            Assert.Same(theft.stealedAtmContainer, theft.atm.transform.parent);
+            Host.Run(12);
+            Assert.False(theft.Finished);
+
+            Drive(game, theft.endTrigger);
+            Assert.True(theft.Success);
+            Assert.Equal(delivery.reward + theft.reward, money.Money);
+            Assert.Same(theft.transform, theft.atm.transform.parent);
+            Assert.False(theft.trailer.IsConnected);
+        }
+
+        [Fact]
+        public void J29_MissionsEndWithTheTrailerUnhitched()
+        {
+            var game = LoadCity();
+            var delivery = Mission<TrailerTransportation>("trailer_delivery");
+            StartAt(delivery, game.player.transform);
+            delivery.ui.mainUI.GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.True(delivery.Finished);
+            Assert.False(delivery.trailer.gameObject.activeSelf);
+            Assert.True(delivery.ui.failUI.gameObject.activeSelf);
+
+            var theft = Mission<StealingATM>("atm_theft");
+            StartAt(theft, game.player.transform);
+            Host.Run(theft.missionTime + 1);
+            Assert.True(theft.Finished);
+            Assert.False(theft.Success || theft.atm.gameObject.activeSelf);
+            Assert.Equal(0, Find<PlayerMoney>().Money);
+        }
+
+        [Fact]
+        public void J30_SinglePlayerRaceAgainstAi()
+        {
+            var game = LoadCity();
+            var own = game.CurrentCar.controller;
+            var gasoline = own.GetComponent<Gasoline>();
+            gasoline.gasoline = 0.4f;
+            GlobalEvents.OnPlayerInCarStateChanged(true, game.CurrentCar.enterExit);
+            var race = Mission<SinglePlayerRace>("city_race");
+            var ui = (RaceUI)race.ui;
+            StartAt(race, own.transform);
+            Assert.Equal("3", ui.countdownText.text);
+            Assert.False(own.gameObject.activeSelf);
+            var cars = Object.FindObjectsOfType<RaceCar>();
+            Assert.Equal(3, cars.Length);
+            Assert.All(cars, c => Assert.NotNull(c.waypoints));
+            Assert.Equal(2, cars.Count(c => c.aiController.ControlCar));
+            Host.Run(3);
+            Assert.Equal("GO", ui.countdownText.text);
+
+            Host.Run(1.1f);
+            var player = race.playerCar.transform;
+            foreach (var lap in new[] { 1, 2 })
+                foreach (var waypoint in race.GetComponentInChildren<RCC_AIWaypointsContainer>().waypoints)
+                {
+                    player.position = waypoint.position;
+                    Host.Step(3);
+                }
+            Assert.True(race.Success);
+            Assert.Equal(0, race.leaderboard.IndexOf(race.playerCar));
+            Assert.Equal(race.reward, Find<PlayerMoney>().Money);
+            Assert.True(PlayerPrefs.GetFloat("city_race_best_time") > 0);
+            Assert.Equal("1", ui.GetComponentsInChildren<PlayerUI>().Single(r => r.name.text == GameState.Nickname).number.text);
+
+            ui.finishUI.GetComponentInChildren<Button>().onClick.Invoke();
+            Host.Step();
+            Assert.Same(own, game.CurrentCar.controller);
+            Assert.True(own.gameObject.activeSelf && game.CurrentCar.enterExit.isPlayerIn && gasoline.enabled);
+            Assert.Equal(0.4f, gasoline.gasoline, 2);
+            Assert.Empty(Object.FindObjectsOfType<RaceCar>());
+        }
+
+        static GameController LoadCity()
+        {
+            GameState.DefaultCar = "sedan";
+            Load(GameHost.Scenes.CityScene);
+            return Find<GameController>();
+        }
+
+        static T Mission<T>(string id) where T : Mission
+        {
+            return Object.FindObjectsOfType<T>().First(m => m.missionID == id);
+        }
+
+        static void StartAt(Mission mission, Transform who)
+        {
+            who.position = mission.transform.position + Vector3.back * 30;
+            Host.Step(2);
+            who.position = mission.transform.position;
+            Host.Step(2);
+            mission.ui.enterUI.GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.True(mission.Started);
+        }
+
+        static void Walk(GameController game, Vector3 to)
+        {
+            game.player.transform.position = to;
+            Host.Run(1);
+        }
+
+        static void OpenTrunk(GameController game)
+        {
+            var parts = game.CurrentCar.behaviour.GetComponentsInChildren<CarPart>();
+            parts.First(p => p.type == CarPartType.TRUNK).GetComponent<InteractiveCarPart>().Interact();
+            Host.Run(1);
+            Assert.True(game.CurrentCar.behaviour.IsCarPartOpened(CarPartType.TRUNK));
+        }
+
+        static void Drive(GameController game, Transform to)
+        {
+            if (!game.IsPlayerInCar)
+                GlobalEvents.OnPlayerInCarStateChanged(true, game.CurrentCar.enterExit);
+            game.CurrentCar.controller.transform.position = to.position;
+            Host.Step(3);
+        }
+    }
+}
