@@ -157,7 +157,7 @@ public abstract class BaseRace : Mission
             w.gameObject.SetActive((i == currentWaypoint || i == (currentWaypoint + 1) % raceWaypoints.Length) && CurrentStage == Stage.PLAYING);
         }
 
-        if (CurrentStage != Stage.PLAYING)
+        if (CurrentStage != Stage.PLAYING || Finished)
             return;
 
         if ((currentWaypoint == raceWaypoints.Length - 2 || currentWaypoint == raceWaypoints.Length - 1) && playerCar.GetComponent<RCC_AICarController>().lap >= laps)

@@ -18,7 +18,7 @@ namespace Tests
             StartAt(cargo, game.player.transform);
 
             boxes[0].Interact();
-            Assert.Equal("Open the trunk first.", Find<UIPopup>().message.text);
+            Assert.Equal("Open the trunk first.", PopupText());
             Assert.Equal(0, cargo.CapturedObjects);
 
             OpenTrunk(game);
@@ -98,7 +98,7 @@ namespace Tests
             StartAt(delivery, game.player.transform);
             Walk(game, hitch.transform.position);
             hitch.OnInteract();
-            Assert.Equal("No car nearby.", Find<UIPopup>().message.text);
+            Assert.Equal("No car nearby.", PopupText());
             Assert.False(trailer.IsConnected);
 
             var states = new List<bool>();
@@ -224,6 +224,11 @@ namespace Tests
             Host.Step(2);
             mission.ui.enterUI.GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(mission.Started);
+        }
+
+        static string PopupText()
+        {
+            return Object.FindObjectsOfType<UIPopup>().Single(p => p.popupTransform.gameObject.activeSelf).message.text;
         }
 
         static void Walk(GameController game, Vector3 to)
