@@ -141,6 +141,8 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json)
         {
+            if (string.IsNullOrEmpty(json))
+                throw new ArgumentException("JSON parse error: the document is empty.");
             return JsonConvert.DeserializeObject<T>(json, settings);
         }
 
