@@ -46,6 +46,7 @@ public class GirlMission : Mission
         }
         
         EnableGirlColliders(false);
+        startTrigger.gameObject.SetActive(false);
     }
 
     private void Girl_onReachDestination(MissionHuman human)

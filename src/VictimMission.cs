@@ -82,6 +82,7 @@ public class VictimMission : Mission {
 
     protected override void OnMissionStart() {
         stage = MissionState.UNDEFINED;
+        UpdateTriggers();
         UpdateHumans();
         victim.onReachDestination += Victim_onReachDestination;
         playerTransform = gameController.CurrentCar.enterExit.isPlayerIn ? gameController.CurrentCar.enterExit.transform : gameController.player.transform;

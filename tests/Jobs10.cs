@@ -98,5 +98,117 @@ namespace Tests
             Assert.Equal(reward.ToString(), atm.ui.finalReward.text);
             Assert.True(atm.ui.finishUI.IsShown && !atm.Available);
         }
+
+        [Fact]
+        public void J24_HomelessGuy()
+        {
+            GameState.CharityBonus = 50;
+            Load(Scenes.CityScene);
+            var mission = Find<HomelessGuyMission>();
+            var hat = mission.hat.GetComponentInChildren<InteractiveThumb>(true);
+            mission.GetComponentInChildren<Homeless>().Hit(null, Game.player.gameObject);
+            Assert.True(hat.gameObject.activeSelf && mission.hat.GetComponent<CameraTarget>());
+            hat.OnInteract();
+            Assert.Equal(500, Find<PlayerMoney>().Money);
+            Assert.Equal(0f, GameState.CharityBonus);
+            Assert.True(!hat.gameObject.activeSelf && mission.ui.failUI.IsShown && !mission.Available);
+
+            PlayerPrefs.DeleteAll();
+            GameState.CharityBonus = 195;
+            Load(Scenes.CityScene);
+            mission = Find<HomelessGuyMission>();
+            hat = mission.hat.GetComponentInChildren<InteractiveThumb>(true);
+            var money = Find<PlayerMoney>();
+            MoveTo(Game.player, mission.transform.position);
+            Assert.Equal("100", mission.ui.reward.text);
+            Click(mission.ui.enterUI, "Start");
+            Assert.False(mission.Finished);
+            money.AddMoney(150);
+            Click(mission.ui.enterUI, "Start");
+            Assert.Equal(50, money.Money);
+            Assert.Equal(200f, GameState.CharityBonus);
+            Assert.True(mission.ui.finishUI.IsShown);
+            mission.GetComponentInChildren<Homeless>().Hit(null, Game.player.gameObject);
+            Assert.False(hat.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J25_GirlTaxi()
+        {
+            Load(Scenes.CityScene);
+            var mission = Find<GirlMission>();
+            var car = Game.CurrentCar;
+            var girl = mission.girlStart.GetComponentInChildren<MissionHuman>();
+            GlobalEvents.OnPlayerInCarStateChanged(true, car.enterExit);
+            MoveTo(car.controller, mission.startTrigger.position);
+            Assert.Equal("200", mission.ui.reward.text);
+            Game.OnHornEnabled(true);
+            Assert.True(mission.Started);
+
+            Host.Run(3f);
+            Assert.Same(car.controller.GetComponentInChildren<GirlSitPlace>().transform, girl.transform.parent);
+            Assert.Equal(2, girl.GetComponent<Animator>().GetInteger("stage"));
+            Assert.True(mission.endTrigger.GetComponent<CameraTarget>());
+
+            var body = car.controller.GetComponent<Rigidbody>();
+            body.velocity = car.controller.transform.forward * 10;
+            MoveTo(car.controller, mission.endTrigger.position);
+            Assert.False(mission.Finished);
+            body.velocity = Vector3.zero;
+            Host.Step(2);
+            Assert.True(mission.Finished && mission.Success);
+            Assert.Equal(200, Find<PlayerMoney>().Money);
+            Assert.True(mission.ui.finishUI.IsShown);
+            Assert.Same(mission.girlEnd, girl.transform.parent);
+        }
+
+        [Fact]
+        public void J26_VictimMission()
+        {
+            PlayerPrefs.SetInt("victim_tutorial", 1);
+            Load(Scenes.CityScene);
+            var mission = Find<VictimMission>();
+            var car = Game.CurrentCar;
+            var money = Find<PlayerMoney>();
+            GlobalEvents.OnPlayerInCarStateChanged(true, car.enterExit);
+            mission.lockMinutesAfterComplete = 0;
+            MoveTo(car.controller, mission.transform.position);
+            Click(mission.ui.enterUI, "Start");
+            MoveTo(car.controller, mission.airportEndTrigger.position);
+            Assert.False(mission.Finished);
+
+            MoveTo(car.controller, mission.victim.transform.position + new Vector3(-4, 0, 0));
+            mission.bandits[0].Hit(null, Game.player.gameObject);
+            Assert.Equal(VictimMission.MissionState.HELP_VICTIM, mission.stage);
+            Host.Run(3f);
+            Assert.Same(car.controller.GetComponentInChildren<GirlSitPlace>().transform, mission.victim.transform.parent);
+            MoveTo(car.controller, mission.hucksterEndTrigger.position);
+            Assert.False(mission.Finished);
+            MoveTo(car.controller, mission.airportEndTrigger.position);
+            Assert.True(mission.Finished && mission.Success);
+            Assert.Equal(1000, money.Money);
+
+            Host.Run(1f);
+            MoveTo(car.controller, mission.transform.position);
+            Click(mission.ui.enterUI, "Start");
+            MoveTo(car.controller, mission.hucksterEndTrigger.position);
+            Assert.False(mission.Finished);
+            MoveTo(car.controller, mission.victim.transform.position + new Vector3(-4, 0, 0));
+            mission.victim.Hit(null, Game.player.gameObject);
+            Assert.Equal(VictimMission.MissionState.HELP_MAFIA, mission.stage);
+            var thumb = mission.victim.GetComponentInChildren<InteractiveThumb>();
+            thumb.OnInteract();
+            Assert.False(mission.deadVictim.gameObject.activeSelf);
+            car.behaviour.Get(CarPartType.TRUNK).GetComponent<InteractiveCarPart>().Interact();
+            Host.Run(1f);
+            thumb.OnInteract();
+            Assert.True(mission.deadVictim.gameObject.activeSelf && mission.deadVictim.GetComponentInParent<TrunkItem>());
+            MoveTo(car.controller, mission.airportEndTrigger.position);
+            Assert.False(mission.Finished);
+            MoveTo(car.controller, mission.hucksterEndTrigger.position);
+            Assert.True(mission.Finished && mission.Success);
+            Assert.Equal(1500, money.Money);
+            Assert.False(mission.deadVictim.GetComponentInParent<TrunkItem>());
+        }
     }
 }

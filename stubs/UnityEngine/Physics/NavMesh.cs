@@ -28,7 +28,7 @@ namespace UnityEngine.AI
         public bool isOnOffMeshLink => false;
         public bool isOnNavMesh => enabled && gameObject.activeInHierarchy;
         public NavMeshPathStatus pathStatus => NavMeshPathStatus.PathComplete;
-        public float remainingDistance => hasPath ? (destination - transform.position).magnitude : 0f;
+        public float remainingDistance => hasPath ? Math.Max((destination - transform.position).magnitude - 1e-3f, 0f) : 0f;
 
         public void SetDestination(Vector3 target)
         {
