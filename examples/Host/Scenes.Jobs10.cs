@@ -7,7 +7,7 @@ namespace GameHost
     {
         public const string GirlPrefab = "Missions/Girl";
 
-        static bool missionsRegistered;
+        static bool girlRegistered;
 
         static partial void CarParts10(GameObject car, string id)
         {
@@ -22,9 +22,9 @@ namespace GameHost
 
         static partial void CityParts10(GameObject game, GlobalEventsBehaviour events)
         {
-            if (!missionsRegistered)
+            if (!girlRegistered)
             {
-                missionsRegistered = true;
+                girlRegistered = true;
                 Host.RegisterPrefab(GirlPrefab, root =>
                 {
                     var girl = root.AddComponent<MissionHuman>();
@@ -44,8 +44,8 @@ namespace GameHost
             atm.type = Mission.Type.INSTANT;
             atm.missionID = "bankomat";
             atm.lockMinutesAfterComplete = 60;
-            MissionUIOf<MissionUI>(atm, canvas);
-            TriggerOf("Start", atm.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
+            MissionUIOf10<MissionUI>(atm, canvas);
+            TriggerOf10("Start", atm.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
             var sign = Add<MissionObject>("CashSign", atm.gameObject);
             sign.owner = atm;
             sign.type = MissionObject.MissionObjectType.DISABLE_OWNED;
@@ -60,11 +60,11 @@ namespace GameHost
             homeless.type = Mission.Type.INSTANT;
             homeless.missionID = "homeless";
             homeless.hatTargetTextId = "target_hat";
-            MissionUIOf<HomelessGuyUI>(homeless, canvas);
-            TriggerOf("Start", homeless.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
+            MissionUIOf10<HomelessGuyUI>(homeless, canvas);
+            TriggerOf10("Start", homeless.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
             homeless.hat = Go("Hat", homeless.gameObject).transform;
             homeless.hat.localPosition = new Vector3(0.6f, 0, 2);
-            MissionThumbOf("HatThumb", homeless.hat.gameObject, new Vector3(0, 0.3f, 0)).onClick.AddListener(homeless.OnHatInteracted);
+            ThumbOf10("HatThumb", homeless.hat.gameObject, new Vector3(0, 0.3f, 0)).onClick.AddListener(homeless.OnHatInteracted);
 
             var girl = Add<GirlMission>("GirlMission");
             girl.transform.position = new Vector3(-150, 0, 0);
@@ -73,10 +73,10 @@ namespace GameHost
             girl.destinationTargetTextId = "target_destination";
             girl.carLayer = 1 << CarLayer;
             girl.girlPrefabs = new[] { Resources.Load<GameObject>(GirlPrefab) };
-            MissionUIOf<MissionUI>(girl, canvas);
-            girl.startTrigger = TriggerOf("Activator", girl.gameObject, MissionTrigger.Type.ACTIVATOR, Vector3.zero, 1 << CarLayer).transform;
+            MissionUIOf10<MissionUI>(girl, canvas);
+            girl.startTrigger = TriggerOf10("Activator", girl.gameObject, MissionTrigger.Type.ACTIVATOR, Vector3.zero, 1 << CarLayer).transform;
             girl.startTrigger.gameObject.AddComponent<MeshRenderer>();
-            girl.endTrigger = TriggerOf("End", girl.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 2000), 1 << CarLayer).transform;
+            girl.endTrigger = TriggerOf10("End", girl.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 2000), 1 << CarLayer).transform;
             girl.endTrigger.gameObject.AddComponent<MeshRenderer>();
             girl.girlStart = Go("GirlStart", girl.gameObject).transform;
             girl.girlStart.localPosition = new Vector3(5, 0, 0);
@@ -94,25 +94,25 @@ namespace GameHost
             victim.messageTrunkFullId = "popup_trunk_full";
             victim.objectTargetTextId = "target_object";
             victim.destinationTargetTextId = "target_destination";
-            var victimUI = MissionUIOf<MissionUI>(victim, canvas);
+            var victimUI = MissionUIOf10<MissionUI>(victim, canvas);
             victim.firstTimeTutorial = Add<RectTransform>("Tutorial", victimUI.gameObject);
             ButtonOf("Go", victim.firstTimeTutorial.gameObject);
-            TriggerOf("Start", victim.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
-            victim.airportEndTrigger = TriggerOf("Airport", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 600), 1 << CarLayer).transform;
-            victim.hucksterEndTrigger = TriggerOf("Huckster", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(-100, 0, 600), 1 << CarLayer).transform;
-            victim.victim = HumanOf("Victim", victim.gameObject, new Vector3(5, 0, 5));
+            TriggerOf10("Start", victim.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
+            victim.airportEndTrigger = TriggerOf10("Airport", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 600), 1 << CarLayer).transform;
+            victim.hucksterEndTrigger = TriggerOf10("Huckster", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(-100, 0, 600), 1 << CarLayer).transform;
+            victim.victim = HumanOf10("Victim", victim.gameObject, new Vector3(5, 0, 5));
             victim.victim.walkable = true;
-            MissionThumbOf("Thumb", victim.victim.gameObject, new Vector3(0, 1, 0)).onClick.AddListener(victim.OnVictimCaptured);
+            ThumbOf10("Thumb", victim.victim.gameObject, new Vector3(0, 1, 0)).onClick.AddListener(victim.OnVictimCaptured);
             victim.deadVictim = Go("DeadVictim", victim.gameObject).transform;
             victim.deadVictim.localPosition = new Vector3(5, 0, 5);
-            victim.bandits = new[] { HumanOf("Bandit0", victim.gameObject, new Vector3(4, 0, 7)), HumanOf("Bandit1", victim.gameObject, new Vector3(6, 0, 7)) };
+            victim.bandits = new[] { HumanOf10("Bandit0", victim.gameObject, new Vector3(4, 0, 7)), HumanOf10("Bandit1", victim.gameObject, new Vector3(6, 0, 7)) };
             var banditCar = Add<MissionObject>("BanditCar", victim.gameObject);
             banditCar.transform.localPosition = new Vector3(5, 0, 10);
             banditCar.owner = victim;
             banditCar.type = MissionObject.MissionObjectType.ENABLE_OWNED;
         }
 
-        static T MissionUIOf<T>(Mission mission, GameObject canvas) where T : MissionUI
+        static T MissionUIOf10<T>(Mission mission, GameObject canvas) where T : MissionUI
         {
             var ui = Add<T>(mission.name + "UI", canvas);
             var go = ui.gameObject;
@@ -131,7 +131,7 @@ namespace GameHost
             return ui;
         }
 
-        static MissionTrigger TriggerOf(string name, GameObject mission, MissionTrigger.Type type, Vector3 position, int mask)
+        static MissionTrigger TriggerOf10(string name, GameObject mission, MissionTrigger.Type type, Vector3 position, int mask)
         {
             var go = Go(name, mission);
             go.transform.localPosition = position;
@@ -144,7 +144,7 @@ namespace GameHost
             return trigger;
         }
 
-        static InteractiveButtonThumb MissionThumbOf(string name, GameObject parent, Vector3 position)
+        static InteractiveButtonThumb ThumbOf10(string name, GameObject parent, Vector3 position)
         {
             var go = Go(name, parent);
             go.layer = InteractiveLayer;
@@ -152,7 +152,7 @@ namespace GameHost
             return go.AddComponent<InteractiveButtonThumb>();
         }
 
-        static MissionHuman HumanOf(string name, GameObject parent, Vector3 position)
+        static MissionHuman HumanOf10(string name, GameObject parent, Vector3 position)
         {
             var human = Add<MissionHuman>(name, parent);
             human.transform.localPosition = position;
