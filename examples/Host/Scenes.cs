@@ -303,6 +303,7 @@ namespace GameHost
             CarParts8(car, id);
             CarParts11(car, id);
             CarParts12(car, id);
+            CarParts14(car, id);
         }
 
         static void BuildMenuParts(GameObject canvas)
@@ -329,6 +330,7 @@ namespace GameHost
         static partial void CarParts8(GameObject car, string id);
         static partial void CarParts11(GameObject car, string id);
         static partial void CarParts12(GameObject car, string id);
+        static partial void CarParts14(GameObject car, string id);
         static partial void MenuParts8(GameObject canvas);
         static partial void MenuParts9(GameObject canvas);
         static partial void MenuParts13(GameObject canvas);

@@ -18,6 +18,7 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         bool playing, paused;
+        float shot;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -36,7 +37,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return playing; }
+            get { return playing || shot > 0f; }
         }
 
         public void Play()
@@ -62,11 +63,15 @@ namespace UnityEngine
         public void Stop()
         {
             playing = paused = false;
-            time = 0f;
+            time = shot = 0f;
         }
 
         public void PlayOneShot(AudioClip clip)
         {
+            if (clip != null && isActiveAndEnabled)
+            {
+                shot = Mathf.Max(shot, clip.length);
+            }
         }
 
         void OnEnable()
@@ -84,6 +89,7 @@ namespace UnityEngine
 
         void Update()
         {
+            shot -= Time.deltaTime;
             if (!playing)
             {
                 return;
