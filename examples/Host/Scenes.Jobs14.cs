@@ -269,6 +269,7 @@ namespace GameHost
             var zone = post.GetComponent<BoxCollider>();
             zone.center = new Vector3(0, 1, 0);
             zone.size = new Vector3(10, 3, 80);
+            zone.isTrigger = true;
             post.mask = 1 << CarLayer;
             post.carSpawn = Go("CarSpawn", post.gameObject).transform;
             post.carSpawn.localPosition = new Vector3(8, 0, 0);

@@ -4,6 +4,7 @@ using UnityEngine;
 public class RCC_EnterExitCar : MonoBehaviour
 {
     static RCC_EnterExitCar occupied;
+    static RCC_Camera carCamera;
 
     public bool isPlayerIn;
     public Transform getOutPosition;
@@ -12,6 +13,8 @@ public class RCC_EnterExitCar : MonoBehaviour
 
     void Awake()
     {
+        if (!carCamera)
+            carCamera = FindObjectOfType<RCC_Camera>();
         if (getOutPosition)
             return;
         getOutPosition = new GameObject("Get Out Pos").transform;
@@ -32,9 +35,11 @@ public class RCC_EnterExitCar : MonoBehaviour
         player.transform.localPosition = Vector3.zero;
         player.SetActive(false);
         SetPlayerIn(true);
-        var camera = FindObjectOfType<RCC_Camera>();
-        if (camera)
-            camera.playerCar = GetComponent<RCC_CarControllerV3>();
+        if (carCamera)
+        {
+            carCamera.gameObject.SetActive(true);
+            carCamera.playerCar = GetComponent<RCC_CarControllerV3>();
+        }
     }
 
     public void Exit()
@@ -42,6 +47,8 @@ public class RCC_EnterExitCar : MonoBehaviour
         SetPlayerIn(false);
         if (occupied == this)
             occupied = null;
+        if (carCamera)
+            carCamera.gameObject.SetActive(false);
         if (!player)
             return;
         player.transform.SetParent(null);
