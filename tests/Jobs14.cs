@@ -137,6 +137,122 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void J42_CityTrafficAndPedestrians()
+        {
+            Load(Scenes.CityScene);
+            var traffic = Find<TrafficController>();
+            var people = Find<CivilianController>();
+            var wrecks = new List<GameObject>();
+            var victims = new List<GameObject>();
+            GlobalEvents.GlobalDelegate<GameObject, GameObject> onWreck = (car, by) => wrecks.Add(car), onVictim = (man, by) => victims.Add(man);
+            GlobalEvents.onTrafficCarDestroyed += onWreck;
+            GlobalEvents.onCivilianDead += onVictim;
+            try
+            {
+                Host.Run(1f);
+                Assert.Equal(0, traffic.EntitysAroundCamera + people.EntitysAroundCamera);
+                Place(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
+                Host.Run(1.5f);
+                Assert.Equal(4, traffic.EntitysAroundCamera);
+                Assert.Equal(6, people.EntitysAroundCamera);
+                var cars = traffic.container.GetComponentsInChildren<TrafficCar>();
+                var walkers = people.container.GetComponentsInChildren<Civilian>();
+                var start = cars.Select(c => c.transform.position).ToArray();
+                var from = walkers.Select(w => w.transform.position).ToArray();
+                Host.Run(1f);
+                Assert.All(cars, c => Assert.True((c.transform.position - start[System.Array.IndexOf(cars, c)]).magnitude > 3));
+                Assert.NotEqual(from, walkers.Select(w => w.transform.position));
+
+                Ram(cars[0].transform);
+                var horn = cars[0].GetComponentInChildren<Horn>().source;
+                bool honked = false;
+                for (int i = 0; i < 5; i++, Host.Step())
+                    honked |= horn.isPlaying;
+                Assert.True(honked);
+                Assert.Contains(cars[0].gameObject, wrecks);
+                Assert.True(cars[0].IsCarDestroyed);
+
+                walkers[1].Hit(null, Player);
+                Ram(walkers[2].transform);
+                Assert.Contains(walkers[2].gameObject, victims);
+                Assert.True(walkers[1].IsKnockedOut && walkers[2].IsKnockedOut);
+                Assert.Equal(-1, walkers[2].GetComponentInChildren<Animator>().GetInteger("stage"));
+                Host.Run(2f);
+                Assert.False(cars[0].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
+
+                Host.Run(29f);
+                Assert.False(cars[0].IsCarDestroyed);
+                Assert.True(cars[0].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
+                Assert.False(walkers[1].IsKnockedOut || walkers[2].IsKnockedOut);
+
+                Place(Player, Scenes.DistrictPlace + new Vector3(0, 0, -400));
+                Host.Run(1f);
+                Assert.Equal(0, traffic.EntitysAroundCamera + people.EntitysAroundCamera);
+                Assert.DoesNotContain(cars, c => c.gameObject.activeSelf);
+                Assert.DoesNotContain(walkers, c => c.gameObject.activeSelf);
+            }
+            finally
+            {
+                GlobalEvents.onTrafficCarDestroyed -= onWreck;
+                GlobalEvents.onCivilianDead -= onVictim;
+            }
+        }
+
+        [Fact]
+        public void J43_MeleeWeapon()
+        {
+            Load(Scenes.CityScene);
+            var holder = Find<WeaponHolder>();
+            var ui = Find<WeaponUI>();
+            var thumb = Find<WeaponThumb>();
+            var bin = Find<Brokable>();
+            Assert.False(ui.ui.IsShown);
+
+            Named<Button>("Fists").onClick.Invoke();
+            Assert.Equal("fists", holder.weapon.id);
+            Assert.True(ui.ui.IsShown);
+            thumb.OnInteract();
+            Assert.Equal("bat", holder.weapon.id);
+            Assert.Equal(holder.weapon.fireIcon, ui.fireImage.sprite);
+            Assert.False(thumb.weapon.gameObject.activeSelf);
+            Assert.False(holder.GetComponentsInChildren<WeaponMeele>(true)[0].gameObject.activeSelf);
+
+            Place(Player, bin.transform.position + new Vector3(0, 0, -1.5f));
+            ButtonIn(ui.ui, "Fire").onClick.Invoke();
+            Assert.True(holder.weapon.GetComponentInChildren<Animator>().GetBool("fire"));
+            Host.Run(0.4f);
+            Assert.False(bin.IsBroken);
+            Host.Run(0.2f);
+            Assert.True(bin.IsBroken);
+            Assert.False(bin.gameObject.activeSelf);
+            Assert.All(bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(true), f => Assert.True(f.gameObject.activeSelf));
+
+            Place(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
+            Host.Run(1.5f);
+            var civilian = Find<Civilian>();
+            ui.OnFirePressed();
+            for (int i = 0; i < 30; i++, Host.Step())
+                Player.transform.SetPositionAndRotation(civilian.transform.position - civilian.transform.forward, civilian.transform.rotation);
+            Assert.True(civilian.IsKnockedOut);
+
+            thumb.OnInteract();
+            Assert.Null(holder.weapon);
+            Assert.False(ui.ui.IsShown);
+            Assert.True(thumb.weapon.gameObject.activeSelf);
+        }
+
+        // The player's car runs into the target at 10 m/s, then is parked far away.
+        static void Ram(Transform target)
+        {
+            var body = Car.GetComponent<Rigidbody>();
+            Car.transform.SetPositionAndRotation(target.position + Vector3.right * 1.2f, Quaternion.LookRotation(Vector3.left));
+            body.velocity = Vector3.left * 10;
+            Host.Step();
+            body.velocity = Vector3.zero;
+            Car.transform.position = new Vector3(-500, 0, -500);
+        }
+
         static Button ButtonIn(GUIGroup group, string name)
         {
             return group.GetComponentsInChildren<Button>(true).First(b => b.name == name);
