@@ -49,7 +49,7 @@ public class MusicPlayer : InteractiveObject
  	{
         if(source.clip) {
             source.Play();
-            StartCoroutine(PlayNext(source.clip.length - (clipStartedTime + playingTime)));
+            StartCoroutine(PlayNext(source.clip.length - playingTime));
         } else {
             // No clip has been chosen yet, so the first playlist track starts at once.
             StartCoroutine(PlayNext(0));

@@ -242,6 +242,66 @@ namespace Tests
             Assert.True(thumb.weapon.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void J44_MusicAndSound()
+        {
+            Load(Scenes.CityScene);
+            var music = StaticSoundManager.Instance;
+            Host.Step();
+            Assert.Equal(music.musicLoop[0], music.Audio.clip);
+            Assert.True(music.Audio.isPlaying);
+            music.PlayNext();
+            Assert.Equal(music.musicLoop[1], music.Audio.clip);
+            music.PlayNext();
+            Assert.Equal(music.musicLoop[0], music.Audio.clip);
+            music.Stop();
+            Assert.False(music.Audio.isPlaying);
+            Host.Step();
+            Assert.Equal(music.musicLoop[1], music.Audio.clip);
+            Assert.True(music.Audio.isPlaying);
+            Load(Scenes.CityScene);
+            Assert.Same(music, Find<StaticSoundManager>());
+            Assert.Single(Object.FindObjectsOfType<StaticSoundManager>());
+            Assert.Equal(music.musicLoop[0], music.Audio.clip);
+
+            var jukebox = Find<MusicPlayer>();
+            var source = jukebox.GetComponent<AudioSource>();
+            Place(Player, jukebox.transform.position + new Vector3(0, 0, -2));
+            Host.Run(0.5f);
+            var toggle = Find<InteractiveThumbToggle>().toggle;
+            toggle.isOn = true;
+            Host.Step(2);
+            Assert.Equal(jukebox.playlist[0], source.clip);
+            Assert.True(jukebox.IsPlaying);
+            Host.Run(1f);
+            Assert.Equal(jukebox.playlist[1], source.clip);
+            toggle.isOn = false;
+            Host.Run(0.5f);
+            Assert.False(source.isPlaying);
+            toggle.isOn = true;
+            Host.Run(0.5f);
+            Assert.Equal(jukebox.playlist[1], source.clip);
+            Assert.True(source.isPlaying);
+            Host.Run(0.5f);
+            Assert.Equal(jukebox.playlist[2], source.clip);
+
+            var fountain = Find<StaticAudioZone>();
+            Place(Player, fountain.transform.position + new Vector3(0, 0, -25));
+            Assert.Equal(0.4f, fountain.GetComponent<AudioSource>().volume, 3);
+            Place(Player, fountain.transform.position + new Vector3(0, 0, -4));
+            Assert.Equal(0.8f, fountain.GetComponent<AudioSource>().volume, 3);
+
+            var door = Car.GetComponentInChildren<InteractiveSound>();
+            door.GetComponent<InteractiveCarPart>().Interact();
+            Host.Step();
+            Assert.True(door.GetComponent<AudioSource>().isPlaying);
+            var siren = Find<PolicePost>().GetComponentInChildren<Horn>();
+            siren.PlayOnShot();
+            Assert.True(siren.source.isPlaying);
+            Host.Run(1.1f);
+            Assert.False(door.GetComponent<AudioSource>().isPlaying || siren.source.isPlaying);
+        }
+
         // The player's car runs into the target at 10 m/s, then is parked far away.
         static void Ram(Transform target)
         {
