@@ -302,6 +302,120 @@ namespace Tests
             Assert.False(door.GetComponent<AudioSource>().isPlaying || siren.source.isPlaying);
         }
 
+        [Fact]
+        public void J45_InteractiveWorldObjects()
+        {
+            Load(Scenes.CityScene);
+            var door = Find<InteractiveTransform>();
+            Place(Player, door.transform.position + new Vector3(0, -1, -2));
+            Host.Run(1f);
+            Assert.True(door.IsOpened);
+            Assert.Equal(new Vector3(1.2f, 1, 0), door.transform.localPosition);
+            Place(Player, door.transform.position + new Vector3(0, -1, -6));
+            Host.Run(1f);
+            Assert.False(door.IsOpened);
+            Assert.Equal(new Vector3(0, 1, 0), door.transform.localPosition);
+
+            var orbit = Find<MouseOrbitImproved>();
+            Assert.True(orbit.transform.eulerAngles.y > 5);
+            orbit.OnDrag(new PointerEventData { delta = Vector2.zero });
+            orbit.SetAngle(new Vector2(90, 30));
+            Host.Run(2f);
+            Assert.True(Vector3.Angle(orbit.transform.forward, Quaternion.Euler(30, 90, 0) * Vector3.forward) < 0.1f);
+            Assert.True((orbit.transform.position - orbit.target.position - orbit.transform.forward * -8).magnitude < 0.01f);
+            Host.Run(4f);
+            Assert.True(orbit.transform.eulerAngles.y > 91);
+            orbit.AutoRotate = false;
+            orbit.Reset();
+            Host.Run(2f);
+            Assert.True(Vector3.Angle(orbit.transform.forward, Quaternion.Euler(20, 0, 0) * Vector3.forward) < 0.1f);
+            var free = Find<FreeCamera>().transform;
+            var was = free.position;
+            Host.SetAxis("Vertical", 1);
+            Host.Run(1f);
+            Host.SetAxis("Vertical", 0);
+            Assert.Equal(10f, (free.position - was).magnitude, 1);
+
+            var bin = Find<Brokable>();
+            var fragments = bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(true);
+            bin.Hit(null, Player);
+            Host.Run(1f);
+            Assert.All(fragments, f => Assert.True(f.gameObject.activeSelf && !f.GetComponent<Rigidbody>()));
+            Host.Run(14f);
+            Assert.All(fragments, f => Assert.False(f.gameObject.activeSelf));
+            bin.Reset();
+            Assert.True(bin.gameObject.activeSelf && !bin.IsBroken);
+
+            var alarm = Find<AlarmSystem>();
+            var siren = alarm.GetComponentInChildren<AudioSource>();
+            alarm.IsOn = true;
+            var flashes = new HashSet<float>();
+            for (int i = 0; i < 30; i++, Host.Step())
+                flashes.Add(alarm.EmissionValue);
+            Assert.True(siren.isPlaying);
+            Assert.Equal(2, flashes.Count);
+
+            var lights = Find<StreetLightsController>();
+            var flare = lights.GetComponentsInChildren<StreetLightFlare>()[1];
+            Place(Player, Scenes.PlazaPlace + new Vector3(0, 0, -5));
+            Host.Step();
+            Assert.Equal(1 - (flare.transform.position - Player.transform.position).magnitude / 200, flare.flare.brightness, 3);
+            var lamp = flare.GetComponentInParent<Renderer>();
+            lamp.enabled = false;
+            Host.Step(2);
+            Assert.False(flare.flare.enabled);
+            lamp.enabled = true;
+            Host.Step(2);
+            Assert.True(flare.flare.enabled);
+            lights.enabled = false;
+            Assert.False(flare.gameObject.activeSelf);
+
+            var billboard = Find<BillboardObject>().transform;
+            Assert.Equal(1f, Vector3.Dot(billboard.forward, (Find<FPSController>().FPSCamera.transform.position - billboard.position).normalized), 3);
+            var blimp = Find<WaypointsMoveObject>().transform;
+            was = blimp.position;
+            Host.Run(2f);
+            Assert.True((blimp.position - was).magnitude > 1);
+
+            var fountain = Find<StaticAudioZone>().transform;
+            var jets = fountain.GetComponentsInChildren<AudioSource>(true).Last();
+            Place(Player, fountain.position);
+            Host.Step();
+            Assert.True(jets.isPlaying);
+            Host.Run(5f);
+            Assert.False(jets.gameObject.activeInHierarchy);
+            Place(Player, Scenes.LakePlace);
+            var splash = Find<TimedObjectDisabler>();
+            Assert.Equal(Player.transform.position, splash.transform.position);
+            Host.Run(1f);
+            Assert.False(splash.gameObject.activeSelf);
+
+            var blinker = Find<PoliceBlinker>().GetComponentsInChildren<LensFlare>(true);
+            Assert.Single(blinker, f => f.gameObject.activeSelf);
+            var on = blinker.First(f => f.gameObject.activeSelf);
+            Host.Run(0.25f);
+            Assert.False(on.gameObject.activeSelf);
+
+            Find<GlobalEventsBehaviour>().OnPlayerEnterCar(Car.GetComponent<RCC_EnterExitCar>());
+            var canvas = Find<CarCanvas>();
+            canvas.lightsToggle.isOn = true;
+            canvas.leftToggle.isOn = true;
+            var lamps = Car.GetComponentsInChildren<RCC_Light>().ToDictionary(l => l.name);
+            var left = new HashSet<float>();
+            var right = new HashSet<float>();
+            for (int i = 0; i < 75; i++, Host.Step())
+            {
+                left.Add(lamps["IndicatorL"].LightIntencity);
+                right.Add(lamps["IndicatorR"].LightIntencity);
+            }
+            Assert.True(lamps["HeadLightL"].GetComponentInChildren<LensFlare>().brightness > 0.95f);
+            Assert.True(lamps["HeadLightR"].GetComponent<Light>().intensity > 0.95f);
+            Assert.Equal(0.4f, lamps["BrakeLight"].LightIntencity);
+            Assert.Equal(0f, lamps["ReverseLight"].LightIntencity);
+            Assert.Equal(new HashSet<float> { 0, 1 }, left);
+            Assert.Equal(new HashSet<float> { 0 }, right);
+        }
+
         // The player's car runs into the target at 10 m/s, then is parked far away.
         static void Ram(Transform target)
         {
