@@ -136,6 +136,7 @@ namespace GameHost
             var lid = AddPart(root, "FuelLid", CarPartType.GAS_TANK, false);
             root.GetComponent<Gasoline>().pistolPosition = lid.transform;
             BuildCarParts(root, id);
+            CarParts14(root, id);
         }
 
         static void Paint(RendererHolder holder, string material)
@@ -303,7 +304,6 @@ namespace GameHost
             CarParts8(car, id);
             CarParts11(car, id);
             CarParts12(car, id);
-            CarParts14(car, id);
         }
 
         static void BuildMenuParts(GameObject canvas)
@@ -330,7 +330,6 @@ namespace GameHost
         static partial void CarParts8(GameObject car, string id);
         static partial void CarParts11(GameObject car, string id);
         static partial void CarParts12(GameObject car, string id);
-        static partial void CarParts14(GameObject car, string id);
         static partial void MenuParts8(GameObject canvas);
         static partial void MenuParts9(GameObject canvas);
         static partial void MenuParts13(GameObject canvas);
@@ -342,5 +341,6 @@ namespace GameHost
         static partial void CityParts12(GameObject game, GlobalEventsBehaviour events);
         static partial void CityParts13(GameObject game, GlobalEventsBehaviour events);
         static partial void CityParts14(GameObject game, GlobalEventsBehaviour events);
+        static partial void CarParts14(GameObject car, string id);
     }
 }
