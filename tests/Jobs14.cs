@@ -206,7 +206,7 @@ namespace Tests
             var holder = Find<WeaponHolder>();
             var ui = Find<WeaponUI>();
             var thumb = Find<WeaponThumb>();
-            var bin = Find<Brokable>();
+            var bin = Named<Brokable>("PlazaBin");
             Assert.False(ui.ui.IsShown);
 
             Named<Button>("Fists").onClick.Invoke();
@@ -230,7 +230,7 @@ namespace Tests
 
             Place(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
             Host.Run(1.5f);
-            var civilian = Find<Civilian>();
+            var civilian = Find<CivilianController>().container.GetComponentInChildren<Civilian>();
             ui.OnFirePressed();
             for (int i = 0; i < 30; i++, Host.Step())
                 Player.transform.SetPositionAndRotation(civilian.transform.position - civilian.transform.forward, civilian.transform.rotation);
@@ -246,7 +246,7 @@ namespace Tests
         public void J44_MusicAndSound()
         {
             Load(Scenes.CityScene);
-            var music = StaticSoundManager.Instance;
+            var music = Named<StaticSoundManager>("Music");
             Host.Step();
             Assert.Equal(music.musicLoop[0], music.Audio.clip);
             Assert.True(music.Audio.isPlaying);
@@ -264,7 +264,7 @@ namespace Tests
             Assert.Single(Object.FindObjectsOfType<StaticSoundManager>());
             Assert.Equal(music.musicLoop[0], music.Audio.clip);
 
-            var jukebox = Find<MusicPlayer>();
+            var jukebox = Named<MusicPlayer>("Jukebox");
             var source = jukebox.GetComponent<AudioSource>();
             Place(Player, jukebox.transform.position + new Vector3(0, 0, -2));
             Host.Run(0.5f);
@@ -285,7 +285,7 @@ namespace Tests
             Host.Run(0.5f);
             Assert.Equal(jukebox.playlist[2], source.clip);
 
-            var fountain = Find<StaticAudioZone>();
+            var fountain = Named<StaticAudioZone>("Fountain");
             Place(Player, fountain.transform.position + new Vector3(0, 0, -25));
             Assert.Equal(0.4f, fountain.GetComponent<AudioSource>().volume, 3);
             Place(Player, fountain.transform.position + new Vector3(0, 0, -4));
@@ -306,7 +306,7 @@ namespace Tests
         public void J45_InteractiveWorldObjects()
         {
             Load(Scenes.CityScene);
-            var door = Find<InteractiveTransform>();
+            var door = Named<InteractiveTransform>("ShopDoor");
             Place(Player, door.transform.position + new Vector3(0, -1, -2));
             Host.Run(1f);
             Assert.True(door.IsOpened);
@@ -316,7 +316,7 @@ namespace Tests
             Assert.False(door.IsOpened);
             Assert.Equal(new Vector3(0, 1, 0), door.transform.localPosition);
 
-            var orbit = Find<MouseOrbitImproved>();
+            var orbit = Named<MouseOrbitImproved>("PlazaCamera");
             Assert.True(orbit.transform.eulerAngles.y > 5);
             orbit.OnDrag(new PointerEventData { delta = Vector2.zero });
             orbit.SetAngle(new Vector2(90, 30));
@@ -329,14 +329,14 @@ namespace Tests
             orbit.Reset();
             Host.Run(2f);
             Assert.True(Vector3.Angle(orbit.transform.forward, Quaternion.Euler(20, 0, 0) * Vector3.forward) < 0.1f);
-            var free = Find<FreeCamera>().transform;
+            var free = Named<FreeCamera>("PlazaFreeCamera").transform;
             var was = free.position;
             Host.SetAxis("Vertical", 1);
             Host.Run(1f);
             Host.SetAxis("Vertical", 0);
             Assert.Equal(10f, (free.position - was).magnitude, 1);
 
-            var bin = Find<Brokable>();
+            var bin = Named<Brokable>("PlazaBin");
             var fragments = bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(true);
             bin.Hit(null, Player);
             Host.Run(1f);
@@ -346,7 +346,7 @@ namespace Tests
             bin.Reset();
             Assert.True(bin.gameObject.activeSelf && !bin.IsBroken);
 
-            var alarm = Find<AlarmSystem>();
+            var alarm = Named<AlarmSystem>("PlazaBank");
             var siren = alarm.GetComponentInChildren<AudioSource>();
             alarm.IsOn = true;
             var flashes = new HashSet<float>();
@@ -355,7 +355,7 @@ namespace Tests
             Assert.True(siren.isPlaying);
             Assert.Equal(2, flashes.Count);
 
-            var lights = Find<StreetLightsController>();
+            var lights = Named<StreetLightsController>("PlazaLights");
             var flare = lights.GetComponentsInChildren<StreetLightFlare>()[1];
             Place(Player, Scenes.PlazaPlace + new Vector3(0, 0, -5));
             Host.Step();
@@ -370,14 +370,14 @@ namespace Tests
             lights.enabled = false;
             Assert.False(flare.gameObject.activeSelf);
 
-            var billboard = Find<BillboardObject>().transform;
+            var billboard = Named<BillboardObject>("PlazaBillboard").transform;
             Assert.Equal(1f, Vector3.Dot(billboard.forward, (Find<FPSController>().FPSCamera.transform.position - billboard.position).normalized), 3);
-            var blimp = Find<WaypointsMoveObject>().transform;
+            var blimp = Named<WaypointsMoveObject>("Blimp").transform;
             was = blimp.position;
             Host.Run(2f);
             Assert.True((blimp.position - was).magnitude > 1);
 
-            var fountain = Find<StaticAudioZone>().transform;
+            var fountain = Named<StaticAudioZone>("Fountain").transform;
             var jets = fountain.GetComponentsInChildren<AudioSource>(true).Last();
             Place(Player, fountain.position);
             Host.Step();
@@ -385,12 +385,12 @@ namespace Tests
             Host.Run(5f);
             Assert.False(jets.gameObject.activeInHierarchy);
             Place(Player, Scenes.LakePlace);
-            var splash = Find<TimedObjectDisabler>();
+            var splash = Named<TimedObjectDisabler>("LakeSplash");
             Assert.Equal(Player.transform.position, splash.transform.position);
             Host.Run(1f);
             Assert.False(splash.gameObject.activeSelf);
 
-            var blinker = Find<PoliceBlinker>().GetComponentsInChildren<LensFlare>(true);
+            var blinker = Find<PolicePost>().GetComponentInChildren<PoliceBlinker>().GetComponentsInChildren<LensFlare>(true);
             Assert.Single(blinker, f => f.gameObject.activeSelf);
             var on = blinker.First(f => f.gameObject.activeSelf);
             Host.Run(0.25f);

@@ -235,7 +235,7 @@ namespace GameHost
             under.AddComponent<DrowningTrigger>().type = DrowningTrigger.Type.UnderWater;
             RendererOf("Water", lake.gameObject, "Materials/Water").gameObject.AddComponent<WaterScript>();
 
-            var splash = Go("Splash", lake.gameObject, false);
+            var splash = Go("LakeSplash", lake.gameObject, false);
             SoundOf(splash, "Audio/Splash", true);
             splash.AddComponent<TimedObjectDisabler>().time = 1;
             surface.AddComponent<ColliderEventTrigger>().onEnter.AddListener(c =>
@@ -393,31 +393,31 @@ namespace GameHost
         static void BuildPlaza(FPSController fps, Transform fountain)
         {
             var shop = At(Go("Shop"), PlazaPlace + new Vector3(-10, 0, 10));
-            var door = Add<InteractiveTransform>("Door", shop);
+            var door = Add<InteractiveTransform>("ShopDoor", shop);
             door.transform.localPosition = new Vector3(0, 1, 0);
             door.moveOnInteract = true;
             door.targetLocalPosition = new Vector3(1.2f, 1, 0);
             door.time = 0.5f;
-            var sensor = Go("DoorSensor", shop);
+            var sensor = Go("ShopDoorSensor", shop);
             BoxOf(sensor, new Vector3(0, 1, -2), new Vector3(4, 2, 4), true);
             var opener = sensor.AddComponent<InteractiveTransformOpener>();
             opener.transforms = new[] { door };
             opener.mask = (1 << PlayerLayer) | (1 << CarLayer);
 
-            var bin = At(Go("Bin"), PlazaPlace + new Vector3(0, 0, -10));
+            var bin = At(Go("PlazaBin"), PlazaPlace + new Vector3(0, 0, -10));
             BoxOf(bin, new Vector3(0, 0.5f, 0), new Vector3(0.8f, 0.8f, 0.8f));
             var brokable = bin.AddComponent<Brokable>();
             brokable.clip = Resources.Load<AudioClip>("Audio/Crash");
             brokable.audio = SoundOf(Go("CrashSound", bin), "Audio/Crash", false);
-            brokable.fragmentsContainer = At(Go("BinFragments"), bin.transform.position).transform;
+            brokable.fragmentsContainer = At(Go("PlazaBinFragments"), bin.transform.position).transform;
             for (int i = 0; i < 3; i++)
                 Add<BrokenFragment>("Fragment" + i, brokable.fragmentsContainer.gameObject).transform.localPosition = new Vector3(i * 0.2f - 0.2f, 0.4f, 0);
 
-            var bank = At(Add<AlarmSystem>("Bank"), PlazaPlace + new Vector3(-20, 0, -10));
+            var bank = At(Add<AlarmSystem>("PlazaBank"), PlazaPlace + new Vector3(-20, 0, -10));
             SoundOf(Go("Siren", bank.gameObject), "Audio/Alarm", true);
             Paint(Add<AlarmRenderer>("AlarmLamp", bank.gameObject), "Materials/AlarmLamp");
 
-            var lights = At(Add<StreetLightsController>("StreetLights"), PlazaPlace);
+            var lights = At(Add<StreetLightsController>("PlazaLights"), PlazaPlace);
             lights.color = new Color(1, 0.8f, 0.5f, 1);
             for (int i = 0; i < 3; i++)
             {
@@ -433,11 +433,11 @@ namespace GameHost
             mouseOrbit.target = fountain;
             mouseOrbit.distance = 8;
             mouseOrbit.speed = 20;
-            var free = At(Add<Camera>("FreeCamera"), PlazaPlace + new Vector3(0, 20, -30));
+            var free = At(Add<Camera>("PlazaFreeCamera"), PlazaPlace + new Vector3(0, 20, -30));
             free.enabled = false;
             free.gameObject.AddComponent<FreeCamera>();
 
-            var billboard = At(Add<BillboardObject>("Billboard"), PlazaPlace + new Vector3(15, 4, 0));
+            var billboard = At(Add<BillboardObject>("PlazaBillboard"), PlazaPlace + new Vector3(15, 4, 0));
             billboard.lookTransform = fps.FPSCamera.transform;
             RendererOf("Poster", billboard.gameObject, "Materials/Poster");
 
