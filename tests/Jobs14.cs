@@ -8,12 +8,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class Jobs14 : GameTest, System.IDisposable
+    public class Jobs14 : GameTest
     {
-        readonly System.IO.StringWriter log = new System.IO.StringWriter();
-        public Jobs14() { System.Console.SetOut(log); }
-        public void Dispose() { System.IO.File.AppendAllText("/tmp/j14.log", log.ToString()); }
-
         static GameObject Player
         {
             get { return Find<GameController>().player.gameObject; }
@@ -200,7 +196,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J43_MeleeWeapon()
+        public void J43_MeleeWeaponAndHittableThings()
         {
             Load(Scenes.CityScene);
             var holder = Find<WeaponHolder>();
