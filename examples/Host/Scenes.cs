@@ -136,6 +136,7 @@ namespace GameHost
             var lid = AddPart(root, "FuelLid", CarPartType.GAS_TANK, false);
             root.GetComponent<Gasoline>().pistolPosition = lid.transform;
             BuildCarParts(root, id);
+            CarParts14(root, id);
         }
 
         static void Paint(RendererHolder holder, string material)
@@ -342,5 +343,6 @@ namespace GameHost
         static partial void CityParts12(GameObject game, GlobalEventsBehaviour events);
         static partial void CityParts13(GameObject game, GlobalEventsBehaviour events);
         static partial void CityParts14(GameObject game, GlobalEventsBehaviour events);
+        static partial void CarParts14(GameObject car, string id);
     }
 }
