@@ -28,9 +28,9 @@ namespace GameHost
             foreach (var car in Cars)
             {
                 string id = car.ToLowerInvariant();
-                Host.RegisterPrefab("Cars/" + car, root => BuildCar(root, id));
-                Host.RegisterPrefab("Cars/" + car + "Garage", root => BuildCar(root, id));
-                Host.RegisterPrefab("Cars/" + car + "AI", root => BuildCar(root, id));
+                Host.RegisterPrefab("Cars/" + car, root => BuildCar(root, id, true));
+                Host.RegisterPrefab("Cars/" + car + "Garage", root => BuildCar(root, id, false));
+                Host.RegisterPrefab("Cars/" + car + "AI", root => BuildCar(root, id, false));
             }
             Host.RegisterPrefab("Wheels/Stock", BuildWheel);
             Host.RegisterPrefab("Wheels/Sport", BuildWheel);
@@ -86,7 +86,8 @@ namespace GameHost
 
         // Prefabs
 
-        static void BuildCar(GameObject root, string id)
+        // Only the player's model keeps fuel and distance for its car id; the dealer and AI copies don't.
+        static void BuildCar(GameObject root, string id, bool player)
         {
             root.layer = CarLayer;
             var body = root.AddComponent<Rigidbody>();
@@ -99,8 +100,11 @@ namespace GameHost
             enterExit.getOutPosition = Go("GetOutPosition", root).transform;
             enterExit.getOutPosition.localPosition = new Vector3(-1.5f, 0, 0.5f);
             root.AddComponent<CarBehaviour>();
-            root.AddComponent<Gasoline>();
-            root.AddComponent<Odometer>().carId = id;
+            if (player)
+            {
+                root.AddComponent<Gasoline>();
+                root.AddComponent<Odometer>().carId = id;
+            }
             root.AddComponent<TuningController>().carId = id;
             var names = new[] { "FL", "FR", "RL", "RR" };
             var colliders = new RCC_WheelCollider[4];
@@ -134,7 +138,8 @@ namespace GameHost
             AddPart(root, "Hood", CarPartType.HOOD, false);
             AddPart(root, "Trunk", CarPartType.TRUNK, false);
             var lid = AddPart(root, "FuelLid", CarPartType.GAS_TANK, false);
-            root.GetComponent<Gasoline>().pistolPosition = lid.transform;
+            if (player)
+                root.GetComponent<Gasoline>().pistolPosition = lid.transform;
             BuildCarParts(root, id);
             CarParts14(root, id);
         }
