@@ -1,17 +1,11 @@
 /*
- * The game's data on a Photon player, kept in the player's custom properties. Values set here are
- * read back at once and reach the properties on Save.
+ * The game's data on a Photon player, kept in the player's custom properties. Values set here
+ * reach the properties on Save.
  */
 using ExitGames.Client.Photon;
 
 public class PhotonPlayerHolder
 {
-    const string NICKNAME = "nickname";
-    const string GOOGLE_PLAY_ID = "google_play_id";
-    const string CAR = "car";
-    const string TUNING_STATE = "tuning_state";
-    const string PASSED_DISTANCE = "passed_distance";
-
     Hashtable changes = new Hashtable();
 
     PhotonPlayerHolder(PhotonPlayer player)
@@ -26,37 +20,26 @@ public class PhotonPlayerHolder
 
     public PhotonPlayer Player { get; private set; }
 
-    public string Nickname { get { return Get(NICKNAME) as string; } set { changes[NICKNAME] = value; } }
+    public string Nickname { get { return Get("nickname") as string; } set { changes["nickname"] = value; } }
 
-    public string GooglePlayID { get { return Get(GOOGLE_PLAY_ID) as string; } set { changes[GOOGLE_PLAY_ID] = value; } }
+    public string GooglePlayID { get { return Get("google_play_id") as string; } set { changes["google_play_id"] = value; } }
 
-    public string Car { get { return Get(CAR) as string; } set { changes[CAR] = value; } }
+    public string Car { set { changes["car"] = value; } }
 
-    public string TuningState { get { return Get(TUNING_STATE) as string; } set { changes[TUNING_STATE] = value; } }
+    public string TuningState { get { return Get("tuning_state") as string; } set { changes["tuning_state"] = value; } }
 
-    public float PassedDistance
-    {
-        get
-        {
-            object value = Get(PASSED_DISTANCE);
-            return value is float ? (float)value : 0f;
-        }
-        set { changes[PASSED_DISTANCE] = value; }
-    }
+    public float PassedDistance { get { return Get("passed_distance") as float? ?? 0f; } set { changes["passed_distance"] = value; } }
 
     public void Save()
     {
-        Hashtable saved = changes;
+        Player.SetCustomProperties(changes);
         changes = new Hashtable();
-        Player.SetCustomProperties(saved);
     }
 
     object Get(string key)
     {
-        if (changes.ContainsKey(key))
-        {
-            return changes[key];
-        }
-        return Player.CustomProperties != null && Player.CustomProperties.ContainsKey(key) ? Player.CustomProperties[key] : null;
+        object value;
+        Player.CustomProperties.TryGetValue(key, out value);
+        return value;
     }
 }

@@ -3,15 +3,8 @@
  */
 public class PhotonRoomHolder
 {
-    PhotonRoomHolder(Room room)
-    {
-        Room = room;
-    }
-
     public static PhotonRoomHolder With(Room room)
     {
-        return room != null ? new PhotonRoomHolder(room) : null;
+        return room != null ? new PhotonRoomHolder() : null;
     }
-
-    public Room Room { get; private set; }
 }

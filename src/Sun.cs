@@ -7,7 +7,6 @@ using UnityEngine;
 public class Sun : MonoBehaviour
 {
     public float dayLength = 600f;
-    public float maxIntensity = 1f;
 
     Light sunLight;
 
@@ -21,7 +20,7 @@ public class Sun : MonoBehaviour
         transform.Rotate(new Vector3(360f * Time.deltaTime / dayLength, 0f, 0f));
         if (sunLight)
         {
-            sunLight.intensity = maxIntensity * Mathf.Clamp01(-transform.forward.y);
+            sunLight.intensity = Mathf.Clamp01(-transform.forward.y);
         }
     }
 }

@@ -11,12 +11,7 @@ public class TutorialStage : MonoBehaviour
     public event StageDelegate onActivate;
     public event StageDelegate onComplete;
 
-    public StageEvents events = new StageEvents();
-
-    void Awake()
-    {
-        events.init.Invoke();
-    }
+    public StageEvents events;
 
     public void Activate()
     {
@@ -40,7 +35,7 @@ public class TutorialStage : MonoBehaviour
 [System.Serializable]
 public class StageEvents
 {
-    public UnityEvent init = new UnityEvent();
-    public UnityEvent activate = new UnityEvent();
-    public UnityEvent complete = new UnityEvent();
+    public UnityEvent init;
+    public UnityEvent activate;
+    public UnityEvent complete;
 }

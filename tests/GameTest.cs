@@ -1,3 +1,4 @@
+using System.Linq;
 using GameHost;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -26,6 +27,37 @@ namespace Tests
         protected static T Find<T>() where T : Object
         {
             return Object.FindObjectOfType<T>();
+        }
+
+        protected static GameController Game
+        {
+            get { return Find<GameController>(); }
+        }
+
+        protected static RCC_CarControllerV3 CurrentCar
+        {
+            get { return Game.CurrentCar.controller; }
+        }
+
+        protected static T Named<T>(string name, Component root = null) where T : Component
+        {
+            return (root ? root.GetComponentsInChildren<T>() : Object.FindObjectsOfType<T>()).FirstOrDefault(c => c.name == name);
+        }
+
+        protected static UnityEngine.UI.Button Button(Component parent, string name)
+        {
+            return parent.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(b => b.name == name);
+        }
+
+        protected static void Click(Component parent, string button)
+        {
+            Button(parent, button).onClick.Invoke();
+        }
+
+        protected static void MoveTo(Component who, Vector3 position)
+        {
+            who.transform.position = position;
+            Host.Step(2);
         }
     }
 }

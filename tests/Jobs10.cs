@@ -9,19 +9,6 @@ namespace Tests
 {
     public class Jobs10 : GameTest
     {
-        static GameController Game { get { return Find<GameController>(); } }
-
-        static void MoveTo(Component who, Vector3 position)
-        {
-            who.transform.position = position;
-            Host.Step(2);
-        }
-
-        static void Click(GUIGroup group, string button)
-        {
-            Array.Find(group.GetComponentsInChildren<Button>(), b => b.name == button).onClick.Invoke();
-        }
-
         [Fact]
         public void J22_MissionFlow()
         {

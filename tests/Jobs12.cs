@@ -2,7 +2,6 @@ using System.Linq;
 using ExitGames.Client.Photon;
 using GameHost;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -188,16 +187,6 @@ namespace Tests
         {
             GameState.DefaultCar = "sedan";
             Load(Scenes.CityScene);
-        }
-
-        protected static GameController Game
-        {
-            get { return Find<GameController>(); }
-        }
-
-        protected static Button Button(Component parent, string name)
-        {
-            return parent.GetComponentsInChildren<Button>(true).First(b => b.name == name);
         }
 
         protected static GameObject Child(GameObject root, string name)

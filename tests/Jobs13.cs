@@ -52,11 +52,6 @@ namespace Tests
             return button;
         }
 
-        static GameObject Named(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-        }
-
         static int[] Shown()
         {
             return new[] { Advertisement.shown, AdColony.shown, Chartboost.shown };
@@ -123,8 +118,8 @@ namespace Tests
 
             Settings.market = Market.Amazon;
             Load(Scenes.MenuScene);
-            Assert.Null(Named("MoreGames"));
-            Assert.Null(Named("PlayGamesButtons"));
+            Assert.Null(Named<Button>("MoreGames"));
+            Assert.Null(Named<PlayGamesInstanceHelper>("PlayGamesButtons"));
             Click("AllGames");
             Assert.Equal(Settings.pubLinkAmazon, Host.OpenedUrls.Last());
         }
@@ -146,7 +141,7 @@ namespace Tests
             Assert.True(AdsSettingsV2.AdsEnabled);
             Assert.Empty(Analytics.events);
 
-            var iap = Named("money_22500").GetComponent<IAPButton>();
+            var iap = Named<IAPButton>("money_22500");
             ShopBehaviour.ShowPurchaseLoader();
             Assert.True(shop.purchaseLoader.IsShown);
             iap.onPurchaseComplete.Invoke(new Product("money_22500", 1.99m, "USD", "T-1"));
@@ -247,18 +242,18 @@ namespace Tests
             Load(Scenes.MenuScene);
             Click("RateUs");
             var stars = Find<RatingBar>().GetComponentsInChildren<Toggle>();
-            Assert.Null(Named("Rate"));
+            Assert.Null(Named<Button>("Rate"));
             stars[3].isOn = true;
             Assert.Equal(4, stars.Count(s => s.isOn));
-            Assert.Null(Named("Email"));
+            Assert.Null(Named<Button>("Email"));
             Click("Rate");
             stars[1].isOn = false;
             Assert.Equal(2, stars.Count(s => s.isOn));
-            Assert.Null(Named("Rate"));
+            Assert.Null(Named<Button>("Rate"));
             Click("Email");
             Click("Share");
             Click("Game1");
-            Assert.False(Named("Content").transform.GetChild(2).gameObject.activeSelf);
+            Assert.False(Named<ScrollRect>("MoreGamesList").content.GetChild(2).gameObject.activeSelf);
             Click("Community");
             Assert.Equal(new[]
             {
@@ -272,7 +267,7 @@ namespace Tests
             Assert.Contains(AndroidJavaObject.recordedCalls, c => c.EndsWith("currentActivity.startActivity(android.content.Intent.createChooser)"));
 
             Load(Scenes.CityScene);
-            var ui = Named("OnlineMissionUI").GetComponent<MissionUI>();
+            var ui = Named<MissionUI>("OnlineMissionUI");
             ui.enterDialog.Show();
             Click("Start");
             var field = Find<InputField>();

@@ -15,20 +15,10 @@ namespace Tests
             get { return Find<GameController>().player.gameObject; }
         }
 
-        static RCC_CarControllerV3 Car
-        {
-            get { return Find<GameController>().CurrentCar.controller; }
-        }
-
         static void Place(GameObject go, Vector3 position)
         {
             go.transform.SetPositionAndRotation(position, Quaternion.identity);
             Host.Step();
-        }
-
-        static T Named<T>(string name) where T : Component
-        {
-            return Object.FindObjectsOfType<T>().First(c => c.name == name);
         }
 
         [Fact]
@@ -42,7 +32,7 @@ namespace Tests
             GlobalEvents.onPlayerDrowned += onDrowned;
             try
             {
-                Place(Car.gameObject, Scenes.LakePlace + new Vector3(0, -3, 0));
+                Place(CurrentCar.gameObject, Scenes.LakePlace + new Vector3(0, -3, 0));
                 Assert.False(lake.IsPlayerDrowning);
 
                 Place(Player, Scenes.LakePlace + new Vector3(0, -3, 0));
@@ -87,7 +77,7 @@ namespace Tests
             GlobalEvents.onPlayerArrested += onArrested;
             try
             {
-                var car = Car;
+                var car = CurrentCar;
                 Find<GlobalEventsBehaviour>().OnPlayerEnterCar(car.GetComponent<RCC_EnterExitCar>());
                 money.AddMoney(150);
                 Place(car.gameObject, Scenes.PolicePlace + new Vector3(0, 0, -50));
@@ -106,7 +96,7 @@ namespace Tests
                 Assert.True(siren.isPlaying);
                 Assert.Equal(new[] { PolicePost.SPEED_LIMIT_REACHED }, arrests);
 
-                ButtonIn(ui.stopUI, "Pay").onClick.Invoke();
+                Button(ui.stopUI, "Pay").onClick.Invoke();
                 Host.Run(1f);
                 Assert.Equal(50, money.Money);
                 Assert.False(post.IsCarStopped);
@@ -118,11 +108,11 @@ namespace Tests
                 Assert.Equal(PolicePost.POLICEMAN_HIT, arrests.Last());
                 Assert.Equal("Assault on a police officer", ui.reasonText.text);
                 Assert.Equal("500", ui.priceText.text);
-                ButtonIn(ui.stopUI, "Pay").onClick.Invoke();
+                Button(ui.stopUI, "Pay").onClick.Invoke();
                 Assert.Equal(50, money.Money);
                 Assert.True(ShopBehaviour.Instance.gui.IsShown);
 
-                ButtonIn(ui.stopUI, "Surrender").onClick.Invoke();
+                Button(ui.stopUI, "Surrender").onClick.Invoke();
                 Host.Step(3);
                 Assert.True(post == null);
                 Assert.NotNull(Find<PolicePost>());
@@ -215,7 +205,7 @@ namespace Tests
             Assert.False(holder.GetComponentsInChildren<WeaponMeele>(true)[0].gameObject.activeSelf);
 
             Place(Player, bin.transform.position + new Vector3(0, 0, -1.5f));
-            ButtonIn(ui.ui, "Fire").onClick.Invoke();
+            Button(ui.ui, "Fire").onClick.Invoke();
             Assert.True(holder.weapon.GetComponentInChildren<Animator>().GetBool("fire"));
             Host.Run(0.4f);
             Assert.False(bin.IsBroken);
@@ -287,7 +277,7 @@ namespace Tests
             Place(Player, fountain.transform.position + new Vector3(0, 0, -4));
             Assert.Equal(0.8f, fountain.GetComponent<AudioSource>().volume, 3);
 
-            var door = Car.GetComponentInChildren<InteractiveSound>();
+            var door = CurrentCar.GetComponentInChildren<InteractiveSound>();
             door.GetComponent<InteractiveCarPart>().Interact();
             Host.Step();
             Assert.True(door.GetComponent<AudioSource>().isPlaying);
@@ -392,11 +382,11 @@ namespace Tests
             Host.Run(0.25f);
             Assert.False(on.gameObject.activeSelf);
 
-            Find<GlobalEventsBehaviour>().OnPlayerEnterCar(Car.GetComponent<RCC_EnterExitCar>());
+            Find<GlobalEventsBehaviour>().OnPlayerEnterCar(CurrentCar.GetComponent<RCC_EnterExitCar>());
             var canvas = Find<CarCanvas>();
             canvas.lightsToggle.isOn = true;
             canvas.leftToggle.isOn = true;
-            var lamps = Car.GetComponentsInChildren<RCC_Light>().ToDictionary(l => l.name);
+            var lamps = CurrentCar.GetComponentsInChildren<RCC_Light>().ToDictionary(l => l.name);
             var left = new HashSet<float>();
             var right = new HashSet<float>();
             for (int i = 0; i < 75; i++, Host.Step())
@@ -415,17 +405,12 @@ namespace Tests
         // The player's car runs into the target at 10 m/s, then is parked far away.
         static void Ram(Transform target)
         {
-            var body = Car.GetComponent<Rigidbody>();
-            Car.transform.SetPositionAndRotation(target.position + Vector3.right * 1.2f, Quaternion.LookRotation(Vector3.left));
+            var body = CurrentCar.GetComponent<Rigidbody>();
+            CurrentCar.transform.SetPositionAndRotation(target.position + Vector3.right * 1.2f, Quaternion.LookRotation(Vector3.left));
             body.velocity = Vector3.left * 10;
             Host.Step();
             body.velocity = Vector3.zero;
-            Car.transform.position = new Vector3(-500, 0, -500);
-        }
-
-        static Button ButtonIn(GUIGroup group, string name)
-        {
-            return group.GetComponentsInChildren<Button>(true).First(b => b.name == name);
+            CurrentCar.transform.position = new Vector3(-500, 0, -500);
         }
     }
 }

@@ -10,8 +10,6 @@ namespace Tests
 {
     public class Jobs7 : GameTest
     {
-        static GameController Game { get { return Find<GameController>(); } }
-
         static CarManager.Car Car { get { return Game.CurrentCar; } }
 
         static string Key(string format, string id)

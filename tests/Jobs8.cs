@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static GameHost.Scenes;
 
@@ -9,22 +8,6 @@ namespace Tests
 {
     public class Jobs8 : GameTest
     {
-        static RCC_CarControllerV3 CurrentCar
-        {
-            get { return Find<GameController>().CurrentCar.controller; }
-        }
-
-        static void Walk(Vector3 position)
-        {
-            Find<GameController>().player.transform.position = position;
-            Host.Step(2);
-        }
-
-        static void Click(Component parent, string button)
-        {
-            parent.GetComponentsInChildren<Button>().First(b => b.name == button).onClick.Invoke();
-        }
-
         [Fact]
         public void J07_RefuelAtGasStationAndPay()
         {
@@ -58,7 +41,7 @@ namespace Tests
             Assert.Same(lid.transform, station.pistol.parent);
             Assert.True((lid.transform.position - station.pistol.position).magnitude < 0.2f);
 
-            Walk(station.paymentPlaceCollider.transform.position);
+            MoveTo(Game.player, station.paymentPlaceCollider.transform.position);
             Assert.True(station.paymentDialog.gameObject.activeSelf);
             Click(station.paymentDialog, "Pay");
             Assert.True(ShopBehaviour.Instance.gui.IsShown);
@@ -119,7 +102,7 @@ namespace Tests
             var picked = new List<WorldPickupItem>();
             GlobalEvents.onWorldItemPickedUp += picked.Add;
             var item = Object.FindObjectsOfType<MoneyPickup>().Single(p => p.isStatic);
-            Walk(item.transform.position);
+            MoveTo(Game.player, item.transform.position);
             Assert.Equal(570, money.Money);
             Assert.Equal(new WorldPickupItem[] { item }, picked);
             Assert.False(item.gameObject.activeSelf);
@@ -127,9 +110,9 @@ namespace Tests
 
             var spawned = Find<WorldPickup>().GetComponentsInChildren<MoneyPickup>();
             Assert.Single(spawned);
-            Walk(spawned[0].transform.position);
-            Walk(Vector3.zero);
-            Walk(spawned[0].transform.position);
+            MoveTo(Game.player, spawned[0].transform.position);
+            MoveTo(Game.player, Vector3.zero);
+            MoveTo(Game.player, spawned[0].transform.position);
             GlobalEvents.onWorldItemPickedUp -= picked.Add;
             Assert.Equal(670, money.Money);
             Assert.Single(picked);
@@ -145,8 +128,8 @@ namespace Tests
         static DealerCarDialogUI EnterDealer(string id)
         {
             var place = Find<CarManager>().GetComponentsInChildren<DealerSpawnPlace>().First(p => p.state.id == id);
-            Walk(new Vector3(0, 0, 30));
-            Walk(place.transform.position);
+            MoveTo(Game.player, new Vector3(0, 0, 30));
+            MoveTo(Game.player, place.transform.position);
             return Find<DealerCarDialogUI>();
         }
 

@@ -13,11 +13,6 @@ namespace Tests
 {
     public class Jobs9 : GameTest
     {
-        static T Named<T>(string name, Component root = null) where T : Component
-        {
-            return (root ? root.GetComponentsInChildren<T>() : Object.FindObjectsOfType<T>()).First(c => c.name == name);
-        }
-
         static void Near(Vector3 expected, Vector3 actual)
         {
             Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);

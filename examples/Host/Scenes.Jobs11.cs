@@ -6,8 +6,6 @@ namespace GameHost
     // J27–J30: trunk cargo and wheels, jewelry robbery, trailer and ATM theft, single-player race.
     public static partial class Scenes
     {
-        const string Thumb11 = "UI/InteractiveThumb11";
-
         static partial void CarParts11(GameObject car, string id)
         {
             var trunk = Add<TrunkController>("TrunkCargo", car);
@@ -21,31 +19,8 @@ namespace GameHost
 
         static partial void CityParts11(GameObject game, GlobalEventsBehaviour events)
         {
-            Host.RegisterPrefab(Thumb11, BuildThumb11);
-            var carCamera = Object.FindObjectOfType<RCC_Camera>();
-            if (!carCamera.GetComponentInChildren<PlayerBehaviour>(true))
-            {
-                var inCar = Add<PlayerBehaviour>("InCarInteraction", carCamera.gameObject);
-                inCar.radius = 4;
-                inCar.interactiveLayer = 1 << InteractiveLayer;
-                inCar.carLayer = 1 << CarLayer;
-            }
-            if (!Object.FindObjectOfType<InteractiveCanvas>())
-            {
-                var canvas = Add<InteractiveCanvas>("InteractiveCanvas");
-                canvas.container = canvas.transform;
-                canvas.defaultPrefab = Resources.Load<GameObject>(Thumb11);
-            }
-            if (!Object.FindObjectOfType<UIPopup>())
-            {
-                var popup = Add<UIPopup>("Popup");
-                popup.popupTransform = Add<RectTransform>("Window", popup.gameObject);
-                popup.popupTransform.gameObject.AddComponent<TimedPopup>();
-                popup.title = Label("Title", popup.popupTransform.gameObject);
-                popup.message = Label("Message", popup.popupTransform.gameObject);
-            }
-
-            var ui = MissionUIOf11<MissionUI>("MissionCanvas11");
+            var canvas = Add<Canvas>("MissionCanvas11").gameObject;
+            var ui = MissionUIOf<MissionUI>("MissionUI11", canvas);
             ui.timerUI = Group("TimerUI", ui.mainUI.gameObject);
             ui.timer = Label("Timer", ui.timerUI.gameObject);
 
@@ -103,12 +78,12 @@ namespace GameHost
             atm.trailerTargetTextId = "target_trailer";
             atm.destinationTargetTextId = "target_destination";
 
-            BuildRace11();
+            BuildRace11(canvas);
         }
 
-        static void BuildRace11()
+        static void BuildRace11(GameObject canvas)
         {
-            var ui = MissionUIOf11<RaceUI>("RaceCanvas11");
+            var ui = MissionUIOf<RaceUI>("RaceUI11", canvas);
             ui.countdownUI = Group("Countdown", ui.gameObject);
             ui.countdownText = Label("CountdownText", ui.countdownUI.gameObject);
             ui.gameUI = Group("GameUI", ui.gameObject);
@@ -118,15 +93,7 @@ namespace GameHost
             ui.bestLapMillsText = Label("BestLapMills", ui.gameUI.gameObject);
             ui.lapText = Label("Lap", ui.gameUI.gameObject);
             ui.placeText = Label("Place", ui.gameUI.gameObject);
-            for (int i = 0; i < 3; i++)
-            {
-                var row = Add<PlayerUI>("Racer" + i, ui.gameUI.gameObject);
-                row.avatar = Add<Image>("Avatar", row.gameObject);
-                row.name = Label("Name", row.gameObject);
-                row.number = Label("Number", row.gameObject);
-                row.distance = Label("Distance", row.gameObject);
-                row.disconnected = Add<RectTransform>("Disconnected", row.gameObject);
-            }
+            PlayerRows(ui.gameUI.gameObject, 3, true);
 
             var race = MissionOf11<SinglePlayerRace>("Race", "city_race", 1400, ui);
             race.laps = 1;
@@ -150,28 +117,8 @@ namespace GameHost
                 checkpoint.transform.localPosition = corner;
                 checkpoint.arrow = Add<Image>("Arrow", checkpoint.gameObject);
                 checkpoint.finish = Add<Image>("Finish", checkpoint.gameObject);
-                var box = checkpoint.gameObject.AddComponent<BoxCollider>();
-                box.isTrigger = true;
-                box.size = new Vector3(12, 4, 2);
+                BoxOf(checkpoint.gameObject, Vector3.zero, new Vector3(12, 4, 2), true);
             }
-        }
-
-        static T MissionUIOf11<T>(string name) where T : MissionUI
-        {
-            var canvas = Add<Canvas>(name).gameObject;
-            var ui = canvas.AddComponent<T>();
-            ui.enterDialog = Group("EnterDialog", canvas, false);
-            ui.enterUI = Group("EnterUI", ui.enterDialog.gameObject);
-            ui.reward = Label("Reward", ui.enterUI.gameObject);
-            ButtonOf("Start", ui.enterUI.gameObject).onClick.AddListener(ui.OnStartMission);
-            ui.enterTimerUI = Group("EnterTimerUI", ui.enterDialog.gameObject);
-            ui.lockTimerText = Label("LockTimer", ui.enterTimerUI.gameObject);
-            ui.mainUI = Group("MainUI", canvas, false);
-            ButtonOf("Exit", ui.mainUI.gameObject).onClick.AddListener(ui.OnExitMission);
-            ui.finishUI = Group("FinishUI", canvas, false);
-            ui.finalReward = Label("FinalReward", ui.finishUI.gameObject);
-            ui.failUI = Group("FailUI", canvas, false);
-            return ui;
         }
 
         static T MissionOf11<T>(string name, string id, float x, MissionUI ui) where T : Mission
@@ -181,9 +128,10 @@ namespace GameHost
             mission.missionID = id;
             mission.missionName = name;
             mission.ui = ui;
-            MissionTrigger11(mission, MissionTrigger.Type.START, Vector3.zero);
+            int mask = (1 << CarLayer) | (1 << PlayerLayer);
+            MissionTriggerOf("StartTrigger", mission.gameObject, MissionTrigger.Type.START, Vector3.zero, mask);
             if (!(mission is BaseRace))
-                MissionTrigger11(mission, MissionTrigger.Type.FINISH, new Vector3(0, 0, 100));
+                MissionTriggerOf("FinishTrigger", mission.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 100), mask);
             var cargo = mission as ObjectTransportationMission;
             if (cargo)
             {
@@ -202,18 +150,6 @@ namespace GameHost
             return mission.GetComponentsInChildren<MissionTrigger>()[1].transform;
         }
 
-        static MissionTrigger MissionTrigger11(Mission mission, MissionTrigger.Type type, Vector3 position)
-        {
-            var trigger = Add<MissionTrigger>(type + "Trigger", mission.gameObject);
-            trigger.transform.localPosition = position;
-            trigger.type = type;
-            trigger.mask = (1 << CarLayer) | (1 << PlayerLayer);
-            var box = trigger.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(8, 3, 8);
-            return trigger;
-        }
-
         static TransportableObject Transportable11(string name, GameObject parent, Vector3 position)
         {
             var item = Add<TransportableObject>(name, parent);
@@ -225,9 +161,8 @@ namespace GameHost
 
         static T Thumb11Of<T>(GameObject parent, InteractiveObject attached) where T : InteractiveThumb
         {
-            var thumb = Add<T>("Thumb", parent);
-            thumb.gameObject.layer = InteractiveLayer;
-            thumb.prefab = Resources.Load<GameObject>(Thumb11);
+            var thumb = ThumbOf<T>("Thumb", parent, Vector3.zero);
+            thumb.prefab = Resources.Load<GameObject>(ButtonThumbPrefab);
             thumb.attachedObject = attached;
             return thumb;
         }
@@ -251,12 +186,6 @@ namespace GameHost
             hitch.popupTitleTextId = "popup_trailer_title";
             hitch.noCarsNearMessageTextId = "popup_trailer_no_car";
             return trailer;
-        }
-
-        static void BuildThumb11(GameObject root)
-        {
-            root.AddComponent<RectTransform>();
-            root.AddComponent<InteractiveThumbButton>().image = root.AddComponent<Image>();
         }
     }
 }

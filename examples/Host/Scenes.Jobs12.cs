@@ -23,38 +23,14 @@ namespace GameHost
             Add<NetworkObject>("PlayerMarker", car).type = NetworkObject.ObjectType.NetworkLocal;
             Add<NetworkObject>("OpponentMarker", car).type = NetworkObject.ObjectType.NetworkOpponent;
 
-            if (!car.GetComponentInChildren<RCC_Light>(true))
-            {
-                var light = Add<RCC_Light>("HeadLight", car);
-                light.transform.localPosition = new Vector3(0, 0.6f, 2.2f);
-                light.lightType = RCC_LightType.HeadLight;
-                light.gameObject.AddComponent<Light>().intensity = 0f;
-            }
-            var engine = Add<AudioSource>("EngineSound", car);
-            engine.clip = Resources.Load<AudioClip>("Audio/Engine");
-            engine.loop = true;
-            engine.playOnAwake = false;
+            SoundOf(Go("EngineSound", car), "Audio/Engine", false, true);
         }
 
         static partial void CityParts12(GameObject game, GlobalEventsBehaviour events)
         {
             Add<NetworkUtility>("NetworkUtility").imagePlaceholder = Resources.Load<Sprite>("UI/AvatarPlaceholder");
 
-            var carCamera = Object.FindObjectOfType<RCC_Camera>();
-            if (!carCamera.GetComponentInChildren<PlayerBehaviour>(true))
-            {
-                var inCar = Add<PlayerBehaviour>("InCarPlayer", carCamera.gameObject);
-                inCar.radius = 4;
-                inCar.interactiveLayer = 1 << InteractiveLayer;
-            }
-
             var sun = Object.FindObjectOfType<Sun>();
-            if (!sun)
-            {
-                sun = Add<Sun>("Sun");
-                sun.gameObject.AddComponent<Light>();
-                sun.transform.rotation = Quaternion.Euler(50, 30, 0);
-            }
             sun.gameObject.AddComponent<PhotonView>().ObservedComponents.Add(sun.gameObject.AddComponent<NetworkSun>());
             var prop = Go("NetworkProp");
             prop.transform.position = new Vector3(0, 0, 260);
@@ -99,15 +75,7 @@ namespace GameHost
             ui.bestLapMillsText = Label("BestLapMills", ui.gameUI.gameObject);
             ui.lapText = Label("Lap", ui.gameUI.gameObject);
             ui.placeText = Label("Place", ui.finishUI.gameObject);
-            for (int i = 0; i < 2; i++)
-            {
-                var row = Add<PlayerUI>("Player" + i, ui.gameUI.gameObject, false);
-                row.avatar = Add<Image>("Avatar", row.gameObject);
-                row.name = Label("Name", row.gameObject);
-                row.number = Label("Number", row.gameObject);
-                row.distance = Label("Distance", row.gameObject);
-                row.disconnected = Add<RectTransform>("Disconnected", row.gameObject);
-            }
+            PlayerRows(ui.gameUI.gameObject, 2, false);
 
             var race = OnlineMissionOf<MultiplayerRace>("OnlineRace", new Vector3(300, 0, 300), ui, 2);
             race.missionID = "online_race";
@@ -118,9 +86,7 @@ namespace GameHost
             {
                 var waypoint = Add<RaceWaypoint>("Waypoint" + i, waypoints.gameObject, false);
                 waypoint.transform.localPosition = new Vector3(0, 0, 20 + i * 100);
-                var box = waypoint.gameObject.AddComponent<BoxCollider>();
-                box.isTrigger = true;
-                box.size = new Vector3(12, 4, 2);
+                BoxOf(waypoint.gameObject, Vector3.zero, new Vector3(12, 4, 2), true);
                 waypoint.collisionMask = 1 << CarLayer;
                 waypoint.arrow = Add<Image>("Arrow", waypoint.gameObject);
                 waypoint.finish = Add<Image>("Finish", waypoint.gameObject);
@@ -156,24 +122,13 @@ namespace GameHost
 
         static T OnlineUIOf<T>(string name, GameObject canvas) where T : OnlineMissionUI
         {
-            var ui = Add<T>(name, canvas);
-            ui.enterDialog = Group("EnterDialog", ui.gameObject);
-            ui.enterUI = Group("Enter", ui.enterDialog.gameObject);
-            ui.reward = Label("Reward", ui.enterUI.gameObject);
-            ButtonOf("Start", ui.enterUI.gameObject).onClick.AddListener(ui.OnStartMission);
-            ui.enterTimerUI = Group("Locked", ui.enterDialog.gameObject);
-            ui.lockTimerText = Label("LockTimer", ui.enterTimerUI.gameObject);
+            var ui = MissionUIOf<T>(name, canvas);
             ui.preloaderUI = Group("Preloader", ui.gameObject, false);
-            ui.mainUI = Group("Main", ui.gameObject, false);
-            ButtonOf("Exit", ui.mainUI.gameObject).onClick.AddListener(ui.OnExitMission);
             ui.countdownUI = Group("Countdown", ui.mainUI.gameObject, false);
             ui.countdownText = Label("CountdownText", ui.countdownUI.gameObject);
             ui.gameUI = Group("Game", ui.mainUI.gameObject, false);
             ui.timerUI = Group("TimerUI", ui.gameUI.gameObject);
             ui.timer = Label("Timer", ui.timerUI.gameObject);
-            ui.finishUI = Group("Finish", ui.gameObject, false);
-            ui.finalReward = Label("FinalReward", ui.finishUI.gameObject);
-            ui.failUI = Group("Fail", ui.gameObject, false);
             ui.avatarPlaceholder = Resources.Load<Sprite>("UI/AvatarPlaceholder");
             return ui;
         }
@@ -194,14 +149,7 @@ namespace GameHost
                 point.localPosition = new Vector3(i * 8 - 4, 0, 0);
                 spawn.points.Add(point);
             }
-            var start = Go("StartTrigger", mission.gameObject);
-            start.transform.localPosition = new Vector3(0, 0, -15);
-            var box = start.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(6, 3, 6);
-            var trigger = start.AddComponent<MissionTrigger>();
-            trigger.type = MissionTrigger.Type.START;
-            trigger.mask = (1 << CarLayer) | (1 << PlayerLayer);
+            MissionTriggerOf("StartTrigger", mission.gameObject, MissionTrigger.Type.START, new Vector3(0, 0, -15), (1 << CarLayer) | (1 << PlayerLayer));
             return mission;
         }
     }

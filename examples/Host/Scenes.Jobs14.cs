@@ -17,39 +17,17 @@ namespace GameHost
         public const string PolicemanPrefab = "Police/Policeman";
         public const string TrafficCarPrefab = "Traffic/Car";
         public const string CivilianPrefab = "Traffic/Civilian";
-        const string ButtonThumb14 = "UI/ButtonThumb14";
-        const string ToggleThumb14 = "UI/ToggleThumb14";
         public static readonly Vector3 LakePlace = new Vector3(200, 0, -200);
         public static readonly Vector3 PolicePlace = new Vector3(200, 0, 0);
         public static readonly Vector3 PlazaPlace = new Vector3(200, 0, 200);
         public static readonly Vector3 DistrictPlace = new Vector3(400, 0, 0);
 
-        static bool registered14;
-
         static void Register14()
         {
-            if (registered14)
-                return;
-            registered14 = true;
             Host.RegisterPrefab(PoliceCarPrefab, BuildPoliceCar);
             Host.RegisterPrefab(PolicemanPrefab, BuildPoliceman);
             Host.RegisterPrefab(TrafficCarPrefab, BuildTrafficCar);
             Host.RegisterPrefab(CivilianPrefab, BuildCivilian);
-            Host.RegisterPrefab(ButtonThumb14, root =>
-            {
-                root.AddComponent<RectTransform>();
-                var thumb = root.AddComponent<InteractiveThumbButton>();
-                thumb.image = root.AddComponent<Image>();
-                thumb.button.targetGraphic = thumb.image;
-            });
-            Host.RegisterPrefab(ToggleThumb14, root =>
-            {
-                root.AddComponent<RectTransform>();
-                var thumb = root.AddComponent<InteractiveThumbToggle>();
-                thumb.image = root.AddComponent<Image>();
-                thumb.toggle.targetGraphic = thumb.image;
-                thumb.toggle.graphic = Add<Image>("Checkmark", root);
-            });
         }
 
         static T At<T>(T component, Vector3 position) where T : Component
@@ -62,31 +40,6 @@ namespace GameHost
         {
             go.transform.position = position;
             return go;
-        }
-
-        static BoxCollider BoxOf(GameObject go, Vector3 center, Vector3 size, bool trigger = false)
-        {
-            var box = go.AddComponent<BoxCollider>();
-            box.center = center;
-            box.size = size;
-            box.isTrigger = trigger;
-            return box;
-        }
-
-        static MeshRenderer RendererOf(string name, GameObject parent, string material)
-        {
-            var renderer = Add<MeshRenderer>(name, parent);
-            renderer.sharedMaterials = new[] { Resources.Load<Material>(material) };
-            return renderer;
-        }
-
-        static AudioSource SoundOf(GameObject go, string clip, bool playOnAwake, bool loop = false)
-        {
-            var source = go.AddComponent<AudioSource>();
-            source.clip = Resources.Load<AudioClip>(clip);
-            source.playOnAwake = playOnAwake;
-            source.loop = loop;
-            return source;
         }
 
         // Car parts: door sounds and the lamps that follow the car's lights and indicators.
@@ -191,26 +144,10 @@ namespace GameHost
 
         static partial void CityParts14(GameObject game, GlobalEventsBehaviour events)
         {
-            Register14();
             var canvas = Add<Canvas>("Canvas14").gameObject;
-            if (!Object.FindObjectOfType<InteractiveCanvas>())
-            {
-                var thumbs = Add<InteractiveCanvas>("InteractiveCanvas");
-                thumbs.container = thumbs.transform;
-                thumbs.defaultPrefab = Resources.Load<GameObject>(ButtonThumb14);
-            }
-            if (!Object.FindObjectOfType<ShopBehaviour>())
-            {
-                var shop = canvas.AddComponent<ShopBehaviour>();
-                shop.gui = Group("ShopUI", canvas);
-                shop.purchaseLoader = Group("PurchaseLoader", canvas);
-            }
             var fps = Object.FindObjectOfType<FPSController>();
-            if (!Object.FindObjectOfType<AudioListener>())
-            {
-                fps.FPSCamera.gameObject.AddComponent<AudioListener>();
-                Object.FindObjectOfType<RCC_Camera>().gameObject.AddComponent<AudioListener>();
-            }
+            fps.FPSCamera.gameObject.AddComponent<AudioListener>();
+            Object.FindObjectOfType<RCC_Camera>().gameObject.AddComponent<AudioListener>();
             BuildLake(canvas, events);
             BuildPolicePost(canvas);
             BuildDistrict();
@@ -335,9 +272,7 @@ namespace GameHost
             pickup.id = bat.id;
             pickup.weapon = bat;
             RendererOf("Model", pickup.gameObject, "Materials/Bat");
-            var thumb = At(Go("BatThumb"), pickup.transform.position + Vector3.up);
-            thumb.layer = InteractiveLayer;
-            thumb.AddComponent<WeaponThumb>().weapon = pickup;
+            ThumbOf<WeaponThumb>("BatThumb", null, pickup.transform.position + Vector3.up).weapon = pickup;
         }
 
         static WeaponMeele MeleeOf(string name, GameObject holder, float range)
@@ -363,11 +298,9 @@ namespace GameHost
             jukebox.playlist = new[] { "Song0", "Song1", "Song2" }.Select(c => Resources.Load<AudioClip>("Audio/" + c)).ToArray();
             jukebox.GetComponent<AudioSource>().playOnAwake = false;
             Add<Rotator>("Record", jukebox.gameObject).rotationVector = new Vector3(0, 200, 0);
-            var thumb = Add<InteractiveMusicThumb>("JukeboxThumb", jukebox.gameObject);
-            thumb.gameObject.layer = InteractiveLayer;
-            thumb.transform.localPosition = Vector3.up;
+            var thumb = ThumbOf<InteractiveMusicThumb>("JukeboxThumb", jukebox.gameObject, Vector3.up);
             thumb.attachedObject = jukebox;
-            thumb.prefab = Resources.Load<GameObject>(ToggleThumb14);
+            thumb.prefab = Resources.Load<GameObject>(ToggleThumbPrefab);
 
             var fountain = At(Go("Fountain"), PlazaPlace);
             var ambience = SoundOf(fountain, "Audio/Fountain", true, true);
@@ -382,11 +315,7 @@ namespace GameHost
             timed.onStart.AddListener(() => jets.SetActive(true));
             timed.onFinish.AddListener(() => show.SetActive(false));
             show.AddComponent<ObjectEvents>().onDisabled.AddListener(() => jets.SetActive(false));
-            var zone = Go("ShowZone", fountain);
-            BoxOf(zone, new Vector3(0, 1, 0), new Vector3(6, 2, 6), true);
-            var enter = zone.AddComponent<TriggerEvents>();
-            enter.mask = 1 << PlayerLayer;
-            enter.enter.AddListener(() => show.SetActive(true));
+            TriggerOf("ShowZone", fountain, Vector3.up, new Vector3(6, 2, 6), PlayerLayer).enter.AddListener(() => show.SetActive(true));
             return fountain.transform;
         }
 

@@ -9,13 +9,8 @@ namespace GameHost
         public const string ButtonThumbPrefab = "UI/ButtonThumb";
         public const string ToggleThumbPrefab = "UI/ToggleThumb";
 
-        static bool thumbsRegistered;
-
-        static void RegisterThumbs()
+        static void Register7()
         {
-            if (thumbsRegistered)
-                return;
-            thumbsRegistered = true;
             Host.RegisterPrefab(ButtonThumbPrefab, root =>
             {
                 root.AddComponent<RectTransform>();
@@ -35,22 +30,9 @@ namespace GameHost
             });
         }
 
-        static T ThumbOf<T>(string name, GameObject parent, Vector3 position) where T : InteractiveThumb
-        {
-            var go = Go(name, parent);
-            go.layer = InteractiveLayer;
-            go.transform.localPosition = position;
-            return go.AddComponent<T>();
-        }
-
         static partial void CarParts7(GameObject car, string id)
         {
-            RegisterThumbs();
             car.AddComponent<CarMapProjectable>().icon = Resources.Load<Sprite>("Icons/Car");
-            var source = car.GetComponentInChildren<Horn>().GetComponent<AudioSource>();
-            source.clip = Resources.Load<AudioClip>("Audio/Horn");
-            source.playOnAwake = false;
-            source.loop = true;
 
             var parts = car.GetComponentsInChildren<CarPart>();
             var doorFL = System.Array.Find(parts, p => p.type == CarPartType.DOOR_FL).GetComponent<InteractiveCarPart>();
@@ -76,7 +58,6 @@ namespace GameHost
 
         static partial void CityParts7(GameObject game, GlobalEventsBehaviour events)
         {
-            RegisterThumbs();
             var canvas = Add<InteractiveCanvas>("InteractiveCanvas");
             canvas.container = Go("Thumbs", canvas.gameObject).transform;
             canvas.defaultPrefab = Resources.Load<GameObject>(ButtonThumbPrefab);

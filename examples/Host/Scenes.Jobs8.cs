@@ -10,15 +10,13 @@ namespace GameHost
     {
         public const string MoneyPickupPrefab = "Pickups/Money";
 
-        static bool pickupsRegistered;
+        static void Register8()
+        {
+            Host.RegisterPrefab(MoneyPickupPrefab, root => PickupOf(root, 100, false, null));
+        }
 
         static partial void CityParts8(GameObject game, GlobalEventsBehaviour events)
         {
-            if (!pickupsRegistered)
-            {
-                pickupsRegistered = true;
-                Host.RegisterPrefab(MoneyPickupPrefab, root => PickupOf(root, 100, false, null));
-            }
             var canvas = Add<Canvas>("MoneyCanvas").gameObject;
 
             var managerUI = Object.FindObjectOfType<CarManagerUI>();
@@ -53,18 +51,6 @@ namespace GameHost
             item.isStatic = isStatic;
             item.id = id;
             item.mask = 1 << PlayerLayer;
-        }
-
-        static TriggerEvents TriggerOf(string name, GameObject parent, Vector3 position, Vector3 size, int layer)
-        {
-            var go = Go(name, parent);
-            go.transform.localPosition = position;
-            var box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = size;
-            var trigger = go.AddComponent<TriggerEvents>();
-            trigger.mask = 1 << layer;
-            return trigger;
         }
 
         static void BuildGasStation(GameObject canvas)
@@ -105,9 +91,7 @@ namespace GameHost
             station.pistolThumb = thumbObject.AddComponent<InteractiveButtonThumb>();
             ((InteractiveButtonThumb)station.pistolThumb).onClick.AddListener(station.OnPistolClick);
 
-            var dialogObject = Go("PaymentDialog", canvas, false);
-            dialogObject.AddComponent<CanvasGroup>();
-            dialogObject.AddComponent<GUIGroup>().fade = false;
+            var dialogObject = Group("PaymentDialog", canvas, false).gameObject;
             station.paymentDialog = dialogObject.AddComponent<GasStationPaymentDialog>();
             station.paymentDialog.priceText = Label("Price", dialogObject);
             ButtonOf("Pay", dialogObject).onClick.AddListener(station.paymentDialog.OnButtonClick);

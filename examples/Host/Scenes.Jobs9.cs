@@ -10,13 +10,8 @@ namespace GameHost
     {
         public const int OutskirtsScene = 9;
 
-        static bool registered9;
-
         static void Register9()
         {
-            if (registered9)
-                return;
-            registered9 = true;
             Host.RegisterScene(OutskirtsScene, "Outskirts", Outskirts9);
             Host.RegisterPrefab("UI/MapIcon", root => root.AddComponent<Image>());
             Host.RegisterPrefab("UI/CameraTarget", root =>
@@ -39,7 +34,6 @@ namespace GameHost
 
         static partial void MenuParts9(GameObject canvas)
         {
-            Register9();
             Add<AudioLocalizationManager>("AudioLocalization");
             var play = System.Array.Find(canvas.GetComponentsInChildren<Button>(true), b => b.name == "Play");
             Localized9(play.gameObject, "menu_play");
@@ -73,15 +67,13 @@ namespace GameHost
 
         static partial void CityParts9(GameObject game, GlobalEventsBehaviour events)
         {
-            Register9();
             Add<AudioLocalizationManager>("AudioLocalization");
             Add<TextureLocalizationManager>("TextureLocalization");
-            var billboard = Add<MeshRenderer>("Billboard");
+            var billboard = RendererOf("Billboard", null, "Materials/Billboard");
             billboard.transform.position = new Vector3(20, 5, 30);
-            billboard.sharedMaterials = new[] { Resources.Load<Material>("Materials/Billboard") };
             billboard.gameObject.AddComponent<TextureLocalizableEntity>().id = "billboard_ad";
 
-            var settings = Find9<GameSettings>();
+            var settings = Object.FindObjectOfType<GameSettings>();
             var panel = settings.ui.gameObject;
             var close = ButtonOf("Close", panel);
             close.gameObject.AddComponent<BackButton>();
@@ -102,7 +94,7 @@ namespace GameHost
             sensitivity.fpsLook = Add<Slider>("Look", sensitivity.gameObject);
             sensitivity.carControls = Add<Slider>("Car", sensitivity.gameObject);
             ToggleRow9(Add<GraphicSettings>("Quality", graphics).gameObject, "Low", "Medium", "High");
-            var cull = Find9<FPSController>().FPSCamera.gameObject.AddComponent<LayerCullDistances>();
+            var cull = Object.FindObjectOfType<FPSController>().FPSCamera.gameObject.AddComponent<LayerCullDistances>();
             cull.layerDistances.Add(new LayerCullDistances.LayerDistance { mask = 1 << CarLayer, distance = 300 });
 
             var hud = Add<Canvas>("HudCanvas").gameObject;
@@ -127,7 +119,7 @@ namespace GameHost
             Add<CameraTargetManager>("Targets", hud).targetTemplate = Resources.Load<GameObject>("UI/CameraTarget");
             Minimap9(hud);
             var compass = Add<MinimapController>("Compass", hud);
-            compass.target = Find9<FPSController>().transform;
+            compass.target = Object.FindObjectOfType<FPSController>().transform;
             compass.minimapRect = Add<Image>("Map", compass.gameObject).GetComponent<RectTransform>();
             compass.positionRect = Add<RectTransform>("Player", compass.gameObject);
             compass.mapType = MinimapController.MapType.STATIC_MAP;
@@ -152,9 +144,7 @@ namespace GameHost
             {
                 var zone = Go(type + "Zone");
                 zone.transform.position = new Vector3(-300, 0, type == AdditionalSceneZone.ZoneType.LOAD ? 140 : 120);
-                var box = zone.AddComponent<BoxCollider>();
-                box.isTrigger = true;
-                box.size = new Vector3(20, 10, 4);
+                BoxOf(zone, Vector3.zero, new Vector3(20, 10, 4), true);
                 var additional = zone.AddComponent<AdditionalSceneZone>();
                 additional.type = type;
                 additional.mask = (1 << PlayerLayer) | (1 << CarLayer);
@@ -210,11 +200,6 @@ namespace GameHost
         {
             var text = target.GetComponent<Text>() ?? Label("Label", target);
             text.gameObject.AddComponent<TextLocalizableEntity>().id = id;
-        }
-
-        static T Find9<T>() where T : Object
-        {
-            return Object.FindObjectOfType<T>();
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using LocalizationWizard;
 using RALNEDEX;
 using UnityEngine;
@@ -36,6 +34,11 @@ namespace GameHost
             Host.RegisterPrefab("Wheels/Sport", BuildWheel);
             Host.RegisterScene(MenuScene, "MainMenu", BuildMenu);
             Host.RegisterScene(CityScene, "City", BuildCity);
+            Register7();
+            Register8();
+            Register9();
+            Register10();
+            Register14();
         }
 
         // Helpers
@@ -84,6 +87,90 @@ namespace GameHost
             return toggle;
         }
 
+        static BoxCollider BoxOf(GameObject go, Vector3 center, Vector3 size, bool trigger = false)
+        {
+            var box = go.AddComponent<BoxCollider>();
+            box.center = center;
+            box.size = size;
+            box.isTrigger = trigger;
+            return box;
+        }
+
+        static MeshRenderer RendererOf(string name, GameObject parent, string material)
+        {
+            var renderer = Add<MeshRenderer>(name, parent);
+            renderer.sharedMaterials = new[] { Resources.Load<Material>(material) };
+            return renderer;
+        }
+
+        static AudioSource SoundOf(GameObject go, string clip, bool playOnAwake, bool loop = false)
+        {
+            var source = go.AddComponent<AudioSource>();
+            source.clip = Resources.Load<AudioClip>(clip);
+            source.playOnAwake = playOnAwake;
+            source.loop = loop;
+            return source;
+        }
+
+        static T ThumbOf<T>(string name, GameObject parent, Vector3 position) where T : InteractiveThumb
+        {
+            var go = Go(name, parent);
+            go.layer = InteractiveLayer;
+            go.transform.localPosition = position;
+            return go.AddComponent<T>();
+        }
+
+        static TriggerEvents TriggerOf(string name, GameObject parent, Vector3 position, Vector3 size, int layer)
+        {
+            var go = Go(name, parent);
+            go.transform.localPosition = position;
+            BoxOf(go, Vector3.zero, size, true);
+            var trigger = go.AddComponent<TriggerEvents>();
+            trigger.mask = 1 << layer;
+            return trigger;
+        }
+
+        static MissionTrigger MissionTriggerOf(string name, GameObject mission, MissionTrigger.Type type, Vector3 position, int mask)
+        {
+            var go = Go(name, mission);
+            go.transform.localPosition = position;
+            BoxOf(go, Vector3.zero, new Vector3(8, 4, 8), true);
+            var trigger = go.AddComponent<MissionTrigger>();
+            trigger.type = type;
+            trigger.mask = mask;
+            return trigger;
+        }
+
+        static T MissionUIOf<T>(string name, GameObject canvas) where T : MissionUI
+        {
+            var ui = Add<T>(name, canvas);
+            ui.enterDialog = Group("EnterDialog", ui.gameObject, false);
+            ui.enterUI = Group("Enter", ui.enterDialog.gameObject);
+            ui.reward = Label("Reward", ui.enterUI.gameObject);
+            ButtonOf("Start", ui.enterUI.gameObject).onClick.AddListener(ui.OnStartMission);
+            ui.enterTimerUI = Group("Locked", ui.enterDialog.gameObject);
+            ui.lockTimerText = Label("LockTimer", ui.enterTimerUI.gameObject);
+            ui.mainUI = Group("Main", ui.gameObject, false);
+            ButtonOf("Exit", ui.mainUI.gameObject).onClick.AddListener(ui.OnExitMission);
+            ui.finishUI = Group("Finish", ui.gameObject, false);
+            ui.finalReward = Label("FinalReward", ui.finishUI.gameObject);
+            ui.failUI = Group("Fail", ui.gameObject, false);
+            return ui;
+        }
+
+        static void PlayerRows(GameObject parent, int count, bool active)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                var row = Add<PlayerUI>("Player" + i, parent, active);
+                row.avatar = Add<Image>("Avatar", row.gameObject);
+                row.name = Label("Name", row.gameObject);
+                row.number = Label("Number", row.gameObject);
+                row.distance = Label("Distance", row.gameObject);
+                row.disconnected = Add<RectTransform>("Disconnected", row.gameObject);
+            }
+        }
+
         // Prefabs
 
         // Only the player's model keeps fuel and distance for its car id; the dealer and AI copies don't.
@@ -92,9 +179,7 @@ namespace GameHost
             root.layer = CarLayer;
             var body = root.AddComponent<Rigidbody>();
             body.mass = 1200;
-            var box = root.AddComponent<BoxCollider>();
-            box.size = new Vector3(2f, 1.5f, 4.5f);
-            box.center = new Vector3(0, 0.75f, 0);
+            BoxOf(root, new Vector3(0, 0.75f, 0), new Vector3(2f, 1.5f, 4.5f));
             var controller = root.AddComponent<RCC_CarControllerV3>();
             var enterExit = root.AddComponent<RCC_EnterExitCar>();
             enterExit.getOutPosition = Go("GetOutPosition", root).transform;
@@ -129,7 +214,7 @@ namespace GameHost
             Paint(Add<CarToneRenderer>("Glass", root), "Materials/CarGlass");
             Add<CarNumber>("Number", root);
             var horn = Go("Horn", root);
-            horn.AddComponent<AudioSource>();
+            SoundOf(horn, "Audio/Horn", false, true);
             horn.AddComponent<Horn>();
             AddPart(root, "DoorFL", CarPartType.DOOR_FL, true);
             AddPart(root, "DoorFR", CarPartType.DOOR_FR, true);
@@ -141,7 +226,6 @@ namespace GameHost
             if (player)
                 root.GetComponent<Gasoline>().pistolPosition = lid.transform;
             BuildCarParts(root, id);
-            CarParts14(root, id);
         }
 
         static void Paint(RendererHolder holder, string material)
@@ -227,9 +311,7 @@ namespace GameHost
                 var dealerHall = Go("DealerHall" + i, manager.gameObject);
                 dealerHall.transform.position = new Vector3(i * 5f, 0, 50f);
                 var dealer = Add<DealerSpawnPlace>("Dealer" + i, dealerHall);
-                var trigger = dealer.gameObject.AddComponent<BoxCollider>();
-                trigger.isTrigger = true;
-                trigger.size = new Vector3(4, 2, 4);
+                BoxOf(dealer.gameObject, Vector3.zero, new Vector3(4, 2, 4), true);
                 dealer.gameObject.AddComponent<DealerTrigger>().mask = 1 << PlayerLayer;
             }
 
@@ -306,15 +388,14 @@ namespace GameHost
         static void BuildCarParts(GameObject car, string id)
         {
             CarParts7(car, id);
-            CarParts8(car, id);
             CarParts11(car, id);
             CarParts12(car, id);
             CarParts10(car, id);
+            CarParts14(car, id);
         }
 
         static void BuildMenuParts(GameObject canvas)
         {
-            MenuParts8(canvas);
             MenuParts9(canvas);
             MenuParts13(canvas);
         }
@@ -333,11 +414,9 @@ namespace GameHost
 
         // Parts each group of jobs adds to the prefabs and scenes (Scenes.Jobs<N>.cs).
         static partial void CarParts7(GameObject car, string id);
-        static partial void CarParts8(GameObject car, string id);
         static partial void CarParts11(GameObject car, string id);
         static partial void CarParts12(GameObject car, string id);
         static partial void CarParts10(GameObject car, string id);
-        static partial void MenuParts8(GameObject canvas);
         static partial void MenuParts9(GameObject canvas);
         static partial void MenuParts13(GameObject canvas);
         static partial void CityParts7(GameObject game, GlobalEventsBehaviour events);

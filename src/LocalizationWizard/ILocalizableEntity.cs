@@ -18,26 +18,14 @@ namespace LocalizationWizard
 
         public bool FindCompatibleManager()
         {
-            if (IsManagerCompatible(manager) && manager as Object)
-            {
-                return true;
-            }
-            manager = null;
-            foreach (MonoBehaviour behaviour in FindObjectsOfType<MonoBehaviour>())
-            {
-                if (IsManagerCompatible(behaviour as ILocalizationManager))
-                {
-                    manager = (ILocalizationManager)behaviour;
-                    return true;
-                }
-            }
-            return false;
+            manager = System.Array.Find(FindObjectsOfType<MonoBehaviour>(), b => IsManagerCompatible(b as ILocalizationManager)) as ILocalizationManager;
+            return manager != null;
         }
 
         void OnEnable()
         {
             LocalizationManager.onLanguageChanged += OnLanguageChanged;
-            Refresh();
+            Apply(id);
         }
 
         void OnDisable()
@@ -47,15 +35,7 @@ namespace LocalizationWizard
 
         void OnLanguageChanged(SystemLanguage language)
         {
-            Refresh();
-        }
-
-        void Refresh()
-        {
-            if (!string.IsNullOrEmpty(id))
-            {
-                Apply(id);
-            }
+            Apply(id);
         }
     }
 }

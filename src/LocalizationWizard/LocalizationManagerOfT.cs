@@ -9,18 +9,9 @@ namespace LocalizationWizard
 {
     public abstract class LocalizationManager<T> : MonoBehaviour, ILocalizationManager
     {
-        LocalizationTable table;
-
         LocalizationTable Table
         {
-            get
-            {
-                if (table == null)
-                {
-                    table = Resources.Load<LocalizationTable>(GetType().Name);
-                }
-                return table;
-            }
+            get { return Resources.Load<LocalizationTable>(GetType().Name); }
         }
 
         public bool IsAvailable()

@@ -10,13 +10,10 @@ namespace LocalizationWizard
 {
     public class LocalizationSettings : ScriptableObject
     {
-        const string RESOURCE_NAME = "LocalizationSettings";
         const string USER_LANGUAGE_KEY = "user_language";
 
-        public SystemLanguage defaultLanguage = SystemLanguage.English;
-        public List<LanguageState> LanguageStates = new List<LanguageState>();
-
-        static LocalizationSettings instance;
+        public SystemLanguage defaultLanguage;
+        public List<LanguageState> LanguageStates;
 
         public List<SystemLanguage> Languages
         {
@@ -25,11 +22,7 @@ namespace LocalizationWizard
 
         public static LocalizationSettings GetSettings()
         {
-            if (instance == null)
-            {
-                instance = Resources.Load<LocalizationSettings>(RESOURCE_NAME);
-            }
-            return instance;
+            return Resources.Load<LocalizationSettings>("LocalizationSettings");
         }
 
         public static SystemLanguage UserLanguage

@@ -429,11 +429,8 @@ namespace RALNEDEX
 				onRewardWatchFail ();
 			}
 
-			if (tempRewardWatchedDelegate != null)
-			{
-				onRewardWatched -= tempRewardWatchedDelegate;
-				tempRewardWatchedDelegate = null;
-			}
+			onRewardWatched -= tempRewardWatchedDelegate;
+			tempRewardWatchedDelegate = null;
 		}
 		#endregion
 

@@ -1,12 +1,9 @@
 /*
  * Loads scenes by build index and reports progress (0-100) and the loading state, which
- * SceneLoaderCanvas shows. showLoading raises the state events; async loads in the background,
- * driven by a runner object that survives the load.
+ * SceneLoaderCanvas shows. showLoading raises the state events.
  */
 namespace RALNEDEX
 {
-    using System.Collections;
-    using UnityEngine;
     using UnityEngine.SceneManagement;
 
     public static class SceneLoader
@@ -24,53 +21,20 @@ namespace RALNEDEX
 
         public static void LoadScene(int buildIndex, bool showLoading, bool async, LoadSceneMode mode)
         {
-            if (showLoading && onSceneLoadingStateChanged != null)
-            {
-                onSceneLoadingStateChanged(true);
-            }
-            SetProgress(0f);
-            if (async)
-            {
-                Runner runner = new GameObject("SceneLoader").AddComponent<Runner>();
-                Object.DontDestroyOnLoad(runner.gameObject);
-                runner.StartCoroutine(runner.Load(buildIndex, showLoading, mode));
-            }
-            else
-            {
-                SceneManager.LoadScene(buildIndex, mode);
-                Finish(showLoading);
-            }
-        }
-
-        static void SetProgress(float progress)
-        {
+            SetState(showLoading, true);
+            SceneManager.LoadScene(buildIndex, mode);
             if (onSceneLoadingProgressChanged != null)
             {
-                onSceneLoadingProgressChanged(progress);
+                onSceneLoadingProgressChanged(100f);
             }
+            SetState(showLoading, false);
         }
 
-        static void Finish(bool showLoading)
+        static void SetState(bool showLoading, bool isLoading)
         {
-            SetProgress(100f);
             if (showLoading && onSceneLoadingStateChanged != null)
             {
-                onSceneLoadingStateChanged(false);
-            }
-        }
-
-        class Runner : MonoBehaviour
-        {
-            public IEnumerator Load(int buildIndex, bool showLoading, LoadSceneMode mode)
-            {
-                AsyncOperation operation = SceneManager.LoadSceneAsync(buildIndex, mode);
-                while (!operation.isDone)
-                {
-                    SetProgress(operation.progress * 100f);
-                    yield return null;
-                }
-                Finish(showLoading);
-                Destroy(gameObject);
+                onSceneLoadingStateChanged(isLoading);
             }
         }
     }

@@ -30,9 +30,6 @@ public static class AdColony
     public static void OfferV4VC(bool showPopup, string zoneId)
     {
         shown++;
-        if (OnV4VCResult != null)
-        {
-            OnV4VCResult(ready && completes, "reward", 1);
-        }
+        OnV4VCResult(completes, "reward", 1);
     }
 }

@@ -44,7 +44,7 @@ namespace ChartboostSDK
         public static void showRewardedVideo(CBLocation location)
         {
             shown++;
-            if (ready && completes)
+            if (completes)
             {
                 didCompleteRewardedVideo?.Invoke(location, 1);
             }

@@ -9,7 +9,6 @@ public static class PhotonNetwork
     static bool online;
     static Room current;
     static int lastPlayerID = 1;
-    static int lastViewID;
     internal static PhotonPlayer spawnOwner;
 
     public static PhotonPlayer player { get; } = new PhotonPlayer(1, true, "");
@@ -65,14 +64,14 @@ public static class PhotonNetwork
 
     public static void JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter)
     {
-        Later(() => Host.SendToAll("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" }));
+        Later(() => Host.SendToAll("OnPhotonRandomJoinFailed", (object)new object[] { (short)0, "no room" }));
     }
 
     public static void CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         Later(() =>
         {
-            current = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions ?? new RoomOptions(), player);
+            current = new Room(roomOptions);
             Host.SendToAll("OnCreatedRoom");
             Host.SendToAll("OnJoinedRoom");
         });
@@ -86,28 +85,19 @@ public static class PhotonNetwork
         return other;
     }
 
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null)
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)
     {
-        return InstantiateRemote(player, prefabName, position, rotation, data);
+        return InstantiateRemote(player, prefabName, position, rotation);
     }
 
-    public static GameObject InstantiateRemote(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
+    public static GameObject InstantiateRemote(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
     {
-        GameObject go;
         spawnOwner = owner;
-        try
-        {
-            go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefabName), position, rotation);
-        }
-        finally
-        {
-            spawnOwner = null;
-        }
+        GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefabName), position, rotation);
+        spawnOwner = null;
         foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
         {
             view.ownerPlayer = owner;
-            view.viewID = owner.ID * 1000 + ++lastViewID;
-            view.instantiationData = data;
         }
         PhotonMessageInfo info = new PhotonMessageInfo(owner);
         foreach (UnityEngine.MonoBehaviour script in go.GetComponents<UnityEngine.MonoBehaviour>())
@@ -119,7 +109,7 @@ public static class PhotonNetwork
 
     public static void RPC(PhotonView view, string methodName, PhotonTargets target, bool encrypt, params object[] parameters)
     {
-        view.RPC(methodName, target, parameters);
+        view.RPC(methodName, parameters);
     }
 
     static void Later(Action action)

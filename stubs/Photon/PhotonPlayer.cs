@@ -1,6 +1,5 @@
 // Stand-in for PUN's PhotonPlayer (id, local flag, nickname and custom properties).
 using ExitGames.Client.Photon;
-using UnityEngine;
 
 public class PhotonPlayer
 {
@@ -8,7 +7,7 @@ public class PhotonPlayer
     {
         ID = id;
         this.isLocal = isLocal;
-        NickName = name;
+        this.name = name;
         CustomProperties = new Hashtable();
     }
 
@@ -16,16 +15,11 @@ public class PhotonPlayer
 
     public bool isLocal { get; private set; }
 
-    public string NickName { get; set; }
-
-    public string name
-    {
-        get { return NickName; }
-    }
+    public string name { get; private set; }
 
     public bool isMasterClient
     {
-        get { return PhotonNetwork.inRoom && PhotonNetwork.room.master == this; }
+        get { return isLocal && PhotonNetwork.inRoom; }
     }
 
     public Hashtable CustomProperties { get; private set; }
@@ -35,10 +29,6 @@ public class PhotonPlayer
         foreach (var pair in propertiesToSet)
         {
             CustomProperties[pair.Key] = pair.Value;
-        }
-        if (PhotonNetwork.inRoom)
-        {
-            Host.SendToAll("OnPhotonPlayerPropertiesChanged", (object)new object[] { this, propertiesToSet });
         }
     }
 }

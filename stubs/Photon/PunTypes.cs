@@ -4,10 +4,6 @@ using System.Collections.Generic;
 
 public enum PhotonTargets
 {
-    All,
-    Others,
-    MasterClient,
-    AllBuffered,
     AllViaServer
 }
 

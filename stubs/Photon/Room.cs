@@ -1,31 +1,17 @@
 // Stand-in for PUN's Room, RoomOptions and TypedLobby (a local room; the local player is its master client).
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
-using UnityEngine;
 
 public class Room
 {
-    internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
-    internal readonly PhotonPlayer master;
+    internal readonly List<PhotonPlayer> players = new List<PhotonPlayer> { PhotonNetwork.player };
 
-    internal Room(string name, RoomOptions options, PhotonPlayer master)
+    internal Room(RoomOptions options)
     {
-        this.name = name;
         maxPlayers = options.maxPlayers;
         open = true;
-        CustomProperties = new Hashtable();
-        if (options.customRoomProperties != null)
-        {
-            foreach (var pair in options.customRoomProperties)
-            {
-                CustomProperties[pair.Key] = pair.Value;
-            }
-        }
-        this.master = master;
-        players.Add(master);
+        CustomProperties = options.customRoomProperties;
     }
-
-    public string name { get; private set; }
 
     public int playerCount
     {
@@ -37,15 +23,6 @@ public class Room
     public bool open { get; set; }
 
     public Hashtable CustomProperties { get; private set; }
-
-    public void SetCustomProperties(Hashtable propertiesToSet)
-    {
-        foreach (var pair in propertiesToSet)
-        {
-            CustomProperties[pair.Key] = pair.Value;
-        }
-        Host.SendToAll("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
-    }
 }
 
 public class RoomOptions

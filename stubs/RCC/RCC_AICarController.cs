@@ -19,10 +19,10 @@ public class RCC_AICarController : MonoBehaviour
     public int totalWaypointPassed;
     public NavMeshAgent navigator;
     public LayerMask obstacleLayers;
-    public float wideRayLength = 20f;
-    public float tightRayLength = 20f;
-    public float sideRayLength = 3f;
-    public bool smoothedSteer = true;
+    public float wideRayLength;
+    public float tightRayLength;
+    public float sideRayLength;
+    public bool smoothedSteer;
     public bool ControlCar = true;
 
     RCC_CarControllerV3 car;
@@ -42,8 +42,6 @@ public class RCC_AICarController : MonoBehaviour
     void Awake()
     {
         car = GetComponent<RCC_CarControllerV3>();
-        if (navigator)
-            return;
         var holder = new GameObject("Navigator");
         holder.transform.SetParent(transform, false);
         navigator = holder.AddComponent<NavMeshAgent>();
@@ -53,9 +51,7 @@ public class RCC_AICarController : MonoBehaviour
     void FixedUpdate()
     {
         Transform target = _AIType == AIType.ChasePlayer ? chase : NextWaypoint();
-        if (target)
-            navigator.SetDestination(target.position);
-        if (ControlCar && car)
+        if (ControlCar)
             Drive(target);
     }
 

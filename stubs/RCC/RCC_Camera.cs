@@ -1,11 +1,10 @@
-// Stand-in for Realistic Car Controller's RCC_Camera (holds its target car and the orbit angle set by dragging).
+// Stand-in for Realistic Car Controller's RCC_Camera (holds its target car and follows it).
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 public class RCC_Camera : MonoBehaviour
 {
     public RCC_CarControllerV3 playerCar;
-    public float orbitX;
 
     void LateUpdate()
     {
@@ -15,8 +14,5 @@ public class RCC_Camera : MonoBehaviour
 
     public void OnDrag(BaseEventData data)
     {
-        var pointer = data as PointerEventData;
-        if (pointer != null)
-            orbitX += pointer.delta.x;
     }
 }

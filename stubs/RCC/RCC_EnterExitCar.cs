@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class RCC_EnterExitCar : MonoBehaviour
 {
-    static RCC_EnterExitCar occupied;
     static RCC_Camera carCamera;
 
     public bool isPlayerIn;
@@ -15,21 +14,10 @@ public class RCC_EnterExitCar : MonoBehaviour
     {
         if (!carCamera)
             carCamera = FindObjectOfType<RCC_Camera>();
-        if (getOutPosition)
-            return;
-        getOutPosition = new GameObject("Get Out Pos").transform;
-        getOutPosition.SetParent(transform, false);
-        getOutPosition.localPosition = new Vector3(-1.5f, 0f, 0f);
     }
 
     public void Enter(GameObject player)
     {
-        if (occupied && occupied != this)
-        {
-            occupied.player = null;
-            occupied.SetPlayerIn(false);
-        }
-        occupied = this;
         this.player = player;
         player.transform.SetParent(transform);
         player.transform.localPosition = Vector3.zero;
@@ -45,12 +33,8 @@ public class RCC_EnterExitCar : MonoBehaviour
     public void Exit()
     {
         SetPlayerIn(false);
-        if (occupied == this)
-            occupied = null;
         if (carCamera)
             carCamera.gameObject.SetActive(false);
-        if (!player)
-            return;
         player.transform.SetParent(null);
         player.transform.SetPositionAndRotation(getOutPosition.position, getOutPosition.rotation);
         player.SetActive(true);
@@ -60,8 +44,6 @@ public class RCC_EnterExitCar : MonoBehaviour
     void SetPlayerIn(bool value)
     {
         isPlayerIn = value;
-        var car = GetComponent<RCC_CarControllerV3>();
-        if (car)
-            car.canControl = value;
+        GetComponent<RCC_CarControllerV3>().canControl = value;
     }
 }

@@ -15,8 +15,8 @@ public class RCC_Settings : ScriptableObject
     public bool useAccelerometerForSteering;
     public bool useSteeringWheelForSteering;
     public bool autoReverse = true;
-    public float UIButtonSensitivity = 3f;
-    public float gyroSensitivity = 2.5f;
+    public float UIButtonSensitivity;
+    public float gyroSensitivity;
     public LayerMask projectorIgnoreLayer;
     public bool useLightProjectorForLightingEffect;
 
@@ -24,8 +24,6 @@ public class RCC_Settings : ScriptableObject
     {
         get
         {
-            if (instance == null)
-                instance = Resources.Load<RCC_Settings>("RCC_Settings");
             if (instance == null)
                 instance = CreateInstance<RCC_Settings>();
             return instance;

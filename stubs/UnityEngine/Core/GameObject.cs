@@ -70,7 +70,7 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 Type t = r.type;
-                if (t != null && !t.IsAbstract && GetComponent(t) == null && !(t.Assembly == typeof(Object).Assembly && (t.Name == "Collider" || t.Name == "Renderer")))
+                if (!t.IsAbstract && GetComponent(t) == null)
                 {
                     AddComponent(t);
                 }

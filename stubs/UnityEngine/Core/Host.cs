@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        internal static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
+        static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
         internal static readonly List<int> loadedScenes = new List<int>();
         internal static int activeScene = -1, buildingScene = -1, buildingAsset, deferring;
@@ -31,19 +31,18 @@ namespace UnityEngine
             internal double at;
         }
 
-        public static float FrameTime { get; set; } = 0.02f;
+        const float FrameTime = 0.02f;
 
         public static List<string> OpenedUrls { get; } = new List<string>();
 
         public static void RegisterScene(int buildIndex, string name, Action build)
         {
-            scenes[buildIndex] = new KeyValuePair<string, Action>(name, build);
+            scenes[buildIndex] = build;
         }
 
         public static void RegisterPrefab(string path, Action<GameObject> build)
         {
             prefabs[path] = build;
-            Resources.cache.Remove(path);
         }
 
         public static void Run(float seconds)
@@ -77,19 +76,14 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            pendingDestroys.Clear();
             buildingAsset = deferring = 0;
             buildingScene = -1;
-            for (int i = 0; i < 4 && objects.Count > 0; i++)
+            foreach (GameObject g in objects.ToArray())
             {
-                foreach (GameObject g in objects.ToArray())
+                if (g.m_Transform.m_Parent == null)
                 {
-                    if (g.m_Transform.m_Parent == null)
-                    {
-                        DestroyNow(g);
-                    }
+                    DestroyNow(g);
                 }
-                Compact();
             }
             objects.Clear();
             components.Clear();
@@ -98,7 +92,6 @@ namespace UnityEngine
             pendingDestroys.Clear();
             loadedScenes.Clear();
             Resources.cache.Clear();
-            JsonUtility.written.Clear();
             OpenedUrls.Clear();
             activeScene = -1;
             Time.now = Time.unscaled = Time.levelStart = fixedClock = 0;
@@ -118,7 +111,7 @@ namespace UnityEngine
             Time.unscaled += FrameTime;
             RunStarts();
             fixedClock += Time.frameDelta;
-            while (Time.fixedDeltaTime > 0f && fixedClock >= Time.fixedDeltaTime - 1e-6)
+            while (fixedClock >= Time.fixedDeltaTime - 1e-6)
             {
                 fixedClock -= Time.fixedDeltaTime;
                 Time.inFixed = true;
@@ -159,7 +152,6 @@ namespace UnityEngine
             objects.RemoveAll(g => g.destroyed);
             components.RemoveAll(c => c.destroyed);
             coroutines.RemoveAll(c => c.done);
-            invokes.RemoveAll(i => !i.target);
         }
 
         static void RunStarts()
@@ -337,7 +329,7 @@ namespace UnityEngine
 
         internal static void LoadScene(int buildIndex, bool additive)
         {
-            KeyValuePair<string, Action> scene;
+            Action scene;
             if (!scenes.TryGetValue(buildIndex, out scene))
             {
                 Debug.LogError("Scene with build index " + buildIndex + " is not registered");
@@ -366,7 +358,7 @@ namespace UnityEngine
             deferring++;
             try
             {
-                scene.Value();
+                scene();
             }
             finally
             {
@@ -401,10 +393,6 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
         {
-            if (!original)
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
             GameObject source = original as GameObject ?? (original is Component ? ((Component)original).m_GameObject : null);
             if (source == null)
             {
@@ -539,10 +527,6 @@ namespace UnityEngine
                     }
                 }
             }
-            else if (c is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            }
             else if (c != null)
             {
                 if (c.live)
@@ -580,11 +564,6 @@ namespace UnityEngine
         {
             if (routine == null)
             {
-                return null;
-            }
-            if (!owner.m_GameObject.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { owner = owner, routine = routine };

@@ -23,11 +23,6 @@ namespace UnityEngine
             return c != null && c.m_GameObject != null ? c.m_GameObject : this;
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         public override bool Equals(object other)
         {
             return (other == null || other is Object) && this == (Object)other;
@@ -36,11 +31,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return id;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
         }
 
         public static bool operator ==(Object a, Object b)
@@ -143,12 +133,7 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var o = (ScriptableObject)Activator.CreateInstance(type, true);
+            var o = (T)Activator.CreateInstance(typeof(T), true);
             Serializer.FillNulls(o, 0);
             Host.Call(o, "Awake");
             Host.Call(o, "OnEnable");

@@ -28,7 +28,7 @@ namespace UnityEngine
         internal static Object Load(string path, Type type)
         {
             Object o;
-            if (!cache.TryGetValue(path, out o) || !o)
+            if (!cache.TryGetValue(path, out o))
             {
                 o = Make(path, type);
                 if (o == null)
@@ -58,10 +58,6 @@ namespace UnityEngine
             {
                 JObject json = JObject.Parse(File.ReadAllText(file));
                 Type t = FindType((string)json["m_Script"]) ?? type;
-                if (!typeof(ScriptableObject).IsAssignableFrom(t) || t.IsAbstract)
-                {
-                    return null;
-                }
                 var so = (ScriptableObject)Activator.CreateInstance(t, true);
                 Serializer.FillNulls(so, 0);
                 cache[path] = so;
@@ -74,7 +70,7 @@ namespace UnityEngine
                 Host.Call(so, "OnEnable");
                 return so;
             }
-            if (!type.IsAbstract && Array.IndexOf(art, type.Name) >= 0 && type.Assembly == typeof(Object).Assembly)
+            if (!type.IsAbstract && Array.IndexOf(art, type.Name) >= 0)
             {
                 var a = (Object)Activator.CreateInstance(type, true);
                 a.name = name;
@@ -117,32 +113,20 @@ namespace UnityEngine
             ContractResolver = new FieldResolver(),
             Converters = { new ObjectPathConverter() },
             ObjectCreationHandling = ObjectCreationHandling.Replace,
-            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor
         };
-
-        internal static readonly Dictionary<int, Object> written = new Dictionary<int, Object>();
 
         public static string ToJson(object obj)
         {
-            if (!(obj is Object))
-            {
-                return JsonConvert.SerializeObject(obj, settings);
-            }
-            JsonSerializer s = JsonSerializer.Create(settings);
-            var json = new JObject();
-            foreach (FieldInfo f in Serializer.Fields(obj.GetType()).Where(Serializer.IsSerialized))
-            {
-                object v = f.GetValue(obj);
-                json[f.Name] = v == null ? JValue.CreateNull() : JToken.FromObject(v, s);
-            }
-            return json.ToString(Formatting.None);
+            return JsonConvert.SerializeObject(obj, settings);
         }
 
         public static T FromJson<T>(string json)
         {
             if (string.IsNullOrEmpty(json))
+            {
                 throw new ArgumentException("JSON parse error: the document is empty.");
+            }
             return JsonConvert.DeserializeObject<T>(json, settings);
         }
 
@@ -167,13 +151,6 @@ namespace UnityEngine
                 }
                 return c;
             }
-
-            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
-            {
-                JsonProperty p = base.CreateProperty(member, memberSerialization);
-                p.Readable = p.Writable = true;
-                return p;
-            }
         }
 
         sealed class ObjectPathConverter : JsonConverter
@@ -186,28 +163,12 @@ namespace UnityEngine
             public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
             {
                 JToken token = JToken.Load(reader);
-                Object o = null;
-                if (token.Type == JTokenType.Object && token["instanceID"] != null)
-                {
-                    written.TryGetValue((int)token["instanceID"], out o);
-                }
-                return token.Type == JTokenType.String ? Resources.Load((string)token, objectType) : o;
+                return token.Type == JTokenType.String ? Resources.Load((string)token, objectType) : null;
             }
 
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
             {
-                var o = (Object)value;
-                string path = Resources.cache.FirstOrDefault(e => ReferenceEquals(e.Value, o)).Key;
-                if (path != null)
-                {
-                    writer.WriteValue(path);
-                    return;
-                }
-                written[o.id] = o;
-                writer.WriteStartObject();
-                writer.WritePropertyName("instanceID");
-                writer.WriteValue(o.id);
-                writer.WriteEndObject();
+                writer.WriteValue(Resources.cache.FirstOrDefault(e => ReferenceEquals(e.Value, value)).Key);
             }
         }
     }

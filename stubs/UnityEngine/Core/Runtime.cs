@@ -16,7 +16,7 @@ namespace UnityEngine
             get { return inFixed ? fixedDeltaTime : frameDelta; }
         }
 
-        public static float fixedDeltaTime { get; internal set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
 
         public static float time
         {
@@ -43,11 +43,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + message);
@@ -71,8 +66,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        static readonly byte[] blankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
-
         public static string identifier
         {
             get { return "com.example.citydriving"; }
@@ -100,7 +93,7 @@ namespace UnityEngine
 
         public static void CaptureScreenshot(string filename)
         {
-            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), blankPng);
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
         }
     }
 }

@@ -1,20 +1,4 @@
-// Stand-in for Unity's SceneManager, Scene, LoadSceneMode and AsyncOperation (scenes are code builders the host registers).
-namespace UnityEngine
-{
-    public class AsyncOperation
-    {
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
-    }
-}
-
+// Stand-in for Unity's SceneManager, Scene and LoadSceneMode (scenes are code builders the host registers).
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
@@ -30,11 +14,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex
         {
             get { return handle - 1; }
-        }
-
-        public string name
-        {
-            get { return Host.scenes.ContainsKey(buildIndex) ? Host.scenes[buildIndex].Key : null; }
         }
 
         public bool isLoaded
@@ -60,29 +39,9 @@ namespace UnityEngine.SceneManagement
             Host.LoadScene(sceneBuildIndex, mode == LoadSceneMode.Additive);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            foreach (var s in Host.scenes)
-            {
-                if (s.Value.Key == sceneName)
-                {
-                    LoadScene(s.Key, mode);
-                    return;
-                }
-            }
-            Debug.LogError("Scene '" + sceneName + "' is not registered");
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneBuildIndex, mode);
-            return new AsyncOperation();
-        }
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
+        public static void UnloadSceneAsync(int sceneBuildIndex)
         {
             Host.UnloadScene(sceneBuildIndex);
-            return new AsyncOperation();
         }
     }
 }

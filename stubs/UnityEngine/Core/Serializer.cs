@@ -43,9 +43,9 @@ namespace UnityEngine
             }
             if (t.IsArray || IsList(t))
             {
-                return allowCollection && (!t.IsArray || t.GetArrayRank() == 1) && IsSerializable(Element(t), false);
+                return allowCollection && IsSerializable(Element(t), false);
             }
-            if (typeof(Delegate).IsAssignableFrom(t) || t.IsGenericTypeDefinition || t.IsInterface || t == typeof(object))
+            if (typeof(Delegate).IsAssignableFrom(t))
             {
                 return false;
             }
@@ -96,8 +96,7 @@ namespace UnityEngine
             {
                 return Activator.CreateInstance(t);
             }
-            if (depth >= MaxDepth || t.IsValueType || t.IsAbstract || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-                || (IsEvent(t) && t.Assembly != engine && !t.IsSerializable) || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            if (depth >= MaxDepth || t.IsAbstract || typeof(Object).IsAssignableFrom(t) || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
             {
                 return null;
             }

@@ -117,13 +117,6 @@ namespace UnityEngine
             {
                 return;
             }
-            for (Transform p = parent; p != null; p = p.m_Parent)
-            {
-                if (p == this)
-                {
-                    return;
-                }
-            }
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             if (m_Parent != null)
@@ -157,24 +150,9 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition), m_LocalScale);
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         public void LookAt(Transform target)
         {
-            LookAt(target.position);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
+            Vector3 d = target.position - position;
             if (d != Vector3.zero)
             {
                 rotation = Quaternion.LookRotation(d, Vector3.up);

@@ -138,12 +138,6 @@ namespace UnityEngine
             parameters[name] = false;
         }
 
-        public float GetFloat(string name)
-        {
-            object v;
-            return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f;
-        }
-
         public int GetInteger(string name)
         {
             object v;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input and TouchScreenKeyboard: no input unless the host sets keys, axes or touches (Host.SetKey, SetAxis, SetTouches).
+// Stand-in for Unity's Input and TouchScreenKeyboard: no input unless the host sets keys or axes (Host.SetKey, SetAxis).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +8,6 @@ namespace UnityEngine
         internal static readonly Dictionary<KeyCode, bool> keys = new Dictionary<KeyCode, bool>();
         internal static readonly Dictionary<KeyCode, int> changedFrame = new Dictionary<KeyCode, int>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        internal static Touch[] current = new Touch[0];
 
         public static float GetAxis(string axisName)
         {
@@ -30,12 +29,12 @@ namespace UnityEngine
 
         public static int touchCount
         {
-            get { return current.Length; }
+            get { return 0; }
         }
 
         public static Touch[] touches
         {
-            get { return (Touch[])current.Clone(); }
+            get { return new Touch[0]; }
         }
     }
 
@@ -61,11 +60,6 @@ namespace UnityEngine
         public static void SetAxis(string name, float value)
         {
             Input.axes[name] = value;
-        }
-
-        public static void SetTouches(params Touch[] touches)
-        {
-            Input.current = (Touch[])touches.Clone();
         }
     }
 }

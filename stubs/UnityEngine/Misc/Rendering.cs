@@ -4,10 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
-        Material[] mats = new Material[0];
-
         public bool enabled { get; set; } = true;
 
         public bool isVisible
@@ -22,34 +20,30 @@ namespace UnityEngine
 
         public Material material
         {
-            get { return materials.Length > 0 ? mats[0] : null; }
+            get { return materials.Length > 0 ? sharedMaterials[0] : null; }
         }
 
         public Material[] materials
         {
             get
             {
-                for (int i = 0; i < mats.Length; i++)
+                for (int i = 0; i < sharedMaterials.Length; i++)
                 {
-                    if (mats[i] != null && mats[i].owner != this)
+                    if (sharedMaterials[i] != null && sharedMaterials[i].owner != this)
                     {
-                        mats[i] = new Material(mats[i]) { owner = this };
+                        sharedMaterials[i] = new Material(sharedMaterials[i]) { owner = this };
                     }
                 }
-                return (Material[])mats.Clone();
+                return sharedMaterials;
             }
         }
 
         public Material sharedMaterial
         {
-            get { return mats.Length > 0 ? mats[0] : null; }
+            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])mats.Clone(); }
-            set { mats = (Material[])value.Clone(); }
-        }
+        public Material[] sharedMaterials { get; set; } = new Material[0];
     }
 
     public class MeshRenderer : Renderer
@@ -83,9 +77,7 @@ namespace UnityEngine
     {
         Dictionary<string, Color> colors = new Dictionary<string, Color> { { "_Color", Color.white } };
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         Shader m_Shader;
-        int queue = -1;
         internal Renderer owner;
 
         internal Material()
@@ -96,7 +88,6 @@ namespace UnityEngine
         {
             name = source.name;
             m_Shader = source.m_Shader;
-            queue = source.queue;
             CopyPropertiesFromMaterial(source);
         }
 
@@ -113,14 +104,13 @@ namespace UnityEngine
 
         public int renderQueue
         {
-            set { queue = value; }
+            set { }
         }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
             colors = new Dictionary<string, Color>(mat.colors);
             textures = new Dictionary<string, Texture>(mat.textures);
-            offsets = new Dictionary<string, Vector2>(mat.offsets);
         }
 
         public Color GetColor(string name)
@@ -147,7 +137,6 @@ namespace UnityEngine
 
         public void SetTextureOffset(string name, Vector2 value)
         {
-            offsets[name] = value;
         }
     }
 
@@ -190,24 +179,13 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         const float FieldOfView = 60f, Near = 0.3f, Far = 1000f;
-        float[] cullDistances = new float[32];
-        Matrix4x4 projection = Perspective();
 
-        public float[] layerCullDistances
-        {
-            get { return (float[])cullDistances.Clone(); }
-            set { cullDistances = (float[])value.Clone(); }
-        }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get { return projection; }
-            set { projection = value; }
-        }
+        public float[] layerCullDistances { get; set; } = new float[32];
+        public Matrix4x4 projectionMatrix { get; set; } = Perspective();
 
         public void ResetProjectionMatrix()
         {
-            projection = Perspective();
+            projectionMatrix = Perspective();
         }
 
         public void ResetWorldToCameraMatrix()

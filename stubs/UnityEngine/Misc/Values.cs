@@ -31,11 +31,6 @@ namespace UnityEngine
         {
             return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
         }
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     public struct Rect
@@ -113,7 +108,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
     }
 
     public struct AnimatorStateInfo
@@ -128,7 +123,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         LeftShift = 304
     }

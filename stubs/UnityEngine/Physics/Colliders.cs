@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         internal Rigidbody body;
         internal Vector3 worldCenter;
@@ -104,9 +104,9 @@ namespace UnityEngine
 
     public sealed class WheelCollider : Collider
     {
-        public float radius { get; set; } = 0.5f;
-        public float suspensionDistance { get; set; } = 0.3f;
-        public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f };
+        public float radius { get; }
+        public float suspensionDistance { get; set; }
+        public JointSpring suspensionSpring { get; set; }
         public float motorTorque { get; set; }
 
         public bool GetGroundHit(out WheelHit hit)

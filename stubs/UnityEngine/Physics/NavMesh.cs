@@ -46,7 +46,7 @@ namespace UnityEngine.AI
                 return;
             }
             desiredVelocity = toTarget.normalized * speed;
-            Vector3 move = toTarget.normalized * Math.Min(Math.Max(speed, 0f) * Time.deltaTime, left);
+            Vector3 move = toTarget.normalized * Math.Min(speed * Time.deltaTime, left);
             velocity = Time.deltaTime > 0f ? move / Time.deltaTime : Vector3.zero;
             transform.position += move;
             Vector3 flat = new Vector3(move.x, 0f, move.z);

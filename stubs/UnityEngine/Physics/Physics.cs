@@ -190,10 +190,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
             {
-                if (script != null)
-                {
-                    Send(script, message, arg);
-                }
+                Send(script, message, arg);
             }
         }
     }

@@ -39,10 +39,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             shown++;
-            if (showOptions != null && showOptions.resultCallback != null)
-            {
-                showOptions.resultCallback(ready ? result : ShowResult.Failed);
-            }
+            showOptions.resultCallback(result);
         }
     }
 }

@@ -1,6 +1,4 @@
-// Stand-in for Unity's RemoteSettings: holds the values the host sets and raises Updated when it does.
-using System.Collections.Generic;
-
+// Stand-in for Unity's RemoteSettings: no remote values arrive, every key reads its default.
 namespace UnityEngine
 {
     public static class RemoteSettings
@@ -9,21 +7,9 @@ namespace UnityEngine
 
         public static event UpdatedEventHandler Updated;
 
-        static readonly Dictionary<string, bool> values = new Dictionary<string, bool>();
-
-        public static void Set(string key, bool value)
-        {
-            values[key] = value;
-            if (Updated != null)
-            {
-                Updated();
-            }
-        }
-
         public static bool GetBool(string key, bool defaultValue)
         {
-            bool value;
-            return values.TryGetValue(key, out value) ? value : defaultValue;
+            return defaultValue;
         }
     }
 }

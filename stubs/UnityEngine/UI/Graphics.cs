@@ -1,6 +1,4 @@
 // Stand-in for Unity's UI graphics: Graphic, Text, Image, UIVertex and VertexHelper (plain state, nothing is drawn).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public struct UIVertex
@@ -37,17 +35,14 @@ namespace UnityEngine.UI
         public float fillAmount
         {
             get { return m_FillAmount; }
-            set { m_FillAmount = value < 0f ? 0f : value > 1f ? 1f : value; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
         }
     }
 
     public class VertexHelper
     {
-        readonly List<UIVertex> m_Verts = new List<UIVertex>();
-
         public void AddVert(UIVertex v)
         {
-            m_Verts.Add(v);
         }
     }
 }

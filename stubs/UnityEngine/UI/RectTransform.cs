@@ -4,11 +4,10 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Rect rect
         {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+            get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); }
         }
     }
 
@@ -25,8 +24,8 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public float scaleFactor { get; set; } = 1f;
-        public Camera worldCamera { get; set; }
+        public float scaleFactor { get; } = 1f;
+        public Camera worldCamera { get; }
     }
 
     public sealed class CanvasGroup : Component

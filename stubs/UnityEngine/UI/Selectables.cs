@@ -14,7 +14,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
         }
     }
 
@@ -25,18 +24,11 @@ namespace UnityEngine.UI
         {
         }
 
-        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff;
     }
 
     public class Toggle : Selectable
@@ -56,14 +48,14 @@ namespace UnityEngine.UI
             get { return m_IsOn; }
             set
             {
-                if (value != m_IsOn && (value || !InGroup || group.allowSwitchOff))
+                if (value != m_IsOn && (value || !InGroup))
                     Set(value);
             }
         }
 
         bool InGroup
         {
-            get { return group && enabled && gameObject.activeInHierarchy; }
+            get { return group && isActiveAndEnabled; }
         }
 
         void Set(bool value)
@@ -84,14 +76,9 @@ namespace UnityEngine.UI
         {
         }
 
-        SliderEvent m_OnValueChanged = new SliderEvent();
         float m_Min, m_Max = 1f, m_Value;
 
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
 
         public float minValue
         {
@@ -110,11 +97,11 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                float v = value < m_Min ? m_Min : value > m_Max ? m_Max : value;
+                float v = Mathf.Clamp(value, m_Min, m_Max);
                 if (v == m_Value)
                     return;
                 m_Value = v;
-                m_OnValueChanged.Invoke(v);
+                onValueChanged.Invoke(v);
             }
         }
 
@@ -150,38 +137,27 @@ namespace UnityEngine.UI
         {
         }
 
-        List<OptionData> m_Options = new List<OptionData>();
-        DropdownEvent m_OnValueChanged = new DropdownEvent();
         int m_Value;
 
-        public List<OptionData> options
-        {
-            get { return m_Options; }
-            set { m_Options = value; }
-        }
-
-        public DropdownEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public List<OptionData> options { get; } = new List<OptionData>();
+        public DropdownEvent onValueChanged { get; } = new DropdownEvent();
 
         public int value
         {
             get { return m_Value; }
             set
             {
-                int v = Math.Max(0, Math.Min(value, m_Options.Count - 1));
+                int v = Math.Max(0, Math.Min(value, options.Count - 1));
                 if (v == m_Value)
                     return;
                 m_Value = v;
-                m_OnValueChanged.Invoke(v);
+                onValueChanged.Invoke(v);
             }
         }
 
         public void ClearOptions()
         {
-            m_Options.Clear();
+            options.Clear();
             m_Value = 0;
         }
 
