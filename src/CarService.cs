@@ -195,7 +195,7 @@ public class CarService : TuningBehaviour
 		sun.transform.eulerAngles		= sunEulers;
 		sun.enabled						= true;
 		
-		gameController.player.gameObject.SetActive (true);
+		gameController.player.gameObject.SetActive (!gameController.IsPlayerInCar);
 		camTransform.gameObject.SetActive (false);
 		
 		ui.Hide ();

@@ -52,6 +52,7 @@ public class GameController : MonoBehaviour {
         player.gameObject.SetActive(!IsPlayerInCar);
         fpsCanvas.gameObject.SetActive(!IsPlayerInCar);
         carCanvas.gameObject.SetActive(IsPlayerInCar);
+        OnUpdateGameSettings();
     }
 
     void OnEnable () {
@@ -118,11 +119,13 @@ public class GameController : MonoBehaviour {
     }
 
     public void OnRightBlinkerEnabled(bool enabled) {
-        CurrentCar.controller.indicatorsOn = enabled ? RCC_CarControllerV3.IndicatorsOn.Right : RCC_CarControllerV3.IndicatorsOn.Off;
+        if (enabled || CurrentCar.controller.indicatorsOn == RCC_CarControllerV3.IndicatorsOn.Right)
+            CurrentCar.controller.indicatorsOn = enabled ? RCC_CarControllerV3.IndicatorsOn.Right : RCC_CarControllerV3.IndicatorsOn.Off;
     }
 
     public void OnLeftBlinkerEnabled(bool enabled) {
-        CurrentCar.controller.indicatorsOn = enabled ? RCC_CarControllerV3.IndicatorsOn.Left : RCC_CarControllerV3.IndicatorsOn.Off;
+        if (enabled || CurrentCar.controller.indicatorsOn == RCC_CarControllerV3.IndicatorsOn.Left)
+            CurrentCar.controller.indicatorsOn = enabled ? RCC_CarControllerV3.IndicatorsOn.Left : RCC_CarControllerV3.IndicatorsOn.Off;
     }
 
     public void OnLightsEnabled(bool enabled) {

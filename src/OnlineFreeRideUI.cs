@@ -86,6 +86,7 @@ public class OnlineFreeRideUI : OnlineMissionUI
         if (clearMessage.Length > 0)
         {
             PhotonNetwork.RPC(GetComponent<PhotonView>(), "Chat", PhotonTargets.AllViaServer, false, messageField.text, PhotonNetwork.player);
+            GlobalEvents.OnChatMessageSent(messageField.text, PhotonPlayerHolder.With(PhotonNetwork.player));
             messageField.text = string.Empty;
 
             StartCoroutine(DisableChatButton());

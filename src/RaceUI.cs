@@ -127,12 +127,12 @@ public class RaceUI : OnlineMissionUI
 
     public override void OnUpdateTimer(float current, float max)
     {
-        timer.text = $"{(int)(current / 60)}:{(current % 60):00}";
+        timer.text = $"{(int)(current / 60)}:{(int)(current % 60):00}";
         timerMillsText.text = $".{(int)((current - (int)current) * 1000):000}";
 
         if (max > 0)
         {
-            bestLapText.text = $"{(int)(max / 60)}:{(max % 60):00}";
+            bestLapText.text = $"{(int)(max / 60)}:{(int)(max % 60):00}";
             bestLapMillsText.text = $".{(int)((max - (int)max) * 1000):000}";
         }
         else

@@ -116,7 +116,6 @@ public class VictimMission : Mission {
     }
 
     protected override void OnMissionEnd(bool success) {
-        if (!success) OnReward();
         victim.onReachDestination -= Victim_onReachDestination;
         GlobalEvents.onPlayerInCarStateChanged -= GlobalEvents_onPlayerInCarStateChanged;
         deadVictim.gameObject.SetActive(false);

@@ -196,6 +196,14 @@ namespace Tests
             Assert.True(mission.Finished && mission.Success);
             Assert.Equal(1500, money.Money);
             Assert.False(mission.deadVictim.GetComponentInParent<TrunkItem>());
+
+            Host.Run(1f);
+            MoveTo(car.controller, mission.transform.position);
+            Click(mission.ui.enterUI, "Start");
+            mission.bandits[0].Hit(null, Game.player.gameObject);
+            Click(mission.ui.mainUI, "Exit");
+            Assert.True(mission.Finished && !mission.Success);
+            Assert.Equal(1500, money.Money);
         }
     }
 }

@@ -195,6 +195,8 @@ namespace Tests
             Assert.Equal(race.reward, Find<PlayerMoney>().Money);
             Assert.True(PlayerPrefs.GetFloat("city_race_best_time") > 0);
             Assert.Equal("1", ui.GetComponentsInChildren<PlayerUI>().Single(r => r.name.text == GameState.Nickname).number.text);
+            ui.OnUpdateTimer(21.82f, 81.82f);
+            Assert.Equal("0:21 1:21", ui.timer.text + " " + ui.bestLapText.text);
 
             ui.finishUI.GetComponentInChildren<Button>().onClick.Invoke();
             Host.Step();

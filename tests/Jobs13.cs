@@ -224,16 +224,26 @@ namespace Tests
             GlobalEvents.OnCarBought(CarSettings.Instance.cars[1]);
             GlobalEvents.OnPlayerArrested("speeding");
             GlobalEvents.OnPlayerDrowned();
+            var ride = Find<OnlineFreeRide>();
+            Host.Send(ride.GetComponentInChildren<MissionTrigger>(), "OnTriggerEnter", Find<FPSController>().GetComponent<Collider>());
+            Button(ride.ui, "Start").onClick.Invoke();
+            Host.Run(1f);
+            var chat = (OnlineFreeRideUI)ride.ui;
+            chat.messageField.text = " ";
+            chat.SendChatMessage();
+            chat.messageField.text = "hello";
+            chat.SendChatMessage();
             Load(Scenes.MenuScene);
             Click("RateUs");
             Click("Share");
 
-            Assert.Equal(new[] { "car_bought", "player_arrested", "player_drowned", "rate_pressed", "share_pressed" }, Analytics.events.Select(e => e.Key));
+            Assert.Equal(new[] { "car_bought", "player_arrested", "player_drowned", "mission_start", "send_chat_message", "rate_pressed", "share_pressed" }, Analytics.events.Select(e => e.Key));
             Assert.Equal(CarSettings.Instance.cars[1].id, Analytics.events[0].Value["car"]);
             Assert.Equal("speeding", Analytics.events[1].Value["reason"]);
             Assert.Null(Analytics.events[2].Value);
-            Assert.Null(Analytics.events[3].Value);
-            Assert.Equal("menu", Analytics.events[4].Value["from"]);
+            Assert.Equal("True", Analytics.events[4].Value["is owner"]);
+            Assert.Null(Analytics.events[5].Value);
+            Assert.Equal("menu", Analytics.events[6].Value["from"]);
         }
 
         [Fact]

@@ -184,7 +184,6 @@ namespace Tests
                 canvas.leftToggle.isOn = false;
                 canvas.rightToggle.isOn = true;
                 Assert.Equal(RCC_CarControllerV3.IndicatorsOn.Right, car.indicatorsOn);
-                canvas.rightToggle.isOn = false;
 
                 var emergency = car.GetComponentInChildren<EmergencyThumb>();
                 var thumbs = Find<InteractiveCanvas>();
@@ -193,10 +192,14 @@ namespace Tests
                 toggles.First(t => t.name == "Emergency").isOn = true;
                 Assert.Equal(RCC_CarControllerV3.IndicatorsOn.All, car.indicatorsOn);
                 Assert.True(emergencyToggle.isOn);
+                Assert.False(canvas.rightToggle.isOn);
                 emergencyToggle.isOn = false;
                 Assert.Equal(RCC_CarControllerV3.IndicatorsOn.Off, car.indicatorsOn);
                 car.indicatorsOn = RCC_CarControllerV3.IndicatorsOn.Left;
                 Assert.True(canvas.leftToggle.isOn);
+                emergencyToggle.isOn = true;
+                Assert.Equal(RCC_CarControllerV3.IndicatorsOn.All, car.indicatorsOn);
+                Assert.False(canvas.leftToggle.isOn || canvas.rightToggle.isOn);
 
                 var horn = car.GetComponentInChildren<Horn>().source;
                 toggles.First(t => t.name == "Horn").isOn = true;

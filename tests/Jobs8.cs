@@ -238,11 +238,12 @@ namespace Tests
             var tuning = car.GetComponent<TuningController>();
             car.DamageValue = 1.5f;
             car.repaired = false;
+            GlobalEvents.OnPlayerInCarStateChanged(true, car.GetComponent<RCC_EnterExitCar>());
             car.transform.position = service.transform.position;
             Host.Step(2);
             Assert.Same(tuning, service.car);
             Assert.False(Find<GameController>().player.gameObject.activeSelf);
-            Assert.Same(service.transform, Find<Camera>().transform.parent);
+            Assert.Contains(Object.FindObjectsOfType<Camera>(), c => c.transform.parent == service.transform);
             Assert.False(Find<Sun>());
             Assert.True(service.CarNeedsRepair);
             Assert.False(ui.engine.ui.button.interactable);
@@ -277,8 +278,10 @@ namespace Tests
             Click(ui.number.ui, "Apply");
             Assert.Equal(100, money.Money);
             ui.OnExitPressed();
-            Assert.True(Find<GameController>().player.gameObject.activeSelf);
+            Assert.False(Find<GameController>().player.gameObject.activeSelf);
             Assert.True(Find<Sun>());
+            MoveTo(car, Find<DealerSpawnPlace>().transform.position);
+            Assert.False(Find<DealerCarDialogUI>());
 
             Load(CityScene);
             Assert.Equal(1000, CurrentCar.engineTorque);

@@ -66,7 +66,10 @@ namespace Tests
 
             PlayerPrefs.SetInt("car_control_type", ControlsTypeSettings.ARROWS);
             PlayerPrefs.SetFloat("player_car_sentsivity", 0f);
+            RCC_Settings.Instance.autoReverse = true;
             Load(CityScene);
+            Assert.False(RCC_Settings.Instance.autoReverse);
+            Assert.DoesNotContain(Object.FindObjectsOfType<RCC_CarControllerV3>(), c => c.useDamage);
             Assert.False(RCC_Settings.Instance.useAccelerometerForSteering);
             Assert.Equal(1f, RCC_Settings.Instance.UIButtonSensitivity);
             Assert.True(Find<FPSInputController>().Inverted);
