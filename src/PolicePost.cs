@@ -97,6 +97,7 @@ public class PolicePost : ColliderTrigger {
     public void OnPolicemanHit() {
         policeHorn.Play();
         policeman.OnCaughtCriminal();
+        ui.AttachPost(this);
         ui.OnPolicemanHit();
         GlobalEvents.OnPlayerArrested(POLICEMAN_HIT);
     }
@@ -128,8 +129,12 @@ public class PolicePost : ColliderTrigger {
 
     public void ResetCar() {
         IsCarStopped = false;
-        Car.handbrakeInput = 0;
-        Car.brakeInput = 0;
+        if (Car) {
+            Car.handbrakeInput = 0;
+            Car.brakeInput = 0;
+        } else {
+            ui.DetachPost();
+        }
         ui.stopUI.Hide();
         policeman.OnReleased();
         if (policeHorn) {

@@ -46,11 +46,13 @@ namespace Tests
             Assert.False(alarm.IsOn || wheels.IsTimerActive);
             wheel.Interact();
             Assert.True(alarm.IsOn && wheels.IsTimerActive);
+            Host.Step();
+            Assert.True(alarm.GetComponent<AudioSource>().isPlaying);
             Assert.Same(trunk.Items[0].transform, wheel.model.parent);
 
             Host.Run(wheels.missionTime + 1);
             Assert.True(wheels.Finished);
-            Assert.False(wheels.Success || alarm.IsOn);
+            Assert.False(wheels.Success || alarm.IsOn || alarm.GetComponent<AudioSource>().isPlaying);
             Assert.Equal(2 * cargo.rewardPerObject, money.Money);
             Assert.Same(wheel.transform, wheel.model.parent);
         }

@@ -77,8 +77,21 @@ namespace Tests
             GlobalEvents.onPlayerArrested += onArrested;
             try
             {
+                money.AddMoney(500);
+                Named<Button>("Fists").onClick.Invoke();
+                Place(Player, policeman.transform.position + new Vector3(0, 0, -0.8f));
+                Find<WeaponUI>().OnFirePressed();
+                Host.Run(0.6f);
+                Assert.True(ui.stopUI.IsShown);
+                Assert.Equal("Assault on a police officer", ui.reasonText.text);
+                Assert.Equal("500", ui.priceText.text);
+                Button(ui.stopUI, "Pay").onClick.Invoke();
+                Assert.Equal(0, money.Money);
+                Assert.False(ui.stopUI.IsShown);
+
                 var car = CurrentCar;
                 Find<GlobalEventsBehaviour>().OnPlayerEnterCar(car.GetComponent<RCC_EnterExitCar>());
+                Assert.False(ui.ui.IsShown);
                 money.AddMoney(150);
                 Place(car.gameObject, Scenes.PolicePlace + new Vector3(0, 0, -50));
                 car.GetComponent<Rigidbody>().velocity = Vector3.forward * (120 / 3.6f);
@@ -94,7 +107,7 @@ namespace Tests
                 Assert.Equal("100", ui.priceText.text);
                 Assert.Equal(1, model.GetInteger("stage"));
                 Assert.True(siren.isPlaying);
-                Assert.Equal(new[] { PolicePost.SPEED_LIMIT_REACHED }, arrests);
+                Assert.Equal(new[] { PolicePost.POLICEMAN_HIT, PolicePost.SPEED_LIMIT_REACHED }, arrests);
 
                 Button(ui.stopUI, "Pay").onClick.Invoke();
                 Host.Run(1f);
@@ -211,6 +224,7 @@ namespace Tests
             Assert.False(bin.IsBroken);
             Host.Run(0.2f);
             Assert.True(bin.IsBroken);
+            Assert.True(bin.audio.isPlaying);
             Assert.False(bin.gameObject.activeSelf);
             Assert.All(bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(true), f => Assert.True(f.gameObject.activeSelf));
 
@@ -372,7 +386,7 @@ namespace Tests
             Assert.False(jets.gameObject.activeInHierarchy);
             Place(Player, Scenes.LakePlace);
             var splash = Named<TimedObjectDisabler>("LakeSplash");
-            Assert.Equal(Player.transform.position, splash.transform.position);
+            Assert.True(splash.gameObject.activeSelf);
             Host.Run(1f);
             Assert.False(splash.gameObject.activeSelf);
 
@@ -384,6 +398,9 @@ namespace Tests
 
             Find<GlobalEventsBehaviour>().OnPlayerEnterCar(CurrentCar.GetComponent<RCC_EnterExitCar>());
             var canvas = Find<CarCanvas>();
+            var glass = Named<RCC_LightEmission>("LampGlass", CurrentCar).GetComponent<Renderer>().materials[0];
+            Host.Step();
+            Assert.True(glass.GetColor("_EmissionColor").g < 0.1f);
             canvas.lightsToggle.isOn = true;
             canvas.leftToggle.isOn = true;
             var lamps = CurrentCar.GetComponentsInChildren<RCC_Light>().ToDictionary(l => l.name);
@@ -395,6 +412,7 @@ namespace Tests
                 right.Add(lamps["IndicatorR"].LightIntencity);
             }
             Assert.True(lamps["HeadLightL"].GetComponentInChildren<LensFlare>().brightness > 0.95f);
+            Assert.True(glass.GetColor("_EmissionColor").g > 0.9f);
             Assert.True(lamps["HeadLightR"].GetComponent<Light>().intensity > 0.95f);
             Assert.Equal(0.4f, lamps["BrakeLight"].LightIntencity);
             Assert.Equal(0f, lamps["ReverseLight"].LightIntencity);

@@ -33,7 +33,7 @@ namespace GameHost
             wheels.missionTime = 30;
             wheels.car = Go("ParkedCar", wheels.gameObject);
             wheels.car.transform.localPosition = new Vector3(10, 0, 0);
-            Add<AlarmSystem>("Alarm", wheels.car).gameObject.AddComponent<AudioSource>();
+            SoundOf(Add<AlarmSystem>("Alarm", wheels.car).gameObject, "Audio/Alarm", true);
             for (int i = 0; i < 4; i++)
                 Transportable11("Wheel" + i, wheels.car, new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.35f, i < 2 ? 1.4f : -1.4f));
 
@@ -47,7 +47,7 @@ namespace GameHost
             var store = Go("Store", jewelry.gameObject);
             store.transform.localPosition = new Vector3(10, 0, 0);
             jewelry.jewelryStore = store.transform;
-            Add<AlarmSystem>("Alarm", store).gameObject.AddComponent<AudioSource>();
+            SoundOf(Add<AlarmSystem>("Alarm", store).gameObject, "Audio/Alarm", true);
             jewelry.mainGlass = Add<Brokable>("MainGlass", store);
             jewelry.bagTransform = Go("Bag", store, false).transform;
             for (int c = 0; c < 2; c++)

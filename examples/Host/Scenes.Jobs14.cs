@@ -62,7 +62,14 @@ namespace GameHost
                 CarLamp(car, "IndicatorR", RCC_LightType.Indicator, new Vector3(0.8f, 0.6f, 2.1f)),
             };
             var glass = RendererOf("LampGlass", car, "Materials/CarLamps").gameObject.AddComponent<RCC_LightEmission>();
-            glass.lightConfigs = lamps.Select(l => new RCC_LightEmission.LightConfig { sharedLight = l }).ToArray();
+            glass.lightConfigs = lamps.Take(2).Select(l => new RCC_LightEmission.LightConfig { sharedLight = l, color = Glow(Color.white) }).ToArray();
+        }
+
+        static Gradient Glow(Color color)
+        {
+            var gradient = new Gradient();
+            gradient.SetKeys(new[] { new GradientColorKey(Color.black, 0), new GradientColorKey(color, 1) }, new[] { new GradientAlphaKey(1, 0) });
+            return gradient;
         }
 
         static RCC_Light CarLamp(GameObject car, string name, RCC_LightType type, Vector3 position)
@@ -70,7 +77,7 @@ namespace GameHost
             var lamp = Add<RCC_Light>(name, car);
             lamp.lightType = type;
             lamp.transform.localPosition = position;
-            lamp.emitRenderers = new[] { new RCC_Light.EmissiveRenderer { renderer = RendererOf("Lens", lamp.gameObject, "Materials/CarLamps") } };
+            lamp.emitRenderers = new[] { new RCC_Light.EmissiveRenderer { renderer = RendererOf("Lens", lamp.gameObject, "Materials/CarLamps"), color = Glow(Color.white) } };
             Add<LensFlare>("Flare", lamp.gameObject).brightness = 0;
             lamp.gameObject.AddComponent<Light>().intensity = 0;
             return lamp;
@@ -175,11 +182,7 @@ namespace GameHost
             var splash = Go("LakeSplash", lake.gameObject, false);
             SoundOf(splash, "Audio/Splash", true);
             splash.AddComponent<TimedObjectDisabler>().time = 1;
-            surface.AddComponent<ColliderEventTrigger>().onEnter.AddListener(c =>
-            {
-                splash.transform.position = c.transform.position;
-                splash.SetActive(true);
-            });
+            surface.AddComponent<ColliderEventTrigger>().onEnter.AddListener(c => splash.SetActive(true));
 
             var ui = Add<DrowningUI>("DrowningUI", canvas);
             ui.ui = Group("Drowning", ui.gameObject);
@@ -337,14 +340,16 @@ namespace GameHost
             BoxOf(bin, new Vector3(0, 0.5f, 0), new Vector3(0.8f, 0.8f, 0.8f));
             var brokable = bin.AddComponent<Brokable>();
             brokable.clip = Resources.Load<AudioClip>("Audio/Crash");
-            brokable.audio = SoundOf(Go("CrashSound", bin), "Audio/Crash", false);
+            brokable.audio = SoundOf(Go("CrashSound"), "Audio/Crash", false);
             brokable.fragmentsContainer = At(Go("PlazaBinFragments"), bin.transform.position).transform;
             for (int i = 0; i < 3; i++)
                 Add<BrokenFragment>("Fragment" + i, brokable.fragmentsContainer.gameObject).transform.localPosition = new Vector3(i * 0.2f - 0.2f, 0.4f, 0);
 
             var bank = At(Add<AlarmSystem>("PlazaBank"), PlazaPlace + new Vector3(-20, 0, -10));
             SoundOf(Go("Siren", bank.gameObject), "Audio/Alarm", true);
-            Paint(Add<AlarmRenderer>("AlarmLamp", bank.gameObject), "Materials/AlarmLamp");
+            var alarmLamp = Add<AlarmRenderer>("AlarmLamp", bank.gameObject);
+            Paint(alarmLamp, "Materials/AlarmLamp");
+            alarmLamp.emissionGradient = Glow(Color.red);
 
             var lights = At(Add<StreetLightsController>("PlazaLights"), PlazaPlace);
             lights.color = new Color(1, 0.8f, 0.5f, 1);

@@ -100,9 +100,60 @@ namespace UnityEngine
     [Serializable]
     public class Gradient
     {
+        public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
+        {
+            this.colorKeys = colorKeys;
+            this.alphaKeys = alphaKeys;
+        }
+
         public Color Evaluate(float time)
         {
-            return Color.white;
+            Color color = Blend(colorKeys, k => k.time, (a, b, t) => a.color * (1f - t) + b.color * t, time);
+            color.a = Blend(alphaKeys, k => k.time, (a, b, t) => Mathf.Lerp(a.alpha, b.alpha, t), time);
+            return color;
+        }
+
+        static T Blend<TKey, T>(TKey[] keys, Func<TKey, float> timeOf, Func<TKey, TKey, float, T> lerp, float time)
+        {
+            TKey from = keys[0], to = keys[0];
+            foreach (TKey key in keys)
+            {
+                to = key;
+                if (timeOf(key) >= time)
+                {
+                    break;
+                }
+                from = key;
+            }
+            float span = timeOf(to) - timeOf(from);
+            return lerp(from, to, span > 0f ? (time - timeOf(from)) / span : 0f);
+        }
+    }
+
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+
+        public GradientColorKey(Color col, float time)
+        {
+            color = col;
+            this.time = time;
+        }
+    }
+
+    public struct GradientAlphaKey
+    {
+        public float alpha;
+        public float time;
+
+        public GradientAlphaKey(float alpha, float time)
+        {
+            this.alpha = alpha;
+            this.time = time;
         }
     }
 
