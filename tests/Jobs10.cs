@@ -41,7 +41,7 @@ namespace Tests
             Host.Step(2);
 
             Assert.True(mission.Started);
-            Assert.True(ui.mainUI.IsShown && !ui.enterDialog.IsShown && banditCar.activeSelf);
+            Assert.True(ui.mainUI.IsShown && !ui.enterDialog.IsShown && banditCar.activeSelf && !mission.firstTimeTutorial.gameObject.activeSelf);
             Assert.Equal(1f, sun.transform.forward.y, 3);
             Assert.False(sun.enabled);
             Assert.Equal("Player", PhotonNetwork.player.CustomProperties["nickname"]);

@@ -66,9 +66,10 @@ namespace Tests
             StartAt(robbery, game.player.transform);
             Assert.False(robbery.IsTimerActive || thumbs[0].gameObject.activeSelf);
 
-            robbery.mainGlass.Hit(null, game.player.gameObject);
+            Named<Button>("Fists").onClick.Invoke();
+            Punch(game, robbery.mainGlass.transform);
             Assert.True(alarm.IsOn && robbery.IsTimerActive);
-            glass.Hit(null, game.player.gameObject);
+            Punch(game, glass.transform);
             Assert.True(thumbs.All(t => t.gameObject.activeSelf));
 
             OpenTrunk(game);
@@ -243,6 +244,13 @@ namespace Tests
             parts.First(p => p.type == CarPartType.TRUNK).GetComponent<InteractiveCarPart>().Interact();
             Host.Run(1);
             Assert.True(game.CurrentCar.behaviour.IsCarPartOpened(CarPartType.TRUNK));
+        }
+
+        static void Punch(GameController game, Transform target)
+        {
+            game.player.transform.SetPositionAndRotation(target.position + Vector3.back, Quaternion.identity);
+            Button(Find<WeaponUI>().ui, "Fire").onClick.Invoke();
+            Host.Run(1f);
         }
 
         static void Drive(GameController game, Transform to)

@@ -97,21 +97,24 @@ namespace Tests
             Host.Run(20.5f);
             var ai = Find<MoneyPickupOnlineAI>().GetComponent<RCC_AICarController>();
             Assert.Equal(items[0].transform, ai.targetChase);
-            Host.Run(4f);
+            for (int i = 0; i < 1000 && items[0].gameObject.activeSelf; i++)
+                Host.Step();
+            Assert.False(items[0].gameObject.activeSelf);
+            Assert.Equal("0", ((MoneyPickupOnlineUI)grab.ui).currentRewardText.text);
 
             var car = Game.CurrentCar.controller;
-            foreach (var item in items)
+            foreach (var item in items.Skip(1))
             {
                 car.transform.position = item.transform.position;
                 Host.Step(2);
             }
             Assert.All(items, item => Assert.False(item.gameObject.activeSelf));
-            Assert.Equal("300", ((MoneyPickupOnlineUI)grab.ui).currentRewardText.text);
+            Assert.Equal("200", ((MoneyPickupOnlineUI)grab.ui).currentRewardText.text);
             Assert.Equal(0, Find<PlayerMoney>().Money);
             Host.Run(61f);
 
             Assert.True(grab.Finished && grab.Success);
-            Assert.Equal(300, Find<PlayerMoney>().Money);
+            Assert.Equal(200, Find<PlayerMoney>().Money);
             Assert.False(ai);
         }
     }
@@ -199,6 +202,7 @@ namespace Tests
             var trigger = mission.GetComponentInChildren<MissionTrigger>();
             Host.Send(trigger, "OnTriggerEnter", Find<FPSController>().GetComponent<Collider>());
             Button(mission.ui, "Start").onClick.Invoke();
+            Button(mission.ui, "Ok").onClick.Invoke();
         }
 
         protected static PhotonPlayer Remote(string name, float distance = 0f)

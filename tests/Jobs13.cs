@@ -267,26 +267,25 @@ namespace Tests
             Assert.Contains(AndroidJavaObject.recordedCalls, c => c.EndsWith("currentActivity.startActivity(android.content.Intent.createChooser)"));
 
             Load(Scenes.CityScene);
-            var ui = Named<MissionUI>("OnlineMissionUI");
-            ui.enterDialog.Show();
+            var ride = Find<OnlineFreeRide>();
+            var player = Find<GameController>().player.transform;
+            player.position = ride.GetComponentInChildren<MissionTrigger>().transform.position;
+            Host.Step(2);
             Click("Start");
-            var field = Find<InputField>();
+            var field = Find<EnterNicknameDialog>().GetComponentInChildren<InputField>();
             Assert.Equal("Player", field.text);
             field.text = "Racer";
             Click("Cancel");
             Assert.Null(Find<EnterNicknameDialog>());
             Assert.Equal("Player", GameState.Nickname);
+            Assert.False(ride.Started);
 
-            var atm = new GameObject("ATM").AddComponent<Bankomat>();
-            atm.ui = ui;
-            atm.type = Mission.Type.INSTANT;
-            ui.AttachMission(atm);
             Click("Start");
-            Find<InputField>().text = "Racer";
+            field.text = "Racer";
             Click("Ok");
             Assert.Null(Find<EnterNicknameDialog>());
             Assert.Equal("Racer", PlayerPrefs.GetString("player_nickname"));
-            Assert.True(atm.Finished);
+            Assert.True(ride.Started);
         }
     }
 }

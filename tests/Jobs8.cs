@@ -272,17 +272,22 @@ namespace Tests
             Assert.Equal(0, tuning.currentState.ChasisColor);
 
             ui.number.ui.button.onClick.Invoke();
-            ui.SetCarNumber("CITY42");
+            var field = ui.number.ui.GetComponentInChildren<UnityEngine.UI.InputField>();
+            field.onEndEdit.Invoke(field.text = "KX 7781");
             Assert.Equal(500, service.ApplyCost);
             Click(ui.number.ui, "Apply");
             Assert.Equal(100, money.Money);
+            ui.number.ui.button.onClick.Invoke();
+            field.onEndEdit.Invoke(field.text = "AB 1234");
+            Click(ui.number.ui, "Back");
+            Assert.Equal("KX 7781", tuning.currentState.Number);
             ui.OnExitPressed();
             Assert.True(Find<GameController>().player.gameObject.activeSelf);
             Assert.True(Find<Sun>());
 
             Load(CityScene);
             Assert.Equal(1000, CurrentCar.engineTorque);
-            Assert.Equal("CITY42", CurrentCar.GetComponent<TuningController>().savedState.Number);
+            Assert.Equal("KX 7781", CurrentCar.GetComponent<TuningController>().savedState.Number);
         }
     }
 }

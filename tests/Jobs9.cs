@@ -296,10 +296,13 @@ namespace Tests
             Assert.False(SceneManager.GetSceneByBuildIndex(OutskirtsScene).isLoaded);
             Assert.Null(Object.FindObjectsOfType<PlaceMapProjectable>().FirstOrDefault(p => p.name == "OutskirtsRoad"));
 
-            Find<GlobalEventsBehaviour>().SwitchScene(MenuScene);
+            Named<Button>("Pause").onClick.Invoke();
+            Named<Button>("MainMenu").onClick.Invoke();
             Host.Step();
             Assert.Equal(MenuScene, SceneManager.GetActiveScene().buildIndex);
             Assert.NotNull(Find<MainMenuUI>());
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(1f, AudioListener.volume);
         }
     }
 }

@@ -86,7 +86,7 @@ namespace GameHost
             victim.destinationTargetTextId = "target_destination";
             victim.ui = MissionUIOf<MissionUI>("VictimMissionUI", canvas);
             victim.firstTimeTutorial = Add<RectTransform>("Tutorial", victim.ui.gameObject);
-            ButtonOf("Go", victim.firstTimeTutorial.gameObject);
+            ButtonOf("Go", victim.firstTimeTutorial.gameObject).onClick.AddListener(() => victim.firstTimeTutorial.gameObject.SetActive(false));
             MissionTriggerOf("Start", victim.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
             victim.airportEndTrigger = MissionTriggerOf("Airport", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 600), 1 << CarLayer).transform;
             victim.hucksterEndTrigger = MissionTriggerOf("Huckster", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(-100, 0, 600), 1 << CarLayer).transform;

@@ -49,11 +49,13 @@ namespace GameHost
             jewelry.jewelryStore = store.transform;
             Add<AlarmSystem>("Alarm", store).gameObject.AddComponent<AudioSource>();
             jewelry.mainGlass = Add<Brokable>("MainGlass", store);
+            BoxOf(jewelry.mainGlass.gameObject, Vector3.up, new Vector3(3, 2, 0.1f));
             jewelry.bagTransform = Go("Bag", store, false).transform;
             for (int c = 0; c < 2; c++)
             {
                 var glass = Add<BrokableGlassGroup>("CaseGlass" + c, store);
                 glass.transform.localPosition = new Vector3(c * 2, 0, 3);
+                BoxOf(glass.gameObject, new Vector3(0, 0.5f, 0), new Vector3(1, 1, 0.6f));
                 glass.group = Add<TransportableObjectsGroup>("Case" + c, store);
                 glass.group.transform.localPosition = glass.transform.localPosition;
                 glass.group.objects = new[] { Transportable11("Jewel0", glass.group.gameObject, Vector3.zero), Transportable11("Jewel1", glass.group.gameObject, Vector3.right * 0.5f) };

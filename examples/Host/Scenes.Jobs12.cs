@@ -130,6 +130,13 @@ namespace GameHost
             ui.timerUI = Group("TimerUI", ui.gameUI.gameObject);
             ui.timer = Label("Timer", ui.timerUI.gameObject);
             ui.avatarPlaceholder = Resources.Load<Sprite>("UI/AvatarPlaceholder");
+            var nickname = Group("EnterNickname", ui.gameObject, false).gameObject.AddComponent<EnterNicknameDialog>();
+            Add<InputField>("Nickname", nickname.gameObject);
+            ButtonOf("Ok", nickname.gameObject).onClick.AddListener(nickname.EnterNickname);
+            ButtonOf("Cancel", nickname.gameObject).onClick.AddListener(nickname.Cancel);
+            var start = ui.enterUI.GetComponentInChildren<Button>(true).onClick;
+            start.RemoveAllListeners();
+            start.AddListener(nickname.Show);
             return ui;
         }
 

@@ -78,14 +78,7 @@ namespace GameHost
             }
             ButtonOf("WatchAd", shop.gui.gameObject).onClick.AddListener(() => shop.ShowRewardedAd(ShopAdReward));
 
-            var online = Add<MissionUI>("OnlineMissionUI", canvas);
-            online.enterDialog = Group("EnterDialog", online.gameObject);
-            var nickname = Group("EnterNickname", online.gameObject, false).gameObject.AddComponent<EnterNicknameDialog>();
-            Add<InputField>("Nickname", nickname.gameObject);
-            ButtonOf("Start", online.enterDialog.gameObject).onClick.AddListener(nickname.Show);
-            ButtonOf("Ok", nickname.gameObject).onClick.AddListener(nickname.EnterNickname);
-            ButtonOf("Cancel", nickname.gameObject).onClick.AddListener(nickname.Cancel);
-            var leaderboard = Add<PlayGamesInstanceHelper>("RaceLeaderboard", online.gameObject);
+            var leaderboard = Add<PlayGamesInstanceHelper>("RaceLeaderboard", canvas);
             leaderboard.connectedLeaderboard = "LEADERBOARD_ID_RACE_TIME";
             ButtonOf("Leaderboard", leaderboard.gameObject).onClick.AddListener(leaderboard.ShowLeaderboard);
         }

@@ -134,7 +134,7 @@ namespace GameHost
             ui.suspension = CategoryOf(service, ui, "Suspension", menu, ui.UpdateSuspensionUI, 4);
             ui.brakes = CategoryOf(service, ui, "Brakes", menu, ui.UpdateBrakesUI, 4);
             ui.number = CategoryOf(service, ui, "Number", menu, null, 0);
-            Add<InputField>("Number", ui.number.ui.main.gameObject);
+            Add<InputField>("Number", ui.number.ui.main.gameObject).onEndEdit.AddListener(ui.SetCarNumber);
         }
 
         static CarServiceCategory CategoryOf(CarService service, CarServiceUI ui, string name, GameObject menu, UnityAction update, int options)

@@ -107,7 +107,9 @@ namespace GameHost
             resume.onClick.AddListener(() => pause.SetPause(false));
             ButtonOf("Settings", pause.pauseUI.gameObject).onClick.AddListener(settings.Show);
             ButtonOf("Restart", pause.pauseUI.gameObject).onClick.AddListener(events.OnRestartPressed);
-            ButtonOf("MainMenu", pause.pauseUI.gameObject).onClick.AddListener(() => events.SwitchScene(MenuScene));
+            var menu = ButtonOf("MainMenu", pause.pauseUI.gameObject);
+            menu.onClick.AddListener(() => pause.SetPause(false));
+            menu.onClick.AddListener(() => events.SwitchScene(MenuScene));
 
             var popup = Add<UIPopup>("Popup", hud);
             popup.popupTransform = Add<RectTransform>("Window", popup.gameObject);

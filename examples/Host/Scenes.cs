@@ -14,6 +14,7 @@ namespace GameHost
         public const int CarLayer = 8;
         public const int PlayerLayer = 9;
         public const int InteractiveLayer = 10;
+        public const int AICarLayer = 12;
         public static readonly string[] Cars = { "Sedan", "Pickup", "Hatchback", "Sport" };
 
         static bool registered;
@@ -28,7 +29,7 @@ namespace GameHost
                 string id = car.ToLowerInvariant();
                 Host.RegisterPrefab("Cars/" + car, root => BuildCar(root, id, true));
                 Host.RegisterPrefab("Cars/" + car + "Garage", root => BuildCar(root, id, false));
-                Host.RegisterPrefab("Cars/" + car + "AI", root => BuildCar(root, id, false));
+                Host.RegisterPrefab("Cars/" + car + "AI", root => { BuildCar(root, id, false); root.layer = AICarLayer; });
             }
             Host.RegisterPrefab("Wheels/Stock", BuildWheel);
             Host.RegisterPrefab("Wheels/Sport", BuildWheel);

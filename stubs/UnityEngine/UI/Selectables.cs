@@ -114,7 +114,13 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
         public string text { get; set; } = "";
+        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
     }
 
     public class Dropdown : Selectable
