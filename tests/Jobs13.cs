@@ -227,6 +227,7 @@ namespace Tests
             var ride = Find<OnlineFreeRide>();
             Host.Send(ride.GetComponentInChildren<MissionTrigger>(), "OnTriggerEnter", Find<FPSController>().GetComponent<Collider>());
             Button(ride.ui, "Start").onClick.Invoke();
+            Button(ride.ui, "Ok").onClick.Invoke();
             Host.Run(1f);
             var chat = (OnlineFreeRideUI)ride.ui;
             chat.messageField.text = " ";
