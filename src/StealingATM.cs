@@ -75,7 +75,7 @@ public class StealingATM : TimedMission
 
             UpdateObjects();
 
-            if (!IsTimerActive) StartMissionTimer();
+            StartMissionTimer();
 
             ApplyTarget(endTrigger.transform, destinationTargetTextId, true, false);
         }

@@ -156,7 +156,7 @@ namespace Tests
 
             var theft = Mission<StealingATM>("atm_theft");
             StartAt(theft, game.player.transform);
-            Host.Run(theft.missionTime + 1);
+            theft.ui.mainUI.GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(theft.Finished);
             Assert.False(theft.Success || theft.atm.gameObject.activeSelf);
             Assert.Equal(0, Find<PlayerMoney>().Money);

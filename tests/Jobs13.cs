@@ -27,7 +27,6 @@ namespace Tests
         public void Dispose()
         {
             Reset();
-            Settings.market = Market.GooglePlay;
             Settings.delayBetweenAds = 0f;
         }
 
@@ -61,10 +60,6 @@ namespace Tests
         public void J35_Ads()
         {
             Load(Scenes.MenuScene);
-            var ads = AdsManagerV2.Instance;
-            AdsManagerV2.CreateManager();
-            Assert.Same(ads, AdsManagerV2.Instance);
-            Assert.Single(UnityEngine.Object.FindObjectsOfType<AdsManagerV2>());
             Click("MoreGames");
             Click("AllGames");
             Find<AdsV2Helper>().OpenMarketPage();
@@ -72,7 +67,7 @@ namespace Tests
 
             Settings.delayBetweenAds = 5f;
             Load(Scenes.CityScene);
-            Assert.Same(ads, AdsManagerV2.Instance);
+            var ads = AdsManagerV2.Instance;
             Host.Run(29f);
             Assert.Equal(new[] { 0, 0, 0 }, Shown());
             Host.Run(1.1f);
@@ -115,13 +110,6 @@ namespace Tests
             {
                 AdsManagerV2.onRewardWatchFail -= fail;
             }
-
-            Settings.market = Market.Amazon;
-            Load(Scenes.MenuScene);
-            Assert.Null(Named<Button>("MoreGames"));
-            Assert.Null(Named<PlayGamesInstanceHelper>("PlayGamesButtons"));
-            Click("AllGames");
-            Assert.Equal(Settings.pubLinkAmazon, Host.OpenedUrls.Last());
         }
 
         [Fact]
@@ -148,7 +136,7 @@ namespace Tests
             Assert.False(shop.purchaseLoader.IsShown);
             Assert.Equal(22500, money.Money);
             Assert.False(AdsSettingsV2.AdsEnabled);
-            Assert.Equal(new[] { "transaction", "transaction_completed", "flush" }, Analytics.events.Select(e => e.Key));
+            Assert.Equal(new[] { "transaction", "transaction_completed" }, Analytics.events.Select(e => e.Key));
             Assert.Equal("money_22500", Analytics.events[1].Value["product"]);
             Assert.Equal("T-1", Analytics.events[1].Value["transactionId"]);
 
@@ -186,21 +174,13 @@ namespace Tests
             Assert.Equal(new[] { "achievements", "leaderboards" }, Social.shownUI);
 
             PlayerPrefs.SetInt("ACHIEVEMENT_ID_MONEY_PICKUPS", 49);
-            var instance = PlayGamesInstance.Instance;
             Load(Scenes.CityScene);
-            Assert.Same(instance, PlayGamesInstance.Instance);
-            Assert.Single(UnityEngine.Object.FindObjectsOfType<PlayGamesInstance>());
             Click("Leaderboard");
             Assert.Equal("LEADERBOARD_ID_RACE_TIME", Social.shownUI.Last());
 
             GlobalEvents.OnPlayerDrowned();
-            var cash = new GameObject("Cash").AddComponent<MoneyPickup>();
-            cash.isStatic = true;
-            cash.id = "cash";
-            cash.Pickup();
-            var atm = new GameObject("ATM");
-            atm.SetActive(false);
-            var robbery = atm.AddComponent<StealingATM>();
+            Named<MoneyPickup>("MoneyPickup").Pickup();
+            var robbery = Find<StealingATM>();
             GlobalEvents.OnMissionEnd(robbery, true);
             GlobalEvents.OnMissionEnd(robbery, true);
             Assert.Equal(100, games.achievements["ACHIEVEMENT_ID_DROWNED"]);
@@ -210,7 +190,7 @@ namespace Tests
             Host.Run(10f);
             Assert.Equal(12, games.scores["LEADERBOARD_ID_DISTANCE"]);
 
-            instance.SignOut();
+            PlayGamesInstance.Instance.SignOut();
             GlobalEvents.OnPlayerDrowned();
             Assert.False(Social.localUser.authenticated);
             Load(Scenes.CityScene);

@@ -66,6 +66,7 @@ namespace GameHost
             delivery.destinationTargetTextId = "target_destination";
 
             var atm = MissionOf11<StealingATM>("AtmTheft", "atm_theft", 1300, ui);
+            atm.startTimerAtStart = false;
             atm.missionTime = 30;
             atm.trailer = Trailer11(atm.gameObject);
             atm.endTrigger = EndOf11(atm);

@@ -4,38 +4,37 @@
  */
 using UnityEngine;
 
-namespace LocalizationWizard
-{
-    public abstract class ILocalizableEntity : MonoBehaviour
-    {
-        public string id;
+namespace LocalizationWizard {
+	public abstract class ILocalizableEntity : MonoBehaviour
+	{
+		public string id;
 
-        public ILocalizationManager manager { get; private set; }
+		public ILocalizationManager manager { get; private set; }
 
-        public abstract bool IsManagerCompatible(ILocalizationManager manager);
+		public abstract bool IsManagerCompatible(ILocalizationManager manager);
 
-        public abstract void Apply(string id);
+		public abstract void Apply(string id);
 
-        public bool FindCompatibleManager()
-        {
-            manager = System.Array.Find(FindObjectsOfType<MonoBehaviour>(), b => IsManagerCompatible(b as ILocalizationManager)) as ILocalizationManager;
-            return manager != null;
-        }
+		public bool FindCompatibleManager()
+		{
+			manager = System.Array.Find(FindObjectsOfType<MonoBehaviour>(), b => IsManagerCompatible(b as ILocalizationManager)) as ILocalizationManager;
+			return manager != null;
+		}
 
-        void OnEnable()
-        {
-            LocalizationManager.onLanguageChanged += OnLanguageChanged;
-            Apply(id);
-        }
+		void OnEnable()
+		{
+			LocalizationManager.onLanguageChanged += OnLanguageChanged;
+			Apply(id);
+		}
 
-        void OnDisable()
-        {
-            LocalizationManager.onLanguageChanged -= OnLanguageChanged;
-        }
+		void OnDisable()
+		{
+			LocalizationManager.onLanguageChanged -= OnLanguageChanged;
+		}
 
-        void OnLanguageChanged(SystemLanguage language)
-        {
-            Apply(id);
-        }
-    }
+		void OnLanguageChanged(SystemLanguage language)
+		{
+			Apply(id);
+		}
+	}
 }

@@ -5,28 +5,27 @@
  */
 using UnityEngine;
 
-namespace LocalizationWizard
-{
-    public abstract class LocalizationManager<T> : MonoBehaviour, ILocalizationManager
-    {
-        LocalizationTable Table
-        {
-            get { return Resources.Load<LocalizationTable>(GetType().Name); }
-        }
+namespace LocalizationWizard {
+	public abstract class LocalizationManager<T> : MonoBehaviour, ILocalizationManager
+	{
+		LocalizationTable Table
+		{
+			get { return Resources.Load<LocalizationTable>(GetType().Name); }
+		}
 
-        public bool IsAvailable()
-        {
-            return Table != null;
-        }
+		public bool IsAvailable()
+		{
+			return Table != null;
+		}
 
-        public T GetValue(string id)
-        {
-            string raw = IsAvailable() ? Table.Find(id, LocalizationSettings.UserLanguage) : null;
-            return raw != null ? ResolveRaw(raw) : default(T);
-        }
+		public T GetValue(string id)
+		{
+			string raw = IsAvailable() ? Table.Find(id, LocalizationSettings.UserLanguage) : null;
+			return raw != null ? ResolveRaw(raw) : default(T);
+		}
 
-        protected abstract T ResolveRaw(string raw);
+		protected abstract T ResolveRaw(string raw);
 
-        protected abstract string WriteRaw(T value);
-    }
+		protected abstract string WriteRaw(T value);
+	}
 }

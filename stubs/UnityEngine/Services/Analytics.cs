@@ -1,4 +1,4 @@
-// Stand-in for Unity Analytics (UnityEngine.Analytics): every call is kept in a list tests can read.
+// Stand-in for Unity Analytics (UnityEngine.Analytics): every event is kept in a list tests can read.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -24,7 +24,6 @@ namespace UnityEngine.Analytics
 
         public static void FlushEvents()
         {
-            CustomEvent("flush");
         }
     }
 }
