@@ -24,6 +24,13 @@ namespace Tests
             Host.Step();
         }
 
+        protected static GameController LoadCity()
+        {
+            GameState.DefaultCar = "sedan";
+            Load(Scenes.CityScene);
+            return Game;
+        }
+
         protected static T Find<T>() where T : Object
         {
             return Object.FindObjectOfType<T>();
@@ -37,6 +44,11 @@ namespace Tests
         protected static RCC_CarControllerV3 CurrentCar
         {
             get { return Game.CurrentCar.controller; }
+        }
+
+        protected static CharacterMotor Player
+        {
+            get { return Game.player; }
         }
 
         protected static T Named<T>(string name, Component root = null) where T : Component
@@ -56,7 +68,7 @@ namespace Tests
 
         protected static void MoveTo(Component who, Vector3 position)
         {
-            who.transform.position = position;
+            who.transform.SetPositionAndRotation(position, Quaternion.identity);
             Host.Step(2);
         }
     }

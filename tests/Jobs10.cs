@@ -25,14 +25,14 @@ namespace Tests
             GlobalEvents.onMissionStart += started;
             GlobalEvents.onMissionEnd += ended;
 
-            MoveTo(Game.player, mission.transform.position);
+            MoveTo(Player, mission.transform.position);
             Assert.Same(mission, ui.AttachedMission);
             Assert.True(ui.enterDialog.IsShown && ui.enterUI.IsShown && !ui.enterTimerUI.IsShown);
-            MoveTo(Game.player, Vector3.zero);
+            MoveTo(Player, Vector3.zero);
             Assert.Null(ui.AttachedMission);
             Assert.False(ui.enterDialog.IsShown);
 
-            MoveTo(Game.player, mission.transform.position);
+            MoveTo(Player, mission.transform.position);
             Click(ui.enterUI, "Start");
             Assert.False(mission.Started);
             Assert.True(mission.firstTimeTutorial.gameObject.activeSelf);
@@ -76,7 +76,7 @@ namespace Tests
             Load(Scenes.CityScene);
             var atm = Find<Bankomat>();
             var money = Find<PlayerMoney>();
-            MoveTo(Game.player, atm.transform.position);
+            MoveTo(Player, atm.transform.position);
             int reward = int.Parse(atm.ui.reward.text);
             Assert.InRange(reward, 110, 129);
 
@@ -93,7 +93,7 @@ namespace Tests
             Load(Scenes.CityScene);
             var mission = Find<HomelessGuyMission>();
             var hat = mission.hat.GetComponentInChildren<InteractiveThumb>(true);
-            mission.GetComponentInChildren<Homeless>().Hit(null, Game.player.gameObject);
+            mission.GetComponentInChildren<Homeless>().Hit(null, Player.gameObject);
             Assert.True(hat.gameObject.activeSelf && mission.hat.GetComponent<CameraTarget>());
             hat.OnInteract();
             Assert.Equal(500, Find<PlayerMoney>().Money);
@@ -106,7 +106,7 @@ namespace Tests
             mission = Find<HomelessGuyMission>();
             hat = mission.hat.GetComponentInChildren<InteractiveThumb>(true);
             var money = Find<PlayerMoney>();
-            MoveTo(Game.player, mission.transform.position);
+            MoveTo(Player, mission.transform.position);
             Assert.Equal("100", mission.ui.reward.text);
             Click(mission.ui.enterUI, "Start");
             Assert.False(mission.Finished);
@@ -115,7 +115,7 @@ namespace Tests
             Assert.Equal(50, money.Money);
             Assert.Equal(200f, GameState.CharityBonus);
             Assert.True(mission.ui.finishUI.IsShown);
-            mission.GetComponentInChildren<Homeless>().Hit(null, Game.player.gameObject);
+            mission.GetComponentInChildren<Homeless>().Hit(null, Player.gameObject);
             Assert.False(hat.gameObject.activeSelf);
         }
 
@@ -165,7 +165,7 @@ namespace Tests
             Assert.False(mission.Finished);
 
             MoveTo(car.controller, mission.victim.transform.position + new Vector3(-4, 0, 0));
-            mission.bandits[0].Hit(null, Game.player.gameObject);
+            mission.bandits[0].Hit(null, Player.gameObject);
             Assert.Equal(VictimMission.MissionState.HELP_VICTIM, mission.stage);
             Host.Run(3f);
             Assert.Same(car.controller.GetComponentInChildren<GirlSitPlace>().transform, mission.victim.transform.parent);
@@ -181,7 +181,7 @@ namespace Tests
             MoveTo(car.controller, mission.hucksterEndTrigger.position);
             Assert.False(mission.Finished);
             MoveTo(car.controller, mission.victim.transform.position + new Vector3(-4, 0, 0));
-            mission.victim.Hit(null, Game.player.gameObject);
+            mission.victim.Hit(null, Player.gameObject);
             Assert.Equal(VictimMission.MissionState.HELP_MAFIA, mission.stage);
             var thumb = mission.victim.GetComponentInChildren<InteractiveThumb>();
             thumb.OnInteract();
@@ -200,7 +200,7 @@ namespace Tests
             Host.Run(1f);
             MoveTo(car.controller, mission.transform.position);
             Click(mission.ui.enterUI, "Start");
-            mission.bandits[0].Hit(null, Game.player.gameObject);
+            mission.bandits[0].Hit(null, Player.gameObject);
             Click(mission.ui.mainUI, "Exit");
             Assert.True(mission.Finished && !mission.Success);
             Assert.Equal(1500, money.Money);

@@ -15,7 +15,7 @@ namespace Tests
             var money = Find<PlayerMoney>();
             var cargo = Mission<ObjectTransportationMission>("trunk_cargo");
             var boxes = cargo.GetComponentsInChildren<TransportableObject>();
-            StartAt(cargo, game.player.transform);
+            StartAt(cargo, game.player);
 
             boxes[0].Interact();
             Assert.Equal("Open the trunk first.", PopupText());
@@ -42,7 +42,7 @@ namespace Tests
             wheel.Interact();
             Assert.False(wheels.IsTimerActive);
 
-            StartAt(wheels, game.CurrentCar.controller.transform);
+            StartAt(wheels, game.CurrentCar.controller);
             Assert.False(alarm.IsOn || wheels.IsTimerActive);
             wheel.Interact();
             Assert.True(alarm.IsOn && wheels.IsTimerActive);
@@ -65,7 +65,7 @@ namespace Tests
             var alarm = robbery.jewelryStore.GetComponentInChildren<AlarmSystem>();
             var glass = robbery.GetComponentsInChildren<BrokableGlassGroup>()[0];
             var thumbs = glass.group.objects.Select(o => o.GetComponentInChildren<InteractiveThumb>(true)).ToArray();
-            StartAt(robbery, game.player.transform);
+            StartAt(robbery, game.player);
             Assert.False(robbery.IsTimerActive || thumbs[0].gameObject.activeSelf);
 
             Named<Button>("Fists").onClick.Invoke();
@@ -98,8 +98,8 @@ namespace Tests
             var delivery = Mission<TrailerTransportation>("trailer_delivery");
             var trailer = delivery.trailer;
             var hitch = trailer.GetComponentInChildren<TrailerInteractiveThumb>(true);
-            StartAt(delivery, game.player.transform);
-            Walk(game, hitch.transform.position);
+            StartAt(delivery, game.player);
+            MoveTo(game.player, hitch.transform.position);
             hitch.OnInteract();
             Assert.Equal("No car nearby.", PopupText());
             Assert.False(trailer.IsConnected);
@@ -107,7 +107,8 @@ namespace Tests
             var states = new List<bool>();
             trailer.onConnectionStateChanged += (t, connected) => states.Add(connected);
             car.transform.position = trailer.transform.position + Vector3.forward * 4;
-            Walk(game, hitch.transform.position);
+            MoveTo(game.player, hitch.transform.position);
+            Host.Run(0.4f);
             hitch.OnInteract();
             Assert.Same(car.transform, trailer.transform.parent);
             Assert.Same(car.GetComponent<Rigidbody>(), trailer.GetComponent<ConfigurableJoint>().connectedBody);
@@ -127,10 +128,11 @@ namespace Tests
             var atmThumb = theft.atm.GetComponentInChildren<InteractiveThumb>(true);
             hitch = theft.trailer.GetComponentInChildren<TrailerInteractiveThumb>(true);
             GlobalEvents.OnPlayerInCarStateChanged(false, game.CurrentCar.enterExit);
-            StartAt(theft, game.player.transform);
+            StartAt(theft, game.player);
             Assert.False(atmThumb.gameObject.activeSelf);
             car.transform.position = theft.trailer.transform.position + Vector3.forward * 4;
-            Walk(game, hitch.transform.position);
+            MoveTo(game.player, hitch.transform.position);
+            Host.Run(0.4f);
             hitch.OnInteract();
             Assert.True(atmThumb.gameObject.activeSelf);
             Host.Run(10);
@@ -151,14 +153,14 @@ namespace Tests
         {
             var game = LoadCity();
             var delivery = Mission<TrailerTransportation>("trailer_delivery");
-            StartAt(delivery, game.player.transform);
+            StartAt(delivery, game.player);
             delivery.ui.mainUI.GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(delivery.Finished);
             Assert.False(delivery.trailer.gameObject.activeSelf);
             Assert.True(delivery.ui.failUI.gameObject.activeSelf);
 
             var theft = Mission<StealingATM>("atm_theft");
-            StartAt(theft, game.player.transform);
+            StartAt(theft, game.player);
             theft.ui.mainUI.GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(theft.Finished);
             Assert.False(theft.Success || theft.atm.gameObject.activeSelf);
@@ -175,7 +177,7 @@ namespace Tests
             GlobalEvents.OnPlayerInCarStateChanged(true, game.CurrentCar.enterExit);
             var race = Mission<SinglePlayerRace>("city_race");
             var ui = (RaceUI)race.ui;
-            StartAt(race, own.transform);
+            StartAt(race, own);
             Assert.Equal("3", ui.countdownText.text);
             Assert.False(own.gameObject.activeSelf);
             var cars = Object.FindObjectsOfType<RaceCar>();
@@ -209,24 +211,15 @@ namespace Tests
             Assert.Empty(Object.FindObjectsOfType<RaceCar>());
         }
 
-        static GameController LoadCity()
-        {
-            GameState.DefaultCar = "sedan";
-            Load(GameHost.Scenes.CityScene);
-            return Find<GameController>();
-        }
-
         static T Mission<T>(string id) where T : Mission
         {
             return Object.FindObjectsOfType<T>().First(m => m.missionID == id);
         }
 
-        static void StartAt(Mission mission, Transform who)
+        static void StartAt(Mission mission, Component who)
         {
-            who.position = mission.transform.position + Vector3.back * 30;
-            Host.Step(2);
-            who.position = mission.transform.position;
-            Host.Step(2);
+            MoveTo(who, mission.transform.position + Vector3.back * 30);
+            MoveTo(who, mission.transform.position);
             mission.ui.enterUI.GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(mission.Started);
         }
@@ -234,12 +227,6 @@ namespace Tests
         static string PopupText()
         {
             return Object.FindObjectsOfType<UIPopup>().Single(p => p.popupTransform.gameObject.activeSelf).message.text;
-        }
-
-        static void Walk(GameController game, Vector3 to)
-        {
-            game.player.transform.position = to;
-            Host.Run(1);
         }
 
         static void OpenTrunk(GameController game)
@@ -252,7 +239,7 @@ namespace Tests
 
         static void Punch(GameController game, Transform target)
         {
-            game.player.transform.SetPositionAndRotation(target.position + Vector3.back, Quaternion.identity);
+            MoveTo(game.player, target.position + Vector3.back);
             Button(Find<WeaponUI>().ui, "Fire").onClick.Invoke();
             Host.Run(1f);
         }
@@ -261,8 +248,7 @@ namespace Tests
         {
             if (!game.IsPlayerInCar)
                 GlobalEvents.OnPlayerInCarStateChanged(true, game.CurrentCar.enterExit);
-            game.CurrentCar.controller.transform.position = to.position;
-            Host.Step(3);
+            MoveTo(game.CurrentCar.controller, to.position);
         }
     }
 }

@@ -188,8 +188,7 @@ namespace Tests
     {
         protected OnlineTest()
         {
-            GameState.DefaultCar = "sedan";
-            Load(Scenes.CityScene);
+            LoadCity();
         }
 
         protected static GameObject Child(GameObject root, string name)

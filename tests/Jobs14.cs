@@ -10,17 +10,6 @@ namespace Tests
 {
     public class Jobs14 : GameTest
     {
-        static GameObject Player
-        {
-            get { return Find<GameController>().player.gameObject; }
-        }
-
-        static void Place(GameObject go, Vector3 position)
-        {
-            go.transform.SetPositionAndRotation(position, Quaternion.identity);
-            Host.Step();
-        }
-
         [Fact]
         public void J40_Drowning()
         {
@@ -32,24 +21,24 @@ namespace Tests
             GlobalEvents.onPlayerDrowned += onDrowned;
             try
             {
-                Place(CurrentCar.gameObject, Scenes.LakePlace + new Vector3(0, -3, 0));
+                MoveTo(CurrentCar, Scenes.LakePlace + new Vector3(0, -3, 0));
                 Assert.False(lake.IsPlayerDrowning);
 
-                Place(Player, Scenes.LakePlace + new Vector3(0, -3, 0));
+                MoveTo(Player, Scenes.LakePlace + new Vector3(0, -3, 0));
                 Host.Run(2f);
                 Assert.True(lake.IsPlayerDrowning);
                 Assert.True(ui.ui.IsShown);
                 Assert.InRange(ui.drowningImage.fillAmount, 0.38f, 0.42f);
                 Assert.Equal("3.0", ui.timerText.text);
 
-                Place(Player, Scenes.LakePlace + Vector3.left * 40);
+                MoveTo(Player, Scenes.LakePlace + Vector3.left * 40);
                 Host.Run(5f);
                 Assert.False(lake.IsPlayerDrowning);
                 Assert.False(ui.ui.IsShown);
                 Assert.False(lake.drownedUI.IsShown);
                 Assert.Equal(0, drowned);
 
-                Place(Player, Scenes.LakePlace + new Vector3(0, -3, 0));
+                MoveTo(Player, Scenes.LakePlace + new Vector3(0, -3, 0));
                 Host.Run(5.1f);
                 Assert.True(lake.IsPlayerDrowned);
                 Assert.True(lake.drownedUI.IsShown);
@@ -79,7 +68,7 @@ namespace Tests
             {
                 money.AddMoney(500);
                 Named<Button>("Fists").onClick.Invoke();
-                Place(Player, policeman.transform.position + new Vector3(0, 0, -0.8f));
+                MoveTo(Player, policeman.transform.position + new Vector3(0, 0, -0.8f));
                 Find<WeaponUI>().OnFirePressed();
                 Host.Run(0.6f);
                 Assert.True(ui.stopUI.IsShown);
@@ -93,7 +82,7 @@ namespace Tests
                 Find<GlobalEventsBehaviour>().OnPlayerEnterCar(car.GetComponent<RCC_EnterExitCar>());
                 Assert.False(ui.ui.IsShown);
                 money.AddMoney(150);
-                Place(car.gameObject, Scenes.PolicePlace + new Vector3(0, 0, -50));
+                MoveTo(car, Scenes.PolicePlace + new Vector3(0, 0, -50));
                 car.GetComponent<Rigidbody>().velocity = Vector3.forward * (120 / 3.6f);
                 Host.Run(0.4f);
                 Assert.True(ui.ui.IsShown);
@@ -117,7 +106,7 @@ namespace Tests
                 Assert.Equal(0, model.GetInteger("stage"));
                 Assert.False(siren.isPlaying);
 
-                ((Hittable)policeman).Hit(null, Player);
+                ((Hittable)policeman).Hit(null, Player.gameObject);
                 Assert.Equal(PolicePost.POLICEMAN_HIT, arrests.Last());
                 Assert.Equal("Assault on a police officer", ui.reasonText.text);
                 Assert.Equal("500", ui.priceText.text);
@@ -151,7 +140,7 @@ namespace Tests
             {
                 Host.Run(1f);
                 Assert.Equal(0, traffic.EntitysAroundCamera + people.EntitysAroundCamera);
-                Place(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
+                MoveTo(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
                 Host.Run(1.5f);
                 Assert.Equal(4, traffic.EntitysAroundCamera);
                 Assert.Equal(6, people.EntitysAroundCamera);
@@ -172,7 +161,7 @@ namespace Tests
                 Assert.Contains(cars[0].gameObject, wrecks);
                 Assert.True(cars[0].IsCarDestroyed);
 
-                walkers[1].Hit(null, Player);
+                walkers[1].Hit(null, Player.gameObject);
                 Ram(walkers[2].transform);
                 Assert.Contains(walkers[2].gameObject, victims);
                 Assert.True(walkers[1].IsKnockedOut && walkers[2].IsKnockedOut);
@@ -185,7 +174,7 @@ namespace Tests
                 Assert.True(cars[0].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
                 Assert.False(walkers[1].IsKnockedOut || walkers[2].IsKnockedOut);
 
-                Place(Player, Scenes.DistrictPlace + new Vector3(0, 0, -400));
+                MoveTo(Player, Scenes.DistrictPlace + new Vector3(0, 0, -400));
                 Host.Run(1f);
                 Assert.Equal(0, traffic.EntitysAroundCamera + people.EntitysAroundCamera);
                 Assert.DoesNotContain(cars, c => c.gameObject.activeSelf);
@@ -217,7 +206,7 @@ namespace Tests
             Assert.False(thumb.weapon.gameObject.activeSelf);
             Assert.False(holder.GetComponentsInChildren<WeaponMeele>(true)[0].gameObject.activeSelf);
 
-            Place(Player, bin.transform.position + new Vector3(0, 0, -1.5f));
+            MoveTo(Player, bin.transform.position + new Vector3(0, 0, -1.5f));
             Button(ui.ui, "Fire").onClick.Invoke();
             Assert.True(holder.weapon.GetComponentInChildren<Animator>().GetBool("fire"));
             Host.Run(0.4f);
@@ -228,7 +217,7 @@ namespace Tests
             Assert.False(bin.gameObject.activeSelf);
             Assert.All(bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(true), f => Assert.True(f.gameObject.activeSelf));
 
-            Place(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
+            MoveTo(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
             Host.Run(1.5f);
             var civilian = Find<CivilianController>().container.GetComponentInChildren<Civilian>();
             ui.OnFirePressed();
@@ -266,7 +255,7 @@ namespace Tests
 
             var jukebox = Named<MusicPlayer>("Jukebox");
             var source = jukebox.GetComponent<AudioSource>();
-            Place(Player, jukebox.transform.position + new Vector3(0, 0, -2));
+            MoveTo(Player, jukebox.transform.position + new Vector3(0, 0, -2));
             Host.Run(0.5f);
             var toggle = Find<InteractiveThumbToggle>().toggle;
             toggle.isOn = true;
@@ -286,9 +275,9 @@ namespace Tests
             Assert.Equal(jukebox.playlist[2], source.clip);
 
             var fountain = Named<StaticAudioZone>("Fountain");
-            Place(Player, fountain.transform.position + new Vector3(0, 0, -25));
+            MoveTo(Player, fountain.transform.position + new Vector3(0, 0, -25));
             Assert.Equal(0.4f, fountain.GetComponent<AudioSource>().volume, 3);
-            Place(Player, fountain.transform.position + new Vector3(0, 0, -4));
+            MoveTo(Player, fountain.transform.position + new Vector3(0, 0, -4));
             Assert.Equal(0.8f, fountain.GetComponent<AudioSource>().volume, 3);
 
             var door = CurrentCar.GetComponentInChildren<InteractiveSound>();
@@ -307,11 +296,11 @@ namespace Tests
         {
             Load(Scenes.CityScene);
             var door = Named<InteractiveTransform>("ShopDoor");
-            Place(Player, door.transform.position + new Vector3(0, -1, -2));
+            MoveTo(Player, door.transform.position + new Vector3(0, -1, -2));
             Host.Run(1f);
             Assert.True(door.IsOpened);
             Assert.Equal(new Vector3(1.2f, 1, 0), door.transform.localPosition);
-            Place(Player, door.transform.position + new Vector3(0, -1, -6));
+            MoveTo(Player, door.transform.position + new Vector3(0, -1, -6));
             Host.Run(1f);
             Assert.False(door.IsOpened);
             Assert.Equal(new Vector3(0, 1, 0), door.transform.localPosition);
@@ -338,7 +327,7 @@ namespace Tests
 
             var bin = Named<Brokable>("PlazaBin");
             var fragments = bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(true);
-            bin.Hit(null, Player);
+            bin.Hit(null, Player.gameObject);
             Host.Run(1f);
             Assert.All(fragments, f => Assert.True(f.gameObject.activeSelf && !f.GetComponent<Rigidbody>()));
             Host.Run(14f);
@@ -357,7 +346,7 @@ namespace Tests
 
             var lights = Named<StreetLightsController>("PlazaLights");
             var flare = lights.GetComponentsInChildren<StreetLightFlare>()[1];
-            Place(Player, Scenes.PlazaPlace + new Vector3(0, 0, -5));
+            MoveTo(Player, Scenes.PlazaPlace + new Vector3(0, 0, -5));
             Host.Step();
             Assert.Equal(1 - (flare.transform.position - Player.transform.position).magnitude / 200, flare.flare.brightness, 3);
             var lamp = flare.GetComponentInParent<Renderer>();
@@ -379,12 +368,12 @@ namespace Tests
 
             var fountain = Named<StaticAudioZone>("Fountain").transform;
             var jets = fountain.GetComponentsInChildren<AudioSource>(true).Last();
-            Place(Player, fountain.position);
+            MoveTo(Player, fountain.position);
             Host.Step();
             Assert.True(jets.isPlaying);
             Host.Run(5f);
             Assert.False(jets.gameObject.activeInHierarchy);
-            Place(Player, Scenes.LakePlace);
+            MoveTo(Player, Scenes.LakePlace);
             var splash = Named<TimedObjectDisabler>("LakeSplash");
             Assert.True(splash.gameObject.activeSelf);
             Host.Run(1f);

@@ -72,7 +72,7 @@ namespace Tests
             Assert.Equal(2, Find<CarManager>().playerCars.Count);
             Assert.Equal("pickup", Car.controller.GetComponent<CarStateHolder>().state.id);
             var getOut = Car.enterExit.getOutPosition;
-            Assert.True((getOut.position - getOut.forward - Game.player.transform.position).magnitude < 0.01f);
+            Assert.True((getOut.position - getOut.forward - Player.transform.position).magnitude < 0.01f);
             Assert.True(PlayerPrefs.HasKey(Key("{0}", "pickup")));
             Assert.True(Game.fpsCanvas.gameObject.activeSelf);
             Assert.False(Game.carCanvas.gameObject.activeSelf);
@@ -84,7 +84,7 @@ namespace Tests
         {
             Reload();
             var canvas = Find<FPSCanvas>();
-            var motor = Game.player;
+            var motor = Player;
             var look = Game.fpsInput.FPSmotor.FPSmain;
             var start = motor.transform.position;
             for (int i = 0; i < 60; i++)
@@ -133,8 +133,8 @@ namespace Tests
             Assert.False(Car.enterExit.isPlayerIn);
             Assert.True(Game.fpsCanvas.gameObject.activeSelf);
             Assert.False(Game.carCanvas.gameObject.activeSelf);
-            Assert.True(Game.player.gameObject.activeInHierarchy);
-            Assert.Equal(Car.enterExit.getOutPosition.position, Game.player.transform.position);
+            Assert.True(Player.gameObject.activeInHierarchy);
+            Assert.Equal(Car.enterExit.getOutPosition.position, Player.transform.position);
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace Tests
             Assert.Same(lid.transform, station.pistol.parent);
             Assert.True((lid.transform.position - station.pistol.position).magnitude < 0.2f);
 
-            MoveTo(Game.player, station.paymentPlaceCollider.transform.position);
+            MoveTo(Player, station.paymentPlaceCollider.transform.position);
             Assert.True(station.paymentDialog.gameObject.activeSelf);
             Click(station.paymentDialog, "Pay");
             Assert.True(ShopBehaviour.Instance.gui.IsShown);
@@ -102,7 +102,7 @@ namespace Tests
             var picked = new List<WorldPickupItem>();
             GlobalEvents.onWorldItemPickedUp += picked.Add;
             var item = Object.FindObjectsOfType<MoneyPickup>().Single(p => p.isStatic);
-            MoveTo(Game.player, item.transform.position);
+            MoveTo(Player, item.transform.position);
             Assert.Equal(570, money.Money);
             Assert.Equal(new WorldPickupItem[] { item }, picked);
             Assert.False(item.gameObject.activeSelf);
@@ -110,9 +110,9 @@ namespace Tests
 
             var spawned = Find<WorldPickup>().GetComponentsInChildren<MoneyPickup>();
             Assert.Single(spawned);
-            MoveTo(Game.player, spawned[0].transform.position);
-            MoveTo(Game.player, Vector3.zero);
-            MoveTo(Game.player, spawned[0].transform.position);
+            MoveTo(Player, spawned[0].transform.position);
+            MoveTo(Player, Vector3.zero);
+            MoveTo(Player, spawned[0].transform.position);
             GlobalEvents.onWorldItemPickedUp -= picked.Add;
             Assert.Equal(670, money.Money);
             Assert.Single(picked);
@@ -128,8 +128,8 @@ namespace Tests
         static DealerCarDialogUI EnterDealer(string id)
         {
             var place = Find<CarManager>().GetComponentsInChildren<DealerSpawnPlace>().First(p => p.state.id == id);
-            MoveTo(Game.player, new Vector3(0, 0, 30));
-            MoveTo(Game.player, place.transform.position);
+            MoveTo(Player, new Vector3(0, 0, 30));
+            MoveTo(Player, place.transform.position);
             return Find<DealerCarDialogUI>();
         }
 
