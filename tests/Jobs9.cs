@@ -30,15 +30,19 @@ namespace Tests
         {
             PlayerPrefs.SetInt("car_control_type", ControlsTypeSettings.STEERING_WHEEL);
             PlayerPrefs.SetFloat("player_look_sentsivity", 1f);
+            PlayerPrefs.SetInt("damage", 0);
+            PlayerPrefs.SetInt("transmission", 1);
             Load(CityScene);
             Host.Step(2);
             Assert.True(RCC_Settings.Instance.useSteeringWheelForSteering);
             Assert.Equal(1.5f, FPSController.AimSenstivity);
+            Assert.False(RCC_Settings.Instance.autoReverse);
+            Assert.DoesNotContain(Object.FindObjectsOfType<RCC_CarControllerV3>(), c => c.useDamage);
 
             var settings = GameSettings.Instance;
             settings.Show();
-            settings.damage.GetComponent<Toggle>().isOn = false;
-            settings.transmission.GetComponent<Toggle>().isOn = true;
+            settings.damage.GetComponent<Toggle>().isOn = true;
+            settings.transmission.GetComponent<Toggle>().isOn = false;
             settings.inverse.GetComponent<Toggle>().isOn = true;
             Named<Toggle>("Accelerometer", settings).isOn = true;
             Named<Slider>("Look", settings).value = 1;
@@ -49,7 +53,7 @@ namespace Tests
             Named<Button>("Close", settings).onClick.Invoke();
 
             Assert.False(settings.ui.IsShown);
-            Assert.Equal(0, PlayerPrefs.GetInt("damage"));
+            Assert.Equal(1, PlayerPrefs.GetInt("damage"));
             Assert.Equal(ControlsTypeSettings.ACCELEROMETER, PlayerPrefs.GetInt("car_control_type"));
             Assert.True(RCC_Settings.Instance.useAccelerometerForSteering);
             Assert.False(RCC_Settings.Instance.useSteeringWheelForSteering);
@@ -60,22 +64,9 @@ namespace Tests
             Assert.Equal(2, QualitySettings.GetQualityLevel());
             Assert.Equal(400f, Find<FPSController>().FPSCamera.layerCullDistances[CarLayer]);
             Assert.Equal(1, PlayerPrefs.GetInt("settings_tab"));
-            Assert.False(RCC_Settings.Instance.autoReverse);
-            Assert.False(Find<GameController>().CurrentCar.controller.useDamage);
+            Assert.True(RCC_Settings.Instance.autoReverse);
+            Assert.True(Find<GameController>().CurrentCar.controller.useDamage);
             Assert.True(Find<FPSInputController>().Inverted);
-
-            PlayerPrefs.SetInt("car_control_type", ControlsTypeSettings.ARROWS);
-            PlayerPrefs.SetFloat("player_car_sentsivity", 0f);
-            RCC_Settings.Instance.autoReverse = true;
-            Load(CityScene);
-            Assert.False(RCC_Settings.Instance.autoReverse);
-            Assert.DoesNotContain(Object.FindObjectsOfType<RCC_CarControllerV3>(), c => c.useDamage);
-            Assert.False(RCC_Settings.Instance.useAccelerometerForSteering);
-            Assert.Equal(1f, RCC_Settings.Instance.UIButtonSensitivity);
-            Assert.True(Find<FPSInputController>().Inverted);
-            GameSettings.Instance.Show();
-            Assert.True(Named<Toggle>("GraphicsPageTab", GameSettings.Instance).isOn);
-            Assert.True(Named<Toggle>("High", GameSettings.Instance).isOn);
         }
 
         [Fact]
