@@ -18,12 +18,12 @@ namespace GameHost
             });
         }
 
-        static partial void CarParts10(GameObject car, string id)
+        static void CarParts10(GameObject car)
         {
             Add<GirlSitPlace>("GirlSitPlace", car).transform.localPosition = new Vector3(0.4f, 0.6f, 0.2f);
         }
 
-        static partial void CityParts10(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts10()
         {
             Add<MissionManager>("MissionManager");
             var canvas = Add<Canvas>("MissionCanvas").gameObject;
@@ -42,18 +42,14 @@ namespace GameHost
 
             var homelessRoot = Go("HomelessGuy");
             homelessRoot.transform.position = new Vector3(-100, 0, 20);
-            var guy = Add<Homeless>("Guy", homelessRoot);
-            guy.transform.localPosition = new Vector3(0, 0, 2);
-            guy.gameObject.AddComponent<Animator>();
-            guy.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.6f);
+            HumanOf10<Homeless>("Guy", homelessRoot, new Vector3(0, 0, 2));
             var homeless = homelessRoot.AddComponent<HomelessGuyMission>();
             homeless.type = Mission.Type.INSTANT;
             homeless.missionID = "homeless";
             homeless.hatTargetTextId = "target_hat";
             homeless.ui = MissionUIOf<HomelessGuyUI>("HomelessGuyUI", canvas);
             MissionTriggerOf("Start", homeless.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
-            homeless.hat = Go("Hat", homeless.gameObject).transform;
-            homeless.hat.localPosition = new Vector3(0.6f, 0, 2);
+            homeless.hat = PointOf("Hat", homeless.gameObject, new Vector3(0.6f, 0, 2));
             ThumbOf<InteractiveButtonThumb>("HatThumb", homeless.hat.gameObject, new Vector3(0, 0.3f, 0)).onClick.AddListener(homeless.OnHatInteracted);
 
             var girl = Add<GirlMission>("GirlMission");
@@ -68,10 +64,8 @@ namespace GameHost
             girl.startTrigger.gameObject.AddComponent<MeshRenderer>();
             girl.endTrigger = MissionTriggerOf("End", girl.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 2000), 1 << CarLayer).transform;
             girl.endTrigger.gameObject.AddComponent<MeshRenderer>();
-            girl.girlStart = Go("GirlStart", girl.gameObject).transform;
-            girl.girlStart.localPosition = new Vector3(5, 0, 0);
-            girl.girlEnd = Go("GirlEnd", girl.gameObject).transform;
-            girl.girlEnd.localPosition = new Vector3(5, 0, 2000);
+            girl.girlStart = PointOf("GirlStart", girl.gameObject, new Vector3(5, 0, 0));
+            girl.girlEnd = PointOf("GirlEnd", girl.gameObject, new Vector3(5, 0, 2000));
 
             var victim = Add<VictimMission>("VictimMission");
             victim.transform.position = new Vector3(-200, 0, 0);
@@ -90,21 +84,20 @@ namespace GameHost
             MissionTriggerOf("Start", victim.gameObject, MissionTrigger.Type.START, Vector3.zero, walker);
             victim.airportEndTrigger = MissionTriggerOf("Airport", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(0, 0, 600), 1 << CarLayer).transform;
             victim.hucksterEndTrigger = MissionTriggerOf("Huckster", victim.gameObject, MissionTrigger.Type.FINISH, new Vector3(-100, 0, 600), 1 << CarLayer).transform;
-            victim.victim = HumanOf10("Victim", victim.gameObject, new Vector3(5, 0, 5));
+            victim.victim = HumanOf10<MissionHuman>("Victim", victim.gameObject, new Vector3(5, 0, 5));
             victim.victim.walkable = true;
             ThumbOf<InteractiveButtonThumb>("Thumb", victim.victim.gameObject, new Vector3(0, 1, 0)).onClick.AddListener(victim.OnVictimCaptured);
-            victim.deadVictim = Go("DeadVictim", victim.gameObject).transform;
-            victim.deadVictim.localPosition = new Vector3(5, 0, 5);
-            victim.bandits = new[] { HumanOf10("Bandit0", victim.gameObject, new Vector3(4, 0, 7)), HumanOf10("Bandit1", victim.gameObject, new Vector3(6, 0, 7)) };
+            victim.deadVictim = PointOf("DeadVictim", victim.gameObject, new Vector3(5, 0, 5));
+            victim.bandits = new[] { HumanOf10<MissionHuman>("Bandit0", victim.gameObject, new Vector3(4, 0, 7)), HumanOf10<MissionHuman>("Bandit1", victim.gameObject, new Vector3(6, 0, 7)) };
             var banditCar = Add<MissionObject>("BanditCar", victim.gameObject);
             banditCar.transform.localPosition = new Vector3(5, 0, 10);
             banditCar.owner = victim;
             banditCar.type = MissionObject.MissionObjectType.ENABLE_OWNED;
         }
 
-        static MissionHuman HumanOf10(string name, GameObject parent, Vector3 position)
+        static T HumanOf10<T>(string name, GameObject parent, Vector3 position) where T : Component
         {
-            var human = Add<MissionHuman>(name, parent);
+            var human = Add<T>(name, parent);
             human.transform.localPosition = position;
             human.gameObject.AddComponent<Animator>();
             human.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.6f);

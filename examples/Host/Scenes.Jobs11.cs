@@ -6,18 +6,17 @@ namespace GameHost
     // J27–J30: trunk cargo and wheels, jewelry robbery, trailer and ATM theft, single-player race.
     public static partial class Scenes
     {
-        static partial void CarParts11(GameObject car, string id)
+        static void CarParts11(GameObject car)
         {
             var trunk = Add<TrunkController>("TrunkCargo", car);
             trunk.transform.localPosition = new Vector3(0, 0.8f, -1.8f);
             for (int i = 0; i < 4; i++)
                 Add<TrunkItem>("Slot" + i, trunk.gameObject).transform.localPosition = new Vector3(i * 0.4f - 0.6f, 0, 0);
             var hitch = car.AddComponent<TrailerConnection>();
-            hitch.anchor = Go("TrailerAnchor", car).transform;
-            hitch.anchor.localPosition = new Vector3(0, 0, -3.5f);
+            hitch.anchor = PointOf("TrailerAnchor", car, new Vector3(0, 0, -3.5f));
         }
 
-        static partial void CityParts11(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts11()
         {
             var canvas = Add<Canvas>("MissionCanvas11").gameObject;
             var ui = MissionUIOf<MissionUI>("MissionUI11", canvas);
@@ -35,7 +34,7 @@ namespace GameHost
             wheels.car.transform.localPosition = new Vector3(10, 0, 0);
             SoundOf(Add<AlarmSystem>("Alarm", wheels.car).gameObject, "Audio/Alarm", true);
             for (int i = 0; i < 4; i++)
-                Transportable11("Wheel" + i, wheels.car, new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.35f, i < 2 ? 1.4f : -1.4f));
+                Transportable11("Wheel" + i, wheels.car, WheelPlace(i));
 
             var jewelry = MissionOf11<JewelryStoreRobbery>("JewelryStore", "jewelry_store", 1200, ui);
             jewelry.startTimerAtStart = false;
@@ -72,8 +71,7 @@ namespace GameHost
             atm.missionTime = 30;
             atm.trailer = Trailer11(atm.gameObject);
             atm.endTrigger = EndOf11(atm);
-            atm.stealedAtmContainer = Go("AtmPlace", atm.trailer.gameObject).transform;
-            atm.stealedAtmContainer.localPosition = new Vector3(0, 0.5f, -1.5f);
+            atm.stealedAtmContainer = PointOf("AtmPlace", atm.trailer.gameObject, new Vector3(0, 0.5f, -1.5f));
             atm.atm = Add<InteractiveObject>("ATM", atm.gameObject);
             atm.atm.transform.localPosition = new Vector3(10, 0, 20);
             Thumb11Of<InteractiveButtonThumb>(atm.atm.gameObject, atm.atm);
@@ -91,12 +89,7 @@ namespace GameHost
             ui.countdownText = Label("CountdownText", ui.countdownUI.gameObject);
             ui.gameUI = Group("GameUI", ui.gameObject);
             ui.timer = Label("Timer", ui.gameUI.gameObject);
-            ui.timerMillsText = Label("TimerMills", ui.gameUI.gameObject);
-            ui.bestLapText = Label("BestLap", ui.gameUI.gameObject);
-            ui.bestLapMillsText = Label("BestLapMills", ui.gameUI.gameObject);
-            ui.lapText = Label("Lap", ui.gameUI.gameObject);
-            ui.placeText = Label("Place", ui.gameUI.gameObject);
-            PlayerRows(ui.gameUI.gameObject, 3, true);
+            RaceLabels(ui, ui.gameUI.gameObject, 3, true);
 
             var race = MissionOf11<SinglePlayerRace>("Race", "city_race", 1400, ui);
             race.laps = 1;
@@ -105,23 +98,35 @@ namespace GameHost
             ButtonOf("Exit", ui.failUI.gameObject).onClick.AddListener(race.OnRaceExit);
             var spawn = Add<SpawnPoints>("Spawn", race.gameObject);
             for (int i = 0; i < 3; i++)
-            {
-                spawn.points.Add(Go("Point" + i, spawn.gameObject).transform);
-                spawn.points[i].localPosition = new Vector3(i * 4 - 4, 0, -10);
-            }
+                spawn.points.Add(PointOf("Point" + i, spawn.gameObject, new Vector3(i * 4 - 4, 0, -10)));
             var path = Add<RCC_AIWaypointsContainer>("Waypoints", race.gameObject);
             var corners = new[] { new Vector3(0, 0, 40), new Vector3(40, 0, 40), new Vector3(40, 0, 0), Vector3.zero };
             foreach (var corner in corners)
             {
-                var point = Go("Waypoint", path.gameObject).transform;
-                point.localPosition = corner;
-                path.waypoints.Add(point);
-                var checkpoint = Add<RaceWaypoint>("Checkpoint", race.gameObject, false);
-                checkpoint.transform.localPosition = corner;
-                checkpoint.arrow = Add<Image>("Arrow", checkpoint.gameObject);
-                checkpoint.finish = Add<Image>("Finish", checkpoint.gameObject);
-                BoxOf(checkpoint.gameObject, Vector3.zero, new Vector3(12, 4, 2), true);
+                path.waypoints.Add(PointOf("Waypoint", path.gameObject, corner));
+                RaceWaypointOf("Checkpoint", race.gameObject, corner);
             }
+        }
+
+        static void RaceLabels(RaceUI ui, GameObject place, int players, bool playersActive)
+        {
+            var game = ui.gameUI.gameObject;
+            ui.timerMillsText = Label("TimerMills", game);
+            ui.bestLapText = Label("BestLap", game);
+            ui.bestLapMillsText = Label("BestLapMills", game);
+            ui.lapText = Label("Lap", game);
+            ui.placeText = Label("Place", place);
+            PlayerRows(game, players, playersActive);
+        }
+
+        static RaceWaypoint RaceWaypointOf(string name, GameObject parent, Vector3 position)
+        {
+            var waypoint = Add<RaceWaypoint>(name, parent, false);
+            waypoint.transform.localPosition = position;
+            waypoint.arrow = Add<Image>("Arrow", waypoint.gameObject);
+            waypoint.finish = Add<Image>("Finish", waypoint.gameObject);
+            BoxOf(waypoint.gameObject, Vector3.zero, new Vector3(12, 4, 2), true);
+            return waypoint;
         }
 
         static T MissionOf11<T>(string name, string id, float x, MissionUI ui) where T : Mission
@@ -176,9 +181,7 @@ namespace GameHost
             go.transform.localPosition = new Vector3(10, 0, 0);
             go.AddComponent<Rigidbody>().mass = 600;
             go.AddComponent<ConfigurableJoint>();
-            var box = go.AddComponent<BoxCollider>();
-            box.size = new Vector3(2, 1.5f, 3);
-            box.center = new Vector3(0, 0.75f, -1.5f);
+            BoxOf(go, new Vector3(0, 0.75f, -1.5f), new Vector3(2, 1.5f, 3));
             var trailer = go.AddComponent<Trailer>();
             trailer.COM = Go("COM", go).transform;
             Add<RCC_WheelCollider>("WheelL", go).transform.localPosition = new Vector3(-0.9f, 0.35f, -2);

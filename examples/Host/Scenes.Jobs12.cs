@@ -8,7 +8,7 @@ namespace GameHost
     {
         public const int RemoteCarLayer = 11;
 
-        static partial void CarParts12(GameObject car, string id)
+        static void CarParts12(GameObject car)
         {
             car.AddComponent<PhotonView>();
             var network = car.AddComponent<NetworkCarController>();
@@ -26,7 +26,7 @@ namespace GameHost
             SoundOf(Go("EngineSound", car), "Audio/Engine", false, true);
         }
 
-        static partial void CityParts12(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts12()
         {
             Add<NetworkUtility>("NetworkUtility").imagePlaceholder = Resources.Load<Sprite>("UI/AvatarPlaceholder");
 
@@ -70,12 +70,7 @@ namespace GameHost
         static void BuildOnlineRace(GameObject canvas)
         {
             var ui = OnlineUIOf<RaceUI>("OnlineRaceUI", canvas);
-            ui.timerMillsText = Label("TimerMills", ui.gameUI.gameObject);
-            ui.bestLapText = Label("BestLap", ui.gameUI.gameObject);
-            ui.bestLapMillsText = Label("BestLapMills", ui.gameUI.gameObject);
-            ui.lapText = Label("Lap", ui.gameUI.gameObject);
-            ui.placeText = Label("Place", ui.finishUI.gameObject);
-            PlayerRows(ui.gameUI.gameObject, 2, false);
+            RaceLabels(ui, ui.finishUI.gameObject, 2, false);
 
             var race = OnlineMissionOf<MultiplayerRace>("OnlineRace", new Vector3(300, 0, 300), ui, 2);
             race.missionID = "online_race";
@@ -84,12 +79,8 @@ namespace GameHost
             var waypoints = Add<RCC_AIWaypointsContainer>("Waypoints", race.gameObject);
             for (int i = 0; i < 2; i++)
             {
-                var waypoint = Add<RaceWaypoint>("Waypoint" + i, waypoints.gameObject, false);
-                waypoint.transform.localPosition = new Vector3(0, 0, 20 + i * 100);
-                BoxOf(waypoint.gameObject, Vector3.zero, new Vector3(12, 4, 2), true);
+                var waypoint = RaceWaypointOf("Waypoint" + i, waypoints.gameObject, new Vector3(0, 0, 20 + i * 100));
                 waypoint.collisionMask = 1 << CarLayer;
-                waypoint.arrow = Add<Image>("Arrow", waypoint.gameObject);
-                waypoint.finish = Add<Image>("Finish", waypoint.gameObject);
                 waypoints.waypoints.Add(waypoint.transform);
             }
         }
@@ -151,11 +142,7 @@ namespace GameHost
             mission.missionName = name;
             var spawn = Add<SpawnPoints>("SpawnPoints", mission.gameObject);
             for (int i = 0; i < spawnPoints; i++)
-            {
-                var point = Go("Spawn" + i, spawn.gameObject).transform;
-                point.localPosition = new Vector3(i * 8 - 4, 0, 0);
-                spawn.points.Add(point);
-            }
+                spawn.points.Add(PointOf("Spawn" + i, spawn.gameObject, new Vector3(i * 8 - 4, 0, 0)));
             MissionTriggerOf("StartTrigger", mission.gameObject, MissionTrigger.Type.START, new Vector3(0, 0, -15), (1 << CarLayer) | (1 << PlayerLayer));
             return mission;
         }

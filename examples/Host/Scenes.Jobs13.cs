@@ -12,7 +12,7 @@ namespace GameHost
         public static readonly string[] ShopProducts = { "money_10000", "money_22500", "money_35000", "money_75000", "money_200000", "money_550000" };
         public const int ShopAdReward = 1000;
 
-        static partial void MenuParts13(GameObject canvas)
+        static void MenuParts13(GameObject canvas)
         {
             Add<PlayGamesInstance>("PlayGames");
             var ads = Add<AdsShower>("AdsShower");
@@ -57,7 +57,7 @@ namespace GameHost
             AnalyticsButton(ButtonOf("RateUs", canvas), "rate_pressed", null).onClick.AddListener(rater.Show);
         }
 
-        static partial void CityParts13(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts13()
         {
             Add<PlayGamesInstance>("PlayGames");
             var achievements = Add<PlayGamesAchievements>("PlayGamesAchievements");

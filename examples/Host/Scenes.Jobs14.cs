@@ -44,7 +44,7 @@ namespace GameHost
 
         // Car parts: door sounds and the lamps that follow the car's lights and indicators.
 
-        static partial void CarParts14(GameObject car, string id)
+        static void CarParts14(GameObject car)
         {
             foreach (var door in car.GetComponentsInChildren<CarDoorHolder>())
             {
@@ -122,7 +122,7 @@ namespace GameHost
             for (int i = 0; i < 4; i++)
             {
                 var wheel = Add<TrafficCarWheel>("Wheel" + i, chasis);
-                wheel.transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.35f, i < 2 ? 1.4f : -1.4f);
+                wheel.transform.localPosition = WheelPlace(i);
                 wheel.applySteering = i < 2;
             }
             var car = root.AddComponent<TrafficCar>();
@@ -149,7 +149,7 @@ namespace GameHost
 
         // The city
 
-        static partial void CityParts14(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts14(GlobalEventsBehaviour events)
         {
             var canvas = Add<Canvas>("Canvas14").gameObject;
             var fps = Object.FindObjectOfType<FPSController>();
@@ -211,10 +211,8 @@ namespace GameHost
             zone.size = new Vector3(10, 3, 80);
             zone.isTrigger = true;
             post.mask = 1 << CarLayer;
-            post.carSpawn = Go("CarSpawn", post.gameObject).transform;
-            post.carSpawn.localPosition = new Vector3(8, 0, 0);
-            post.policemanSpawn = Go("PolicemanSpawn", post.gameObject).transform;
-            post.policemanSpawn.localPosition = new Vector3(6, 0, 2);
+            post.carSpawn = PointOf("CarSpawn", post.gameObject, new Vector3(8, 0, 0));
+            post.policemanSpawn = PointOf("PolicemanSpawn", post.gameObject, new Vector3(6, 0, 2));
             post.cars = new[] { Resources.Load<GameObject>(PoliceCarPrefab) };
             post.policemans = new[] { Resources.Load<GameObject>(PolicemanPrefab) };
             var checkpoint = Go("Checkpoint", post.gameObject);
@@ -236,11 +234,7 @@ namespace GameHost
             }
             for (int i = 0; i < points.Length; i++)
                 points[i].nextPoints.Add(points[(i + 1) % points.Length]);
-            var traffic = Add<TrafficController>("Traffic");
-            traffic.entityPrefabs = new[] { Resources.Load<GameObject>(TrafficCarPrefab) };
-            traffic.mask = 1 << RoadPointLayer;
-            traffic.maxEntitysAroundCamera = 4;
-            traffic.container = Go("TrafficCars", traffic.gameObject).transform;
+            CityLifeOf<TrafficController>("Traffic", TrafficCarPrefab, RoadPointLayer, 4, "TrafficCars");
 
             var walks = Go("Sidewalks");
             for (int i = 0; i < 6; i++)
@@ -248,11 +242,16 @@ namespace GameHost
                 var point = At(Add<CivilianPoint>("WalkPoint" + i, walks), DistrictPlace + new Vector3(i * 8 - 20, 0, -36));
                 point.gameObject.layer = WalkPointLayer;
             }
-            var civilians = Add<CivilianController>("Civilians");
-            civilians.entityPrefabs = new[] { Resources.Load<GameObject>(CivilianPrefab) };
-            civilians.mask = 1 << WalkPointLayer;
-            civilians.maxEntitysAroundCamera = 6;
-            civilians.container = Go("People", civilians.gameObject).transform;
+            CityLifeOf<CivilianController>("Civilians", CivilianPrefab, WalkPointLayer, 6, "People");
+        }
+
+        static void CityLifeOf<T>(string name, string prefab, int layer, int most, string container) where T : BaseCityLifeController
+        {
+            var controller = Add<T>(name);
+            controller.entityPrefabs = new[] { Resources.Load<GameObject>(prefab) };
+            controller.mask = 1 << layer;
+            controller.maxEntitysAroundCamera = most;
+            controller.container = Go(container, controller.gameObject).transform;
         }
 
         static void BuildWeapons(GameObject canvas, FPSController fps)

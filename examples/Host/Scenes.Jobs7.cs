@@ -11,26 +11,25 @@ namespace GameHost
 
         static void Register7()
         {
-            Host.RegisterPrefab(ButtonThumbPrefab, root =>
-            {
-                root.AddComponent<RectTransform>();
-                var image = root.AddComponent<Image>();
-                var thumb = root.AddComponent<InteractiveThumbButton>();
-                thumb.image = image;
-                thumb.button.targetGraphic = image;
-            });
-            Host.RegisterPrefab(ToggleThumbPrefab, root =>
-            {
-                root.AddComponent<RectTransform>();
-                var image = root.AddComponent<Image>();
-                var thumb = root.AddComponent<InteractiveThumbToggle>();
-                thumb.image = image;
-                thumb.toggle.targetGraphic = image;
-                thumb.toggle.graphic = Add<Image>("Checkmark", root);
-            });
+            Host.RegisterPrefab(ButtonThumbPrefab, root => ThumbPrefabOf(root, false));
+            Host.RegisterPrefab(ToggleThumbPrefab, root => ThumbPrefabOf(root, true));
         }
 
-        static partial void CarParts7(GameObject car, string id)
+        static void ThumbPrefabOf(GameObject root, bool toggle)
+        {
+            root.AddComponent<RectTransform>();
+            var image = root.AddComponent<Image>();
+            if (toggle)
+            {
+                root.AddComponent<InteractiveThumbToggle>().image = image;
+                root.GetComponent<Toggle>().graphic = Add<Image>("Checkmark", root);
+            }
+            else
+                root.AddComponent<InteractiveThumbButton>().image = image;
+            root.GetComponent<Selectable>().targetGraphic = image;
+        }
+
+        static void CarParts7(GameObject car)
         {
             car.AddComponent<CarMapProjectable>().icon = Resources.Load<Sprite>("Icons/Car");
 
@@ -56,7 +55,7 @@ namespace GameHost
             dashboard.speed.text = Label("Speed", dashboard.gameObject);
         }
 
-        static partial void CityParts7(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts7()
         {
             var canvas = Add<InteractiveCanvas>("InteractiveCanvas");
             canvas.container = Go("Thumbs", canvas.gameObject).transform;

@@ -15,7 +15,7 @@ namespace GameHost
             Host.RegisterPrefab(MoneyPickupPrefab, root => PickupOf(root, 100, false, null));
         }
 
-        static partial void CityParts8(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts8()
         {
             var canvas = Add<Canvas>("MoneyCanvas").gameObject;
 
@@ -30,11 +30,7 @@ namespace GameHost
             world.transform.position = new Vector3(-20, 0, -20);
             var points = Add<Points>("Points", world.gameObject);
             for (int i = 0; i < 3; i++)
-            {
-                var point = Go("Point" + i, points.gameObject).transform;
-                point.localPosition = new Vector3(i * 5f, 0, 0);
-                points.points.Add(point);
-            }
+                points.points.Add(PointOf("Point" + i, points.gameObject, new Vector3(i * 5f, 0, 0)));
             world.prefabs = new[] { Resources.Load<GameObject>(MoneyPickupPrefab) };
 
             Add<Light>("Sun").gameObject.AddComponent<Sun>();
@@ -81,8 +77,7 @@ namespace GameHost
             pump.AddComponent<MeshRenderer>();
             pump.AddComponent<RenderVisibility>();
             Add<UltimateRope>("Hose", pump);
-            station.pistol = Go("Pistol", pump).transform;
-            station.pistol.localPosition = new Vector3(0, 1, 0);
+            station.pistol = PointOf("Pistol", pump, new Vector3(0, 1, 0));
             station.pistolTarget = Add<CameraTarget>("PistolTarget", pump);
             var thumbObject = Go("PistolThumb", pump);
             thumbObject.layer = InteractiveLayer;

@@ -32,7 +32,7 @@ namespace GameHost
             road.AddComponent<PlaceMapProjectable>().icon = Resources.Load<Sprite>("Icons/Road");
         }
 
-        static partial void MenuParts9(GameObject canvas)
+        static void MenuParts9(GameObject canvas)
         {
             Add<AudioLocalizationManager>("AudioLocalization");
             var play = System.Array.Find(canvas.GetComponentsInChildren<Button>(true), b => b.name == "Play");
@@ -65,7 +65,7 @@ namespace GameHost
             }
         }
 
-        static partial void CityParts9(GameObject game, GlobalEventsBehaviour events)
+        static void CityParts9(GlobalEventsBehaviour events)
         {
             Add<AudioLocalizationManager>("AudioLocalization");
             Add<TextureLocalizationManager>("TextureLocalization");

@@ -54,6 +54,13 @@ namespace GameHost
             return go;
         }
 
+        static Transform PointOf(string name, GameObject parent, Vector3 position)
+        {
+            var point = Go(name, parent).transform;
+            point.localPosition = position;
+            return point;
+        }
+
         public static T Add<T>(string name, GameObject parent = null, bool active = true) where T : Component
         {
             return Go(name, parent, active).AddComponent<T>();
@@ -183,8 +190,7 @@ namespace GameHost
             BoxOf(root, new Vector3(0, 0.75f, 0), new Vector3(2f, 1.5f, 4.5f));
             var controller = root.AddComponent<RCC_CarControllerV3>();
             var enterExit = root.AddComponent<RCC_EnterExitCar>();
-            enterExit.getOutPosition = Go("GetOutPosition", root).transform;
-            enterExit.getOutPosition.localPosition = new Vector3(-1.5f, 0, 0.5f);
+            enterExit.getOutPosition = PointOf("GetOutPosition", root, new Vector3(-1.5f, 0, 0.5f));
             root.AddComponent<CarBehaviour>();
             if (player)
             {
@@ -197,11 +203,10 @@ namespace GameHost
             var wheels = new Transform[4];
             for (int i = 0; i < 4; i++)
             {
-                var position = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.35f, i < 2 ? 1.4f : -1.4f);
                 colliders[i] = Add<RCC_WheelCollider>("WheelCollider" + names[i], root);
-                colliders[i].transform.localPosition = position;
+                colliders[i].transform.localPosition = WheelPlace(i);
                 wheels[i] = Add<CarWheel>("Wheel" + names[i], root).transform;
-                wheels[i].localPosition = position;
+                wheels[i].localPosition = WheelPlace(i);
             }
             controller.FrontLeftWheelCollider = colliders[0];
             controller.FrontRightWheelCollider = colliders[1];
@@ -226,7 +231,16 @@ namespace GameHost
             var lid = AddPart(root, "FuelLid", CarPartType.GAS_TANK, false);
             if (player)
                 root.GetComponent<Gasoline>().pistolPosition = lid.transform;
-            BuildCarParts(root, id);
+            CarParts7(root);
+            CarParts11(root);
+            CarParts12(root);
+            CarParts10(root);
+            CarParts14(root);
+        }
+
+        static Vector3 WheelPlace(int i)
+        {
+            return new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.35f, i < 2 ? 1.4f : -1.4f);
         }
 
         static void Paint(RendererHolder holder, string material)
@@ -274,7 +288,8 @@ namespace GameHost
             var menu = Add<MenuCarManager>("MenuCars");
             menu.carPlace = Go("CarPlace", menu.gameObject).transform;
             select.onClick.AddListener(menu.MarkCarAsDefault);
-            BuildMenuParts(canvas);
+            MenuParts9(canvas);
+            MenuParts13(canvas);
         }
 
         static void BuildCity()
@@ -356,7 +371,14 @@ namespace GameHost
             ButtonOf("Refuel", gasolineUI.gameObject).onClick.AddListener(gasolineUI.OnRefuelButtonClick);
 
             Add<AdsShower>("AdsShower");
-            BuildCityParts(game.gameObject, events);
+            CityParts7();
+            CityParts8();
+            CityParts9(events);
+            CityParts10();
+            CityParts11();
+            CityParts12();
+            CityParts13();
+            CityParts14(events);
         }
 
         static SettingsToggle SettingsToggleOf(string name, GameObject parent, string prefsTag, bool byDefault)
@@ -370,9 +392,7 @@ namespace GameHost
 
         static void BuildDealerDialog(GameObject parent)
         {
-            var go = Go("DealerDialog", parent);
-            go.AddComponent<CanvasGroup>();
-            go.AddComponent<GUIGroup>().fade = false;
+            var go = Group("DealerDialog", parent).gameObject;
             var dialog = go.AddComponent<DealerCarDialogUI>();
             dialog.carImage = Add<Image>("CarImage", go);
             dialog.carNameText = Label("CarName", go);
@@ -385,49 +405,5 @@ namespace GameHost
             dialog.speedUpButton = ButtonOf("SpeedUp", go);
             dialog.speedUpButton.onClick.AddListener(dialog.OnSpeedUpClick);
         }
-
-        static void BuildCarParts(GameObject car, string id)
-        {
-            CarParts7(car, id);
-            CarParts11(car, id);
-            CarParts12(car, id);
-            CarParts10(car, id);
-            CarParts14(car, id);
-        }
-
-        static void BuildMenuParts(GameObject canvas)
-        {
-            MenuParts9(canvas);
-            MenuParts13(canvas);
-        }
-
-        static void BuildCityParts(GameObject game, GlobalEventsBehaviour events)
-        {
-            CityParts7(game, events);
-            CityParts8(game, events);
-            CityParts9(game, events);
-            CityParts10(game, events);
-            CityParts11(game, events);
-            CityParts12(game, events);
-            CityParts13(game, events);
-            CityParts14(game, events);
-        }
-
-        // Parts each group of jobs adds to the prefabs and scenes (Scenes.Jobs<N>.cs).
-        static partial void CarParts7(GameObject car, string id);
-        static partial void CarParts11(GameObject car, string id);
-        static partial void CarParts12(GameObject car, string id);
-        static partial void CarParts10(GameObject car, string id);
-        static partial void MenuParts9(GameObject canvas);
-        static partial void MenuParts13(GameObject canvas);
-        static partial void CityParts7(GameObject game, GlobalEventsBehaviour events);
-        static partial void CityParts8(GameObject game, GlobalEventsBehaviour events);
-        static partial void CityParts9(GameObject game, GlobalEventsBehaviour events);
-        static partial void CityParts10(GameObject game, GlobalEventsBehaviour events);
-        static partial void CityParts11(GameObject game, GlobalEventsBehaviour events);
-        static partial void CityParts12(GameObject game, GlobalEventsBehaviour events);
-        static partial void CityParts13(GameObject game, GlobalEventsBehaviour events);
-        static partial void CityParts14(GameObject game, GlobalEventsBehaviour events);
-        static partial void CarParts14(GameObject car, string id);
     }
 }
