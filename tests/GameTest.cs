@@ -71,5 +71,12 @@ namespace Tests
             who.transform.SetPositionAndRotation(position, Quaternion.identity);
             Host.Step(2);
         }
+
+        protected static void Start(Mission mission)
+        {
+            Host.Send(mission.GetComponentInChildren<MissionTrigger>(), "OnTriggerEnter", Find<FPSController>().GetComponent<Collider>());
+            Click(mission.ui, "Start");
+            Click(mission.ui, "Ok");
+        }
     }
 }

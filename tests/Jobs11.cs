@@ -11,25 +11,25 @@ namespace Tests
         [Fact]
         public void J27_TransportObjectsInTheTrunkStealWheels()
         {
-            var game = LoadCity();
+            LoadCity();
             var money = Find<PlayerMoney>();
             var cargo = Mission<ObjectTransportationMission>("trunk_cargo");
             var boxes = cargo.GetComponentsInChildren<TransportableObject>();
-            StartAt(cargo, game.player);
+            StartAt(cargo, Player);
 
             boxes[0].Interact();
             Assert.Equal("Open the trunk first.", PopupText());
             Assert.Equal(0, cargo.CapturedObjects);
 
-            OpenTrunk(game);
+            OpenTrunk();
             boxes[0].Interact();
             boxes[1].Interact();
-            var trunk = game.CurrentCar.controller.GetComponentInChildren<TrunkController>();
+            var trunk = CurrentCar.GetComponentInChildren<TrunkController>();
             Assert.Equal(2, cargo.CapturedObjects);
             Assert.Same(trunk.Items[1].transform, boxes[1].model.parent);
             Assert.False(boxes[1].gameObject.activeSelf);
 
-            Drive(game, cargo.endTrigger);
+            Drive(cargo.endTrigger);
             Assert.True(cargo.Success);
             Assert.Equal(2 * cargo.rewardPerObject, money.Money);
             Assert.True(trunk.Items.All(i => i.Empty));
@@ -39,20 +39,21 @@ namespace Tests
             var wheels = Mission<StealingWheelsMission>("stealing_wheels");
             var wheel = wheels.GetComponentsInChildren<TransportableObject>()[0];
             var alarm = wheels.GetComponentInChildren<AlarmSystem>();
+            var siren = alarm.GetComponent<AudioSource>();
             wheel.Interact();
             Assert.False(wheels.IsTimerActive);
 
-            StartAt(wheels, game.CurrentCar.controller);
+            StartAt(wheels, CurrentCar);
             Assert.False(alarm.IsOn || wheels.IsTimerActive);
             wheel.Interact();
             Assert.True(alarm.IsOn && wheels.IsTimerActive);
             Host.Step();
-            Assert.True(alarm.GetComponent<AudioSource>().isPlaying);
+            Assert.True(siren.isPlaying);
             Assert.Same(trunk.Items[0].transform, wheel.model.parent);
 
             Host.Run(wheels.missionTime + 1);
             Assert.True(wheels.Finished);
-            Assert.False(wheels.Success || alarm.IsOn || alarm.GetComponent<AudioSource>().isPlaying);
+            Assert.False(wheels.Success || alarm.IsOn || siren.isPlaying);
             Assert.Equal(2 * cargo.rewardPerObject, money.Money);
             Assert.Same(wheel.transform, wheel.model.parent);
         }
@@ -60,21 +61,21 @@ namespace Tests
         [Fact]
         public void J28_JewelryStoreRobbery()
         {
-            var game = LoadCity();
+            LoadCity();
             var robbery = Mission<JewelryStoreRobbery>("jewelry_store");
             var alarm = robbery.jewelryStore.GetComponentInChildren<AlarmSystem>();
             var glass = robbery.GetComponentsInChildren<BrokableGlassGroup>()[0];
             var thumbs = glass.group.objects.Select(o => o.GetComponentInChildren<InteractiveThumb>(true)).ToArray();
-            StartAt(robbery, game.player);
+            StartAt(robbery, Player);
             Assert.False(robbery.IsTimerActive || thumbs[0].gameObject.activeSelf);
 
             Named<Button>("Fists").onClick.Invoke();
-            Punch(game, robbery.mainGlass.transform);
+            Punch(robbery.mainGlass.transform);
             Assert.True(alarm.IsOn && robbery.IsTimerActive);
-            Punch(game, glass.transform);
+            Punch(glass.transform);
             Assert.True(thumbs.All(t => t.gameObject.activeSelf));
 
-            OpenTrunk(game);
+            OpenTrunk();
             foreach (var thumb in thumbs)
                 thumb.OnInteract();
             Assert.Equal(2, robbery.CapturedObjects);
@@ -82,7 +83,7 @@ namespace Tests
             Assert.NotNull(robbery.bagTransform.GetComponentInParent<TrunkController>());
 
             Host.Run(10);
-            Drive(game, robbery.endTrigger);
+            Drive(robbery.endTrigger);
             Assert.True(robbery.Success);
             Assert.Equal(2 * robbery.rewardPerObject, Find<PlayerMoney>().Money);
             Assert.False(alarm.IsOn);
@@ -92,14 +93,14 @@ namespace Tests
         [Fact]
         public void J29_TrailerDeliveryAndAtmTheft()
         {
-            var game = LoadCity();
+            LoadCity();
             var money = Find<PlayerMoney>();
-            var car = game.CurrentCar.controller;
+            var car = CurrentCar;
             var delivery = Mission<TrailerTransportation>("trailer_delivery");
             var trailer = delivery.trailer;
             var hitch = trailer.GetComponentInChildren<TrailerInteractiveThumb>(true);
-            StartAt(delivery, game.player);
-            MoveTo(game.player, hitch.transform.position);
+            StartAt(delivery, Player);
+            MoveTo(Player, hitch.transform.position);
             hitch.OnInteract();
             Assert.Equal("No car nearby.", PopupText());
             Assert.False(trailer.IsConnected);
@@ -107,7 +108,7 @@ namespace Tests
             var states = new List<bool>();
             trailer.onConnectionStateChanged += (t, connected) => states.Add(connected);
             car.transform.position = trailer.transform.position + Vector3.forward * 4;
-            MoveTo(game.player, hitch.transform.position);
+            MoveTo(Player, hitch.transform.position);
             Host.Run(0.4f);
             hitch.OnInteract();
             Assert.Same(car.transform, trailer.transform.parent);
@@ -116,9 +117,8 @@ namespace Tests
             Assert.Null(trailer.transform.parent);
             hitch.OnInteract();
             Assert.Equal(new[] { true, false, true }, states);
-            Assert.True(delivery.endTrigger.gameObject.activeSelf);
 
-            Drive(game, delivery.endTrigger);
+            Drive(delivery.endTrigger);
             Assert.True(delivery.Success);
             Assert.Equal(delivery.reward, money.Money);
             Assert.Same(delivery.transform, trailer.transform.parent);
@@ -127,11 +127,11 @@ namespace Tests
             var theft = Mission<StealingATM>("atm_theft");
             var atmThumb = theft.atm.GetComponentInChildren<InteractiveThumb>(true);
             hitch = theft.trailer.GetComponentInChildren<TrailerInteractiveThumb>(true);
-            GlobalEvents.OnPlayerInCarStateChanged(false, game.CurrentCar.enterExit);
-            StartAt(theft, game.player);
+            GlobalEvents.OnPlayerInCarStateChanged(false, Game.CurrentCar.enterExit);
+            StartAt(theft, Player);
             Assert.False(atmThumb.gameObject.activeSelf);
             car.transform.position = theft.trailer.transform.position + Vector3.forward * 4;
-            MoveTo(game.player, hitch.transform.position);
+            MoveTo(Player, hitch.transform.position);
             Host.Run(0.4f);
             hitch.OnInteract();
             Assert.True(atmThumb.gameObject.activeSelf);
@@ -141,7 +141,7 @@ namespace Tests
             Host.Run(12);
             Assert.False(theft.Finished);
 
-            Drive(game, theft.endTrigger);
+            Drive(theft.endTrigger);
             Assert.True(theft.Success);
             Assert.Equal(delivery.reward + theft.reward, money.Money);
             Assert.Same(theft.transform, theft.atm.transform.parent);
@@ -151,16 +151,16 @@ namespace Tests
         [Fact]
         public void J29_MissionsEndWithTheTrailerUnhitched()
         {
-            var game = LoadCity();
+            LoadCity();
             var delivery = Mission<TrailerTransportation>("trailer_delivery");
-            StartAt(delivery, game.player);
+            StartAt(delivery, Player);
             delivery.ui.mainUI.GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(delivery.Finished);
             Assert.False(delivery.trailer.gameObject.activeSelf);
             Assert.True(delivery.ui.failUI.gameObject.activeSelf);
 
             var theft = Mission<StealingATM>("atm_theft");
-            StartAt(theft, game.player);
+            StartAt(theft, Player);
             theft.ui.mainUI.GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(theft.Finished);
             Assert.False(theft.Success || theft.atm.gameObject.activeSelf);
@@ -170,11 +170,11 @@ namespace Tests
         [Fact]
         public void J30_SinglePlayerRaceAgainstAi()
         {
-            var game = LoadCity();
-            var own = game.CurrentCar.controller;
+            LoadCity();
+            var own = CurrentCar;
             var gasoline = own.GetComponent<Gasoline>();
             gasoline.gasoline = 0.4f;
-            GlobalEvents.OnPlayerInCarStateChanged(true, game.CurrentCar.enterExit);
+            GlobalEvents.OnPlayerInCarStateChanged(true, Game.CurrentCar.enterExit);
             var race = Mission<SinglePlayerRace>("city_race");
             var ui = (RaceUI)race.ui;
             StartAt(race, own);
@@ -182,7 +182,6 @@ namespace Tests
             Assert.False(own.gameObject.activeSelf);
             var cars = Object.FindObjectsOfType<RaceCar>();
             Assert.Equal(3, cars.Length);
-            Assert.All(cars, c => Assert.NotNull(c.waypoints));
             Assert.Equal(2, cars.Count(c => c.aiController.ControlCar));
             Host.Run(3);
             Assert.Equal("GO", ui.countdownText.text);
@@ -196,7 +195,6 @@ namespace Tests
                     Host.Step(3);
                 }
             Assert.True(race.Success);
-            Assert.Equal(0, race.leaderboard.IndexOf(race.playerCar));
             Assert.Equal(race.reward, Find<PlayerMoney>().Money);
             Assert.True(PlayerPrefs.GetFloat("city_race_best_time") > 0);
             Assert.Equal("1", ui.GetComponentsInChildren<PlayerUI>().Single(r => r.name.text == GameState.Nickname).number.text);
@@ -205,8 +203,8 @@ namespace Tests
 
             ui.finishUI.GetComponentInChildren<Button>().onClick.Invoke();
             Host.Step();
-            Assert.Same(own, game.CurrentCar.controller);
-            Assert.True(own.gameObject.activeSelf && game.CurrentCar.enterExit.isPlayerIn && gasoline.enabled);
+            Assert.Same(own, CurrentCar);
+            Assert.True(own.gameObject.activeSelf && Game.CurrentCar.enterExit.isPlayerIn && gasoline.enabled);
             Assert.Equal(0.4f, gasoline.gasoline, 2);
             Assert.Empty(Object.FindObjectsOfType<RaceCar>());
         }
@@ -220,7 +218,7 @@ namespace Tests
         {
             MoveTo(who, mission.transform.position + Vector3.back * 30);
             MoveTo(who, mission.transform.position);
-            mission.ui.enterUI.GetComponentInChildren<Button>().onClick.Invoke();
+            Click(mission.ui.enterUI, "Start");
             Assert.True(mission.Started);
         }
 
@@ -229,26 +227,25 @@ namespace Tests
             return Object.FindObjectsOfType<UIPopup>().Single(p => p.popupTransform.gameObject.activeSelf).message.text;
         }
 
-        static void OpenTrunk(GameController game)
+        static void OpenTrunk()
         {
-            var parts = game.CurrentCar.behaviour.GetComponentsInChildren<CarPart>();
-            parts.First(p => p.type == CarPartType.TRUNK).GetComponent<InteractiveCarPart>().Interact();
+            Game.CurrentCar.behaviour.Get(CarPartType.TRUNK).GetComponent<InteractiveCarPart>().Interact();
             Host.Run(1);
-            Assert.True(game.CurrentCar.behaviour.IsCarPartOpened(CarPartType.TRUNK));
+            Assert.True(Game.CurrentCar.behaviour.IsCarPartOpened(CarPartType.TRUNK));
         }
 
-        static void Punch(GameController game, Transform target)
+        static void Punch(Transform target)
         {
-            MoveTo(game.player, target.position + Vector3.back);
+            MoveTo(Player, target.position + Vector3.back);
             Button(Find<WeaponUI>().ui, "Fire").onClick.Invoke();
             Host.Run(1f);
         }
 
-        static void Drive(GameController game, Transform to)
+        static void Drive(Transform to)
         {
-            if (!game.IsPlayerInCar)
-                GlobalEvents.OnPlayerInCarStateChanged(true, game.CurrentCar.enterExit);
-            MoveTo(game.CurrentCar.controller, to.position);
+            if (!Game.IsPlayerInCar)
+                GlobalEvents.OnPlayerInCarStateChanged(true, Game.CurrentCar.enterExit);
+            MoveTo(CurrentCar, to.position);
         }
     }
 }

@@ -93,6 +93,7 @@ namespace Tests
         {
             var grab = Find<MoneyPickupOnline>();
             var items = grab.GetComponentsInChildren<MoneyPickupOnlineItem>();
+            var ui = (MoneyPickupOnlineUI)grab.ui;
             Start(grab);
             Host.Run(20.5f);
             var ai = Find<MoneyPickupOnlineAI>().GetComponent<RCC_AICarController>();
@@ -100,7 +101,7 @@ namespace Tests
             for (int i = 0; i < 1000 && items[0].gameObject.activeSelf; i++)
                 Host.Step();
             Assert.False(items[0].gameObject.activeSelf);
-            Assert.Equal("0", ((MoneyPickupOnlineUI)grab.ui).currentRewardText.text);
+            Assert.Equal("0", ui.currentRewardText.text);
 
             var car = Game.CurrentCar.controller;
             foreach (var item in items.Skip(1))
@@ -109,7 +110,7 @@ namespace Tests
                 Host.Step(2);
             }
             Assert.All(items, item => Assert.False(item.gameObject.activeSelf));
-            Assert.Equal("200", ((MoneyPickupOnlineUI)grab.ui).currentRewardText.text);
+            Assert.Equal("200", ui.currentRewardText.text);
             Assert.Equal(0, Find<PlayerMoney>().Money);
             Host.Run(61f);
 
@@ -194,14 +195,6 @@ namespace Tests
         protected static GameObject Child(GameObject root, string name)
         {
             return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
-        }
-
-        protected static void Start(Mission mission)
-        {
-            var trigger = mission.GetComponentInChildren<MissionTrigger>();
-            Host.Send(trigger, "OnTriggerEnter", Find<FPSController>().GetComponent<Collider>());
-            Button(mission.ui, "Start").onClick.Invoke();
-            Button(mission.ui, "Ok").onClick.Invoke();
         }
 
         protected static PhotonPlayer Remote(string name, float distance = 0f)

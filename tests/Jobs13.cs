@@ -14,7 +14,6 @@ using Xunit;
 
 namespace Tests
 {
-    // J35–J39: ads, shop, sign-in, analytics, rating/share/links/nickname on the service stand-ins.
     public class Jobs13 : GameTest, IDisposable
     {
         static AdsSettingsV2 Settings { get { return AdsSettingsV2.Instance; } }
@@ -44,11 +43,9 @@ namespace Tests
             AndroidJavaObject.recordedCalls.Clear();
         }
 
-        static Button Click(string name)
+        static void Click(string name)
         {
-            var button = UnityEngine.Object.FindObjectsOfType<Button>().Single(b => b.name == name);
-            button.onClick.Invoke();
-            return button;
+            UnityEngine.Object.FindObjectsOfType<Button>().Single(b => b.name == name).onClick.Invoke();
         }
 
         static int[] Shown()
@@ -205,9 +202,7 @@ namespace Tests
             GlobalEvents.OnPlayerArrested("speeding");
             GlobalEvents.OnPlayerDrowned();
             var ride = Find<OnlineFreeRide>();
-            Host.Send(ride.GetComponentInChildren<MissionTrigger>(), "OnTriggerEnter", Find<FPSController>().GetComponent<Collider>());
-            Button(ride.ui, "Start").onClick.Invoke();
-            Button(ride.ui, "Ok").onClick.Invoke();
+            Start(ride);
             Host.Run(1f);
             var chat = (OnlineFreeRideUI)ride.ui;
             chat.messageField.text = " ";
@@ -259,9 +254,7 @@ namespace Tests
 
             Load(Scenes.CityScene);
             var ride = Find<OnlineFreeRide>();
-            var player = Find<GameController>().player.transform;
-            player.position = ride.GetComponentInChildren<MissionTrigger>().transform.position;
-            Host.Step(2);
+            MoveTo(Player, ride.GetComponentInChildren<MissionTrigger>().transform.position);
             Click("Start");
             var field = Find<EnterNicknameDialog>().GetComponentInChildren<InputField>();
             Assert.Equal("Player", field.text);

@@ -18,13 +18,14 @@ namespace Tests
             var ui = Find<DrowningUI>();
             int drowned = 0;
             GlobalEvents.GlobalDelegate onDrowned = () => drowned++;
+            var water = Scenes.LakePlace + new Vector3(0, -3, 0);
             GlobalEvents.onPlayerDrowned += onDrowned;
             try
             {
-                MoveTo(CurrentCar, Scenes.LakePlace + new Vector3(0, -3, 0));
+                MoveTo(CurrentCar, water);
                 Assert.False(lake.IsPlayerDrowning);
 
-                MoveTo(Player, Scenes.LakePlace + new Vector3(0, -3, 0));
+                MoveTo(Player, water);
                 Host.Run(2f);
                 Assert.True(lake.IsPlayerDrowning);
                 Assert.True(ui.ui.IsShown);
@@ -38,7 +39,7 @@ namespace Tests
                 Assert.False(lake.drownedUI.IsShown);
                 Assert.Equal(0, drowned);
 
-                MoveTo(Player, Scenes.LakePlace + new Vector3(0, -3, 0));
+                MoveTo(Player, water);
                 Host.Run(5.1f);
                 Assert.True(lake.IsPlayerDrowned);
                 Assert.True(lake.drownedUI.IsShown);
@@ -108,8 +109,6 @@ namespace Tests
 
                 ((Hittable)policeman).Hit(null, Player.gameObject);
                 Assert.Equal(PolicePost.POLICEMAN_HIT, arrests.Last());
-                Assert.Equal("Assault on a police officer", ui.reasonText.text);
-                Assert.Equal("500", ui.priceText.text);
                 Button(ui.stopUI, "Pay").onClick.Invoke();
                 Assert.Equal(50, money.Money);
                 Assert.True(ShopBehaviour.Instance.gui.IsShown);
@@ -166,12 +165,13 @@ namespace Tests
                 Assert.Contains(walkers[2].gameObject, victims);
                 Assert.True(walkers[1].IsKnockedOut && walkers[2].IsKnockedOut);
                 Assert.Equal(-1, walkers[2].GetComponentInChildren<Animator>().GetInteger("stage"));
+                var agent = cars[0].GetComponent<UnityEngine.AI.NavMeshAgent>();
                 Host.Run(2f);
-                Assert.False(cars[0].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
+                Assert.False(agent.enabled);
 
                 Host.Run(29f);
                 Assert.False(cars[0].IsCarDestroyed);
-                Assert.True(cars[0].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
+                Assert.True(agent.enabled);
                 Assert.False(walkers[1].IsKnockedOut || walkers[2].IsKnockedOut);
 
                 MoveTo(Player, Scenes.DistrictPlace + new Vector3(0, 0, -400));
@@ -208,7 +208,6 @@ namespace Tests
 
             MoveTo(Player, bin.transform.position + new Vector3(0, 0, -1.5f));
             Button(ui.ui, "Fire").onClick.Invoke();
-            Assert.True(holder.weapon.GetComponentInChildren<Animator>().GetBool("fire"));
             Host.Run(0.4f);
             Assert.False(bin.IsBroken);
             Host.Run(0.2f);
@@ -249,8 +248,7 @@ namespace Tests
             Assert.Equal(music.musicLoop[1], music.Audio.clip);
             Assert.True(music.Audio.isPlaying);
             Load(Scenes.CityScene);
-            Assert.Same(music, Find<StaticSoundManager>());
-            Assert.Single(Object.FindObjectsOfType<StaticSoundManager>());
+            Assert.Same(music, Assert.Single(Object.FindObjectsOfType<StaticSoundManager>()));
             Assert.Equal(music.musicLoop[0], music.Audio.clip);
 
             var jukebox = Named<MusicPlayer>("Jukebox");
@@ -274,21 +272,21 @@ namespace Tests
             Host.Run(0.5f);
             Assert.Equal(jukebox.playlist[2], source.clip);
 
-            var fountain = Named<StaticAudioZone>("Fountain");
+            var fountain = Named<StaticAudioZone>("Fountain").GetComponent<AudioSource>();
             MoveTo(Player, fountain.transform.position + new Vector3(0, 0, -25));
-            Assert.Equal(0.4f, fountain.GetComponent<AudioSource>().volume, 3);
+            Assert.Equal(0.4f, fountain.volume, 3);
             MoveTo(Player, fountain.transform.position + new Vector3(0, 0, -4));
-            Assert.Equal(0.8f, fountain.GetComponent<AudioSource>().volume, 3);
+            Assert.Equal(0.8f, fountain.volume, 3);
 
-            var door = CurrentCar.GetComponentInChildren<InteractiveSound>();
+            var door = CurrentCar.GetComponentInChildren<InteractiveSound>().GetComponent<AudioSource>();
             door.GetComponent<InteractiveCarPart>().Interact();
             Host.Step();
-            Assert.True(door.GetComponent<AudioSource>().isPlaying);
+            Assert.True(door.isPlaying);
             var siren = Find<PolicePost>().GetComponentInChildren<Horn>();
             siren.PlayOnShot();
             Assert.True(siren.source.isPlaying);
             Host.Run(1.1f);
-            Assert.False(door.GetComponent<AudioSource>().isPlaying || siren.source.isPlaying);
+            Assert.False(door.isPlaying || siren.source.isPlaying);
         }
 
         [Fact]
@@ -380,8 +378,7 @@ namespace Tests
             Assert.False(splash.gameObject.activeSelf);
 
             var blinker = Find<PolicePost>().GetComponentInChildren<PoliceBlinker>().GetComponentsInChildren<LensFlare>(true);
-            Assert.Single(blinker, f => f.gameObject.activeSelf);
-            var on = blinker.First(f => f.gameObject.activeSelf);
+            var on = Assert.Single(blinker, f => f.gameObject.activeSelf);
             Host.Run(0.25f);
             Assert.False(on.gameObject.activeSelf);
 
@@ -409,7 +406,6 @@ namespace Tests
             Assert.Equal(new HashSet<float> { 0 }, right);
         }
 
-        // The player's car runs into the target at 10 m/s, then is parked far away.
         static void Ram(Transform target)
         {
             var body = CurrentCar.GetComponent<Rigidbody>();

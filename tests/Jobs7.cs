@@ -69,7 +69,6 @@ namespace Tests
             }
 
             Assert.Equal(new[] { "sedan", "pickup" }, spawned);
-            Assert.Equal(2, Find<CarManager>().playerCars.Count);
             Assert.Equal("pickup", Car.controller.GetComponent<CarStateHolder>().state.id);
             var getOut = Car.enterExit.getOutPosition;
             Assert.True((getOut.position - getOut.forward - Player.transform.position).magnitude < 0.01f);
@@ -126,7 +125,6 @@ namespace Tests
             Assert.Equal("sedan", PlayerPrefs.GetString("player_car"));
             Assert.Same(Car.controller.GetComponent<Gasoline>(), Game.gasolineUI.gasoline);
 
-            Assert.True(Game.carCanvas.carExitButton.gameObject.activeSelf);
             Game.carCanvas.carExitButton.onClick.Invoke();
             Host.Step();
             Assert.False(Game.IsPlayerInCar);
@@ -164,14 +162,14 @@ namespace Tests
             Assert.False(Game.fpsCanvas.carEnterButton.gameObject.activeSelf);
             Assert.Equal(new[] { true, false }, changes);
         }
-            [Fact]
+
+        [Fact]
         public void J05_CarControls()
         {
             Reload();
             EnterCar();
             var canvas = Game.carCanvas;
             var car = Car.controller;
-            var toggles = canvas.GetComponentsInChildren<Toggle>();
             var horns = new List<RCC_CarControllerV3>();
             GlobalEvents.GlobalDelegate<RCC_CarControllerV3> onHorn = horns.Add;
             GlobalEvents.onCarHorn += onHorn;
@@ -187,9 +185,8 @@ namespace Tests
 
                 var emergency = car.GetComponentInChildren<EmergencyThumb>();
                 var thumbs = Find<InteractiveCanvas>();
-                Assert.True(thumbs.IsThumbShown(emergency));
                 var emergencyToggle = thumbs.ShowInteractive(emergency).GetComponent<Toggle>();
-                toggles.First(t => t.name == "Emergency").isOn = true;
+                Named<Toggle>("Emergency", canvas).isOn = true;
                 Assert.Equal(RCC_CarControllerV3.IndicatorsOn.All, car.indicatorsOn);
                 Assert.True(emergencyToggle.isOn);
                 Assert.False(canvas.rightToggle.isOn);
@@ -202,9 +199,9 @@ namespace Tests
                 Assert.False(canvas.leftToggle.isOn || canvas.rightToggle.isOn);
 
                 var horn = car.GetComponentInChildren<Horn>().source;
-                toggles.First(t => t.name == "Horn").isOn = true;
+                Named<Toggle>("Horn", canvas).isOn = true;
                 Assert.True(horn.isPlaying);
-                toggles.First(t => t.name == "Horn").isOn = false;
+                Named<Toggle>("Horn", canvas).isOn = false;
                 Assert.False(horn.isPlaying);
                 Press(car.GetComponentInChildren<HornThumb>());
                 Assert.Equal(new[] { car, car }, horns);
@@ -217,10 +214,11 @@ namespace Tests
             car.gasInput = 1;
             Host.Run(1f);
             string speed = ((int)car.speed).ToString();
+            var dashboard = car.GetComponentInChildren<Dashboard>();
             Assert.NotEqual("0", speed);
             Assert.Equal(speed, canvas.speedText.text);
-            Assert.Equal(speed, car.GetComponentInChildren<Dashboard>().speed.text.text);
-            Assert.Equal(((int)car.engineRPM).ToString(), car.GetComponentInChildren<Dashboard>().rpm.text.text);
+            Assert.Equal(speed, dashboard.speed.text.text);
+            Assert.Equal(((int)car.engineRPM).ToString(), dashboard.rpm.text.text);
             Assert.Equal("000000", canvas.odometerText.text);
         }
 

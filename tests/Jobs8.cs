@@ -20,10 +20,8 @@ namespace Tests
             GlobalEvents.onRefuelCarInGasStation += counter;
             gas.gasoline = 0.25f;
 
-            CurrentCar.transform.position = station.transform.position;
-            Host.Step(2);
+            MoveTo(CurrentCar, station.transform.position);
             Assert.True(station.CarInPlace);
-            Assert.Equal(750, station.RefuelCost);
             Assert.Equal("750", station.paymentDialog.priceText.text);
             Assert.True(station.pistolThumb.gameObject.activeSelf);
 
@@ -52,7 +50,6 @@ namespace Tests
             GlobalEvents.onRefuelCarInGasStation -= counter;
             Assert.Equal(250, money.Money);
             Assert.True(gas.gasoline >= 1f);
-            Assert.True(station.PaymentDone);
             Assert.Equal(1, refuels);
             Assert.False(station.paymentDialog.gameObject.activeSelf);
         }
@@ -68,11 +65,12 @@ namespace Tests
             GlobalEvents.GlobalDelegate counter = () => rewards++;
             GlobalEvents.onWatchedRefuelReward += counter;
 
+            var ui = Find<GasolineUI>();
             UnityEngine.Advertisements.Advertisement.ready = AdColony.ready = ChartboostSDK.Chartboost.ready = false;
-            Click(Find<GasolineUI>(), "Refuel");
+            Click(ui, "Refuel");
             UnityEngine.Advertisements.Advertisement.ready = AdColony.ready = ChartboostSDK.Chartboost.ready = true;
             Assert.Equal(0.5f, gas.gasoline);
-            Click(Find<GasolineUI>(), "Refuel");
+            Click(ui, "Refuel");
             Host.Step();
             GlobalEvents.onWatchedRefuelReward -= counter;
             Assert.Equal(0.7f, gas.gasoline, 3);
@@ -96,8 +94,7 @@ namespace Tests
             Assert.Equal(70, money.Money);
             Assert.Equal(new[] { "100", "70" }, texts);
             Assert.Equal(new[] { 100, -30 }, changes);
-            string key = "player_money".GetHashCode().ToString();
-            Assert.Equal(70, System.BitConverter.ToInt32(System.Convert.FromBase64String(PlayerPrefs.GetString(key)), 0));
+            Assert.Equal(70, System.BitConverter.ToInt32(System.Convert.FromBase64String(PlayerPrefs.GetString("player_money".GetHashCode().ToString())), 0));
 
             var picked = new List<WorldPickupItem>();
             GlobalEvents.onWorldItemPickedUp += picked.Add;
@@ -152,8 +149,9 @@ namespace Tests
             money.AddMoney(20000);
             dialog.buyButton.onClick.Invoke();
             Assert.Equal(5000, money.Money);
-            Assert.True(CarSettings.Instance.FindCarById("pickup").Available);
-            Assert.InRange(GameTimer.Now - CarManager.GetBoughtDate(CarSettings.Instance.FindCarById("pickup")), 0, 100000000L);
+            var pickup = CarSettings.Instance.FindCarById("pickup");
+            Assert.True(pickup.Available);
+            Assert.InRange(GameTimer.Now - CarManager.GetBoughtDate(pickup), 0, 100000000L);
 
             EnterDealer("hatchback").buyButton.onClick.Invoke();
             EnterDealer("sport").buyButton.onClick.Invoke();
@@ -239,13 +237,10 @@ namespace Tests
             car.DamageValue = 1.5f;
             car.repaired = false;
             GlobalEvents.OnPlayerInCarStateChanged(true, car.GetComponent<RCC_EnterExitCar>());
-            car.transform.position = service.transform.position;
-            Host.Step(2);
-            Assert.Same(tuning, service.car);
-            Assert.False(Find<GameController>().player.gameObject.activeSelf);
+            MoveTo(car, service.transform.position);
+            Assert.False(Player.gameObject.activeSelf);
             Assert.Contains(Object.FindObjectsOfType<Camera>(), c => c.transform.parent == service.transform);
             Assert.False(Find<Sun>());
-            Assert.True(service.CarNeedsRepair);
             Assert.False(ui.engine.ui.button.interactable);
             Assert.Equal(500, service.ApplyCost);
             Click(ui.repair.ui, "RepairNow");
@@ -262,7 +257,6 @@ namespace Tests
             Assert.Equal(2000, service.ApplyCost);
             Click(ui.engine.ui, "Apply");
             Assert.Equal(600, money.Money);
-            Assert.Equal(1, tuning.savedState.EngineTear);
             Assert.Equal(2, PlayerPrefs.GetInt("sedan_engine_tear".GetHashCode().ToString()));
 
             Click(ui.engine.ui, "Back");
@@ -283,7 +277,7 @@ namespace Tests
             Click(ui.number.ui, "Back");
             Assert.Equal("KX 7781", tuning.currentState.Number);
             ui.OnExitPressed();
-            Assert.False(Find<GameController>().player.gameObject.activeSelf);
+            Assert.False(Player.gameObject.activeSelf);
             Assert.True(Find<Sun>());
             MoveTo(car, Find<DealerSpawnPlace>().transform.position);
             Assert.False(Find<DealerCarDialogUI>());

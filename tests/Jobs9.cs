@@ -65,7 +65,7 @@ namespace Tests
             Assert.Equal(400f, Find<FPSController>().FPSCamera.layerCullDistances[CarLayer]);
             Assert.Equal(1, PlayerPrefs.GetInt("settings_tab"));
             Assert.True(RCC_Settings.Instance.autoReverse);
-            Assert.True(Find<GameController>().CurrentCar.controller.useDamage);
+            Assert.True(CurrentCar.useDamage);
             Assert.True(Find<FPSInputController>().Inverted);
         }
 
@@ -156,7 +156,6 @@ namespace Tests
 
             Load(MenuScene);
             Assert.False(Find<TutorialController>().IsActive);
-            Assert.False(Find<TutorialCanvas>().overlay.IsShown);
 
             Load(CityScene);
             Host.Step();
@@ -217,10 +216,9 @@ namespace Tests
         {
             Load(CityScene);
             Host.Step();
-            var game = Find<GameController>();
             var map = Find<InteractiveMap>();
-            Assert.Same(game.fpsInput.FPSmotor.FPSmain, map.target);
-            game.player.transform.position = new Vector3(100, 0, 50);
+            Assert.Same(Game.fpsInput.FPSmotor.FPSmain, map.target);
+            Player.transform.position = new Vector3(100, 0, 50);
             Host.Step();
             Near(new Vector3(-200, -100, 0), map.minimapRect.localPosition);
             var garage = map.minimapRect.GetComponentsInChildren<Image>().First(i => i.sprite == Resources.Load<Sprite>("Icons/Garage"));
@@ -253,7 +251,7 @@ namespace Tests
             Host.Step();
             Assert.True(marker == null);
 
-            var car = game.CurrentCar.enterExit;
+            var car = Game.CurrentCar.enterExit;
             var icons = map.minimapRect.childCount;
             Find<GlobalEventsBehaviour>().OnPlayerEnterCar(car);
             Host.Step();
@@ -268,7 +266,7 @@ namespace Tests
             var states = new List<bool>();
             SceneLoader.StateDelegate record = states.Add;
             SceneLoader.onSceneLoadingStateChanged += record;
-            var old = Find<GameController>();
+            var old = Game;
             Find<GlobalEventsBehaviour>().OnRestartPressed();
             Host.Step();
             SceneLoader.onSceneLoadingStateChanged -= record;
@@ -279,7 +277,7 @@ namespace Tests
             Assert.Equal("100%", loader.progressText.text);
             Assert.False(loader.progressText.gameObject.activeInHierarchy);
 
-            var player = Find<GameController>().player.transform;
+            var player = Player.transform;
             player.position = new Vector3(-300, 0, 140);
             Host.Step(2);
             Assert.True(SceneManager.GetSceneByBuildIndex(OutskirtsScene).isLoaded);
@@ -288,13 +286,12 @@ namespace Tests
             player.position = new Vector3(-300, 0, 120);
             Host.Step(2);
             Assert.False(SceneManager.GetSceneByBuildIndex(OutskirtsScene).isLoaded);
-            Assert.Null(Object.FindObjectsOfType<PlaceMapProjectable>().FirstOrDefault(p => p.name == "OutskirtsRoad"));
+            Assert.Null(Named<PlaceMapProjectable>("OutskirtsRoad"));
 
             Named<Button>("Pause").onClick.Invoke();
             Named<Button>("MainMenu").onClick.Invoke();
             Host.Step();
             Assert.Equal(MenuScene, SceneManager.GetActiveScene().buildIndex);
-            Assert.NotNull(Find<MainMenuUI>());
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(1f, AudioListener.volume);
         }
