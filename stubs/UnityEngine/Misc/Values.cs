@@ -100,8 +100,8 @@ namespace UnityEngine
     [Serializable]
     public class Gradient
     {
-        public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-        public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+        public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
@@ -111,25 +111,18 @@ namespace UnityEngine
 
         public Color Evaluate(float time)
         {
-            Color color = Blend(colorKeys, k => k.time, (a, b, t) => a.color * (1f - t) + b.color * t, time);
-            color.a = Blend(alphaKeys, k => k.time, (a, b, t) => Mathf.Lerp(a.alpha, b.alpha, t), time);
-            return color;
-        }
-
-        static T Blend<TKey, T>(TKey[] keys, Func<TKey, float> timeOf, Func<TKey, TKey, float, T> lerp, float time)
-        {
-            TKey from = keys[0], to = keys[0];
-            foreach (TKey key in keys)
+            Color color = colorKeys[0].color;
+            for (int i = 1; i < colorKeys.Length && time > colorKeys[i - 1].time; i++)
             {
-                to = key;
-                if (timeOf(key) >= time)
-                {
-                    break;
-                }
-                from = key;
+                float t = Mathf.Clamp01((time - colorKeys[i - 1].time) / (colorKeys[i].time - colorKeys[i - 1].time));
+                color = colorKeys[i - 1].color * (1f - t) + colorKeys[i].color * t;
             }
-            float span = timeOf(to) - timeOf(from);
-            return lerp(from, to, span > 0f ? (time - timeOf(from)) / span : 0f);
+            color.a = alphaKeys[0].alpha;
+            for (int i = 1; i < alphaKeys.Length && time > alphaKeys[i - 1].time; i++)
+            {
+                color.a = Mathf.Lerp(alphaKeys[i - 1].alpha, alphaKeys[i].alpha, (time - alphaKeys[i - 1].time) / (alphaKeys[i].time - alphaKeys[i - 1].time));
+            }
+            return color;
         }
     }
 
@@ -138,9 +131,9 @@ namespace UnityEngine
         public Color color;
         public float time;
 
-        public GradientColorKey(Color col, float time)
+        public GradientColorKey(Color color, float time)
         {
-            color = col;
+            this.color = color;
             this.time = time;
         }
     }
