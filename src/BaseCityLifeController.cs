@@ -129,6 +129,7 @@ public abstract class BaseCityLifeController : MonoBehaviour
             if (DistanceOfCamera(entity.transform.position) > radius * 2)
             {
                 entity.SetActive(false);
+                OnDestroyEntity(entity, pair.Key);
 
                 clear.Add(pair.Key);
             }

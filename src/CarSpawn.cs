@@ -41,6 +41,8 @@ public class CarSpawn : MonoBehaviour
 			position = transform.position;
 			rotation = transform.rotation;
 		}
+
+		transform.SetPositionAndRotation(position, rotation);
 	}
 
 	Transform GetRandomPosition()

@@ -145,5 +145,6 @@ public class FPSController : MonoBehaviour {
 	public void Reset() {
         FPSmain.localRotation = Quaternion.identity;
 		rotationX = rotationY = 0f;
+        mouseDirection = Vector2.zero;
 	}
 }

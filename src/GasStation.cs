@@ -219,7 +219,7 @@ public class GasStation : MonoBehaviour
 
     public void ProcessPayment()
     {
-        if (money)
+        if (money && !PaymentDone)
         {
             if (money.GetMoney(RefuelCost))
             {

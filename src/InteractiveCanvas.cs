@@ -41,6 +41,7 @@ public class InteractiveCanvas : MonoBehaviour
     {
         GlobalEvents.onInteractiveUIVisible -= SetInteractiveUIVisible;
         StopAllCoroutines();
+        highlighted = false;
     }
 
     public bool IsThumbShown(InteractiveThumb interactive)
@@ -93,6 +94,7 @@ public class InteractiveCanvas : MonoBehaviour
     public void SetInteractiveUIVisible(bool visible)
     {
         StopAllCoroutines();
+        highlighted = false;
         StartCoroutine(SetInteractiveCanvasAlpha(interactiveUIAlpha, visible ? MAX_ALPHA : MIN_ALPHA, FADE_TIME));
     }
 

@@ -131,12 +131,12 @@ public class MissionHuman : MonoBehaviour, Hittable {
 	}
 
 	private void CreateAgent() {
+		NavMeshObstacle obs = GetComponent<NavMeshObstacle>();
+		if(obs) obs.enabled = false;
 		if (agent) {
 			agent.enabled = true;
 		} else {
 			agent = gameObject.AddComponent<NavMeshAgent>();
-			NavMeshObstacle obs = GetComponent<NavMeshObstacle>();
-			if(obs) obs.enabled = false;
 
 			agent.speed = walkSpeed;
 			agent.acceleration = 10f;

@@ -1,7 +1,8 @@
 /*
  * Shares a screenshot plus text and a store link through the Android share chooser. The
- * one-argument Share captures a screenshot and passes its path under persistentDataPath, the store
- * URL from AdsSettingsV2 and the product name as subject to the full overload. That overload
+ * one-argument Share captures a screenshot and, at the end of the frame, passes its path under
+ * persistentDataPath, the store URL from AdsSettingsV2 and the product name as subject to the full
+ * overload. That overload
  * builds an ACTION_SEND intent through the Java bridge and starts it from Unity's current
  * activity. Share() with no arguments first fills messageFormat's {0} with the product name.
  */
@@ -24,8 +25,7 @@ public class NativeShare : MonoBehaviour
         // Built by hand to match where a bare file name passed to CaptureScreenshot is written on
         // mobile.
         string screenShotPath = Application.persistentDataPath + "/" + SCREENSHOT_FILE_NAME;
-        Application.CaptureScreenshot(SCREENSHOT_FILE_NAME);
-        Share(shareText, screenShotPath, RALNEDEX.AdsSettingsV2.Instance.AppMarketURL, Application.productName, chooserTitle);
+        StartCoroutine(MakeScreenShot(SCREENSHOT_FILE_NAME, () => Share(shareText, screenShotPath, RALNEDEX.AdsSettingsV2.Instance.AppMarketURL, Application.productName, chooserTitle)));
     }
 
     public void Share(

@@ -95,7 +95,9 @@ public class PolicePost : ColliderTrigger {
     }
 
     public void OnPolicemanHit() {
-        policeHorn.Play();
+        if (policeHorn) {
+            policeHorn.Play();
+        }
         policeman.OnCaughtCriminal();
         ui.AttachPost(this);
         ui.OnPolicemanHit();

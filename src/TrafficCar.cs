@@ -355,9 +355,9 @@ public class TrafficCar : MonoBehaviour
 
             if (renderer.isVisible && Physics.Raycast(self.position + self.up * agent.height / 2, self.forward * rayWidth, out hit, rayWidth, collisionMask))
             {
-                // Slowdown in proportion to hit distance over ray length, e.g. a hit at 2 of 5
-                // units with maxCarSpeed 3 gives 1.2.
-                stoppingSpeed = maxCarSpeed * (hit.distance / rayWidth);
+                // Slowdown grows as the hit comes closer, e.g. a hit at 2 of 5 units with
+                // maxCarSpeed 3 gives 1.8.
+                stoppingSpeed = maxCarSpeed * (1 - hit.distance / rayWidth);
             }
             else
             {

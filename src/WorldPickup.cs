@@ -42,7 +42,7 @@ public class WorldPickup : MonoBehaviour
 	{
 		while (true)
 		{
-			int neededCount = count - ActiveItems;
+			int neededCount = Mathf.Min(count, points.points.Count) - ActiveItems;
 
 			for (int i = 0; i < neededCount; i++)
 			{

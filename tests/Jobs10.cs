@@ -157,6 +157,7 @@ namespace Tests
             var mission = Find<VictimMission>();
             var car = Game.CurrentCar;
             var money = Find<PlayerMoney>();
+            var obstacle = mission.victim.gameObject.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             GlobalEvents.OnPlayerInCarStateChanged(true, car.enterExit);
             mission.lockMinutesAfterComplete = 0;
             MoveTo(car.controller, mission.transform.position);
@@ -201,6 +202,7 @@ namespace Tests
             MoveTo(car.controller, mission.transform.position);
             Click(mission.ui.enterUI, "Start");
             mission.bandits[0].Hit(null, Player.gameObject);
+            Assert.False(obstacle.enabled);
             Click(mission.ui.mainUI, "Exit");
             Assert.True(mission.Finished && !mission.Success);
             Assert.Equal(1500, money.Money);

@@ -72,11 +72,11 @@ namespace Tests
             Host.Run(3.5f);
             Assert.False(ads.ShowAd());
             Host.Run(2f);
+            AdColony.ready = false;
             Assert.True(ads.ShowAd());
             Assert.False(ads.ShowAd());
-            Assert.Equal(new[] { 1, 0, 1 }, Shown());
+            Assert.Equal(new[] { 2, 0, 0 }, Shown());
             Host.Run(5.1f);
-            AdColony.ready = false;
             Assert.True(ads.ShowAd());
             Assert.Equal(new[] { 2, 0, 1 }, Shown());
             Host.Run(5.1f);
@@ -238,6 +238,8 @@ namespace Tests
             Assert.Null(Named<Button>("Rate"));
             Click("Email");
             Click("Share");
+            Assert.DoesNotContain(AndroidJavaObject.recordedCalls, c => c.EndsWith("startActivity(android.content.Intent.createChooser)"));
+            Host.Step();
             Click("Game1");
             Assert.False(Named<ScrollRect>("MoreGamesList").content.GetChild(2).gameObject.activeSelf);
             Click("Community");

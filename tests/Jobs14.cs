@@ -117,6 +117,16 @@ namespace Tests
                 Host.Step(3);
                 Assert.True(post == null);
                 Assert.NotNull(Find<PolicePost>());
+
+                var bare = new GameObject("BarePost");
+                bare.SetActive(false);
+                var barePost = bare.AddComponent<PolicePost>();
+                barePost.policemans = new[] { Resources.Load<GameObject>(Scenes.PolicemanPrefab) };
+                barePost.policemanSpawn = bare.transform;
+                bare.SetActive(true);
+                ((Hittable)bare.GetComponentInChildren<Policeman>()).Hit(null, Player.gameObject);
+                Assert.True(Find<PoliceUI>().stopUI.IsShown);
+                Assert.Equal(3, arrests.Count(a => a == PolicePost.POLICEMAN_HIT));
             }
             finally
             {
@@ -150,6 +160,12 @@ namespace Tests
                 Host.Run(1f);
                 Assert.All(cars, c => Assert.True((c.transform.position - start[System.Array.IndexOf(cars, c)]).magnitude > 3));
                 Assert.NotEqual(from, walkers.Select(w => w.transform.position));
+
+                var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+                for (int i = 0; i < 40; i++, Host.Step())
+                    wall.transform.position = cars[1].transform.position + cars[1].transform.forward * 5.3f + Vector3.up;
+                Assert.True(cars[1].GetComponent<UnityEngine.AI.NavMeshAgent>().speed > cars[1].maxCarSpeed / 8);
+                Object.Destroy(wall.gameObject);
 
                 Ram(cars[0].transform);
                 var horn = cars[0].GetComponentInChildren<Horn>().source;

@@ -107,6 +107,10 @@ namespace Tests
             Host.Run(1f);
             Assert.True(Game.fpsInput.Inverted);
             Assert.Equal(5f, look.localEulerAngles.y, 1);
+
+            Game.fpsInput.FPSmotor.Reset();
+            Host.Run(1f);
+            Assert.Equal(0f, look.localEulerAngles.y, 1);
         }
 
         [Fact]
@@ -161,6 +165,15 @@ namespace Tests
             Assert.False(hood.IsVisible);
             Assert.False(Game.fpsCanvas.carEnterButton.gameObject.activeSelf);
             Assert.Equal(new[] { true, false }, changes);
+
+            var canvas = Find<InteractiveCanvas>();
+            canvas.HighlightInteractiveElements();
+            Host.Run(1f);
+            GlobalEvents.SetInteractiveUIVisible(false);
+            Host.Run(1f);
+            canvas.HighlightInteractiveElements();
+            Host.Run(1f);
+            Assert.True(canvas.interactiveUIAlpha > 0.7f);
         }
 
         [Fact]

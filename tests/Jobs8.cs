@@ -52,6 +52,12 @@ namespace Tests
             Assert.True(gas.gasoline >= 1f);
             Assert.Equal(1, refuels);
             Assert.False(station.paymentDialog.gameObject.activeSelf);
+
+            money.AddMoney(1000);
+            MoveTo(Player, Vector3.zero);
+            MoveTo(Player, station.paymentPlaceCollider.transform.position);
+            Click(station.paymentDialog, "Pay");
+            Assert.Equal(1250, money.Money);
         }
 
         [Fact]
@@ -120,6 +126,12 @@ namespace Tests
             Assert.DoesNotContain(Object.FindObjectsOfType<MoneyPickup>(), p => p.isStatic);
             Find<PlayerMoney>().GetAll();
             Assert.Equal(0, Find<PlayerMoney>().Money);
+
+            var world = Find<WorldPickup>();
+            world.count = 5;
+            world.enabled = false;
+            world.enabled = true;
+            Assert.Equal(3, world.GetComponentsInChildren<MoneyPickup>().Length);
         }
 
         static DealerCarDialogUI EnterDealer(string id)

@@ -120,6 +120,15 @@ namespace Tests
             Load(CityScene);
             var billboard = Named<MeshRenderer>("Billboard").materials[0];
             Assert.Same(Resources.Load<Texture>("Textures/Russian/billboard"), billboard.GetTexture("_MainTex"));
+            var sign = new GameObject("Sign");
+            sign.SetActive(false);
+            var paint = new Material(Resources.Load<Material>("Materials/CarPaint"));
+            sign.AddComponent<MeshRenderer>().sharedMaterials = new[] { paint };
+            var entity = sign.AddComponent<TextureLocalizableEntity>();
+            entity.id = "billboard_ad";
+            entity.useSharedMaterial = true;
+            sign.SetActive(true);
+            Assert.Same(billboard.GetTexture("_MainTex"), paint.GetTexture("_MainTex"));
             UIPopup.ShowPopup("popup_trunk_title", "popup_trunk_closed");
             Assert.Equal("Багажник", Find<UIPopup>().title.text);
             var target = new GameObject("Target");

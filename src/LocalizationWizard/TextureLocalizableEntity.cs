@@ -15,7 +15,7 @@ namespace LocalizationWizard {
 		public override void ApplyValue(TextureData value)
 		{
 			Renderer renderer = GetComponent<Renderer>();
-			if (materialndex >= 0 && materialndex < renderer.materials.Length)
+			if (materialndex >= 0 && materialndex < renderer.sharedMaterials.Length)
 			{
 				// A change to a shared material shows on every renderer that uses it, while
 				// materials gives this renderer its own copies.

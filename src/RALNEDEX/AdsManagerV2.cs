@@ -339,10 +339,8 @@ namespace RALNEDEX
 				    break;
             }            
 
-            // The successful inner ShowAd has already advanced the index once, and this call
-            // advances it again. For example, with order UnityAds, AdColony, Chartboost at index
-            // 0, a Unity Ads show leaves the index at 2.
-            ResetAdsTimer ();
+            // The successful inner ShowAd has already started the pause and advanced the index
+            // once through ResetAdsTimer.
             return true;
         }
 
