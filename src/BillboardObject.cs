@@ -26,7 +26,11 @@ public class BillboardObject : MonoBehaviour
 		{
 			Vector3 newPos = lookTransform.position - mainTransform.position;
 			Quaternion newRotation = Quaternion.LookRotation(newPos);
-			selfTransform.rotation = newRotation;
+			Vector3 angles = newRotation.eulerAngles, current = selfTransform.eulerAngles;
+			if(freezeX) angles.x = current.x;
+			if(freezeY) angles.y = current.y;
+			if(freezeZ) angles.z = current.z;
+			selfTransform.rotation = Quaternion.Euler(angles);
 		}
 	}
 }

@@ -43,6 +43,9 @@ public class CameraTarget : MonoBehaviour
 	public static void AddTarget (GameObject obj, string title, bool showDistance = true, bool localized = true)
 	{
 		var target = obj.AddComponent<CameraTarget>();
+		target.title = title;
+		target.displayDistance = showDistance;
+		target.localized = localized;
 		target.controller.DisplayDistance = showDistance;
 		target.controller.Title = localized && localization != null ? localization.GetValue (title) : title;
 	}

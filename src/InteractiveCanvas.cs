@@ -118,7 +118,7 @@ public class InteractiveCanvas : MonoBehaviour
     IEnumerator SetInteractiveCanvasAlpha(float from, float to, float fadeTime = FADE_TIME)
     {
         var timer = 0f;
-        while (timer <= fadeTime)
+        while (timer < fadeTime + Time.deltaTime)
         {
             interactiveUIAlpha = Mathf.Lerp(from, to, timer / fadeTime);
             foreach (var o in objects.Keys)

@@ -23,7 +23,8 @@ public class InteractiveSound : MonoBehaviour
     {
         interactive = GetComponent<InteractiveCarPart>();
 
-        CreateAudioSource();
+        if (!source)
+            CreateAudioSource();
 
         interactive.onInteract.AddListener(OnInteraction);
     }

@@ -12,7 +12,7 @@ public class LocalizedFormatText : MonoBehaviour
     private void OnEnable()
     {
         TextLocalizationManager manager = FindObjectOfType<TextLocalizationManager>();
-        string value = manager.GetValue(formatId);
+        string value = manager != null ? manager.GetValue(formatId) : null;
         if (value != null)
         {
             GetComponent<Text>().text = string.Format(value, arg);
