@@ -85,8 +85,8 @@ public class OnlineFreeRideUI : OnlineMissionUI
         string clearMessage = messageField.text.Trim();
         if (clearMessage.Length > 0)
         {
-            PhotonNetwork.RPC(GetComponent<PhotonView>(), "Chat", PhotonTargets.AllViaServer, false, messageField.text, PhotonNetwork.player);
-            GlobalEvents.OnChatMessageSent(messageField.text, PhotonPlayerHolder.With(PhotonNetwork.player));
+            PhotonNetwork.RPC(GetComponent<PhotonView>(), "Chat", PhotonTargets.AllViaServer, false, clearMessage, PhotonNetwork.player);
+            GlobalEvents.OnChatMessageSent(clearMessage, PhotonPlayerHolder.With(PhotonNetwork.player));
             messageField.text = string.Empty;
 
             StartCoroutine(DisableChatButton());
@@ -97,6 +97,8 @@ public class OnlineFreeRideUI : OnlineMissionUI
     public void Chat(string message, PhotonPlayer sender)
     {
         chatMessages.Add(new ChatMessage(PhotonPlayerHolder.With(sender), message));
+        if (chatMessages.Count > chatHolder.Length)
+            chatMessages.RemoveAt(0);
         UpdateChat();
 
         if (!chatUI.IsShown && !sender.isLocal)

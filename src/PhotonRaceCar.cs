@@ -43,7 +43,7 @@ public class PhotonRaceCar : RaceCar
 
     public override float GetTotalPassedDistance()
     {
-        if (PhotonNetwork.connected && photonView.isMine)
+        if (player == null || PhotonNetwork.connected && photonView.isMine)
         {
             return base.GetTotalPassedDistance();
         }

@@ -41,6 +41,9 @@ namespace Tests
             Assert.Equal(new[] { "Player: hi all", "Bob: hello" }, messages.Select(m => m.name.text + ": " + m.message.text));
             Assert.True(ui.newMessagesUI.IsShown);
             Assert.Equal("1", ui.newMessagesText.text);
+            PhotonNetwork.RPC(ui.GetComponent<PhotonView>(), "Chat", PhotonTargets.AllViaServer, false, "how are you", bob);
+            PhotonNetwork.RPC(ui.GetComponent<PhotonView>(), "Chat", PhotonTargets.AllViaServer, false, "see you", bob);
+            Assert.Equal(new[] { "hello", "how are you", "see you" }, ui.GetComponentsInChildren<ChatMessageHolder>(true).Select(m => m.message.text));
 
             Button(ui, "Exit").onClick.Invoke();
             Host.Step(2);

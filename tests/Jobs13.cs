@@ -102,6 +102,12 @@ namespace Tests
                 Assert.Equal(110, paid);
                 Assert.Equal(1, failed);
                 Assert.Equal(new[] { 4, 0, 2 }, Shown());
+                Chartboost.ready = true;
+                Chartboost.completes = false;
+                Assert.True(ads.ShowRewardedVideoWithCallback(AdShowingType.Chartboost, () => paid += 10000));
+                Chartboost.completes = true;
+                Assert.True(ads.ShowRewardedVideoWithCallback(AdShowingType.Chartboost, () => paid += 100000));
+                Assert.Equal(100110, paid);
             }
             finally
             {

@@ -286,11 +286,13 @@ namespace RALNEDEX
 
         /// <summary>
         /// The handler is attached before showing, so a reward reported by the SDK finds it
-        /// subscribed. If nothing was shown, it is detached at once. A null success makes both the
+        /// subscribed. A handler left by an earlier show that never reported a result is detached
+        /// first. If nothing was shown, it is detached at once. A null success makes both the
         /// add and the remove do nothing.
         /// </summary>
         public bool ShowRewardedVideoWithCallback(AdShowingType ad = AdShowingType.USE_ORDER, VoidDelegate success = null)
         {
+            onRewardWatched -= tempRewardWatchedDelegate;
             tempRewardWatchedDelegate = success;
             onRewardWatched += tempRewardWatchedDelegate;
 
