@@ -50,7 +50,7 @@ public class RaceCar : MonoBehaviour
     private float CalculateDistanceToNextWaypoint()
     {
         return Utilities.Distance(
-             waypoints.waypoints[(aiController.currentWaypoint + 1) % waypoints.waypoints.Count].position,
+             waypoints.waypoints[(aiController.currentWaypoint + waypoints.waypoints.Count - 1) % waypoints.waypoints.Count].position,
              waypoints.waypoints[(aiController.currentWaypoint)].position);
     }
 

@@ -270,6 +270,9 @@ public class TuningController : TuningBehaviour
 
 		if (config.doors)
 			SetDoors ( state.Door );
+
+		if (config.wheelCamber)
+			SetWheelCamber ( state.WheelCamber );
 	}
 
 	#endregion

@@ -188,6 +188,11 @@ namespace Tests
 
             Host.Run(1.1f);
             var player = race.playerCar.transform;
+            var first = race.GetComponentInChildren<RCC_AIWaypointsContainer>().waypoints[0].position;
+            MoveTo(player, first);
+            MoveTo(player, first + new Vector3(15, 0, 0));
+            Host.Run(0.3f);
+            Assert.All(ui.GetComponentsInChildren<PlayerUI>().Where(r => r.name.text != GameState.Nickname), r => Assert.InRange(int.Parse(r.distance.text.TrimEnd('m')), 60, 68));
             foreach (var lap in new[] { 1, 2 })
                 foreach (var waypoint in race.GetComponentInChildren<RCC_AIWaypointsContainer>().waypoints)
                 {

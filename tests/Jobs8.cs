@@ -270,8 +270,12 @@ namespace Tests
             Click(ui.engine.ui, "Apply");
             Assert.Equal(600, money.Money);
             Assert.Equal(2, PlayerPrefs.GetInt("sedan_engine_tear".GetHashCode().ToString()));
+            tuning.config.wheelCamber = true;
+            service.SetWheelCamber(1f);
 
             Click(ui.engine.ui, "Back");
+            Assert.All(car.GetComponentsInChildren<RCC_WheelCollider>(), w => Assert.Equal(0.05f, w.camber, 3));
+            tuning.config.wheelCamber = false;
             ui.chasisColor.ui.button.onClick.Invoke();
             ui.chasisColor.ui.main.GetComponentsInChildren<ServiceButton>()[2].button.onClick.Invoke();
             Assert.Equal(2, tuning.currentState.ChasisColor);

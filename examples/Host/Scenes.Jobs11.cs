@@ -100,7 +100,7 @@ namespace GameHost
             for (int i = 0; i < 3; i++)
                 spawn.points.Add(PointOf("Point" + i, spawn.gameObject, new Vector3(i * 4 - 4, 0, -10)));
             var path = Add<RCC_AIWaypointsContainer>("Waypoints", race.gameObject);
-            var corners = new[] { new Vector3(0, 0, 40), new Vector3(40, 0, 40), new Vector3(40, 0, 0), Vector3.zero };
+            var corners = new[] { new Vector3(0, 0, 40), new Vector3(40, 0, 40), new Vector3(40, 0, 20), Vector3.zero };
             foreach (var corner in corners)
             {
                 path.waypoints.Add(PointOf("Waypoint", path.gameObject, corner));
