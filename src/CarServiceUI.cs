@@ -150,7 +150,7 @@ public class CarServiceUI : TuningBehaviour
 		chasisColor.ui.button.interactable = interactable;
 		
 		repair.ui.button.gameObject.SetActive (service.CarNeedsRepair);
-		wheelsColor.ui.button.interactable = service.car.config.wheelConfigs[service.car.currentState.Wheel].colorable;
+		wheelsColor.ui.button.interactable = interactable && service.car.config.wheelConfigs[service.car.currentState.Wheel].colorable;
 	}
 	
 	public void UpdateColorsUI ()

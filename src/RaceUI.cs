@@ -62,7 +62,7 @@ public class RaceUI : OnlineMissionUI
                         float distance = player.GetTotalPassedDistance() - playerCar.GetTotalPassedDistance();
                         playerUI.distance.color = distance > 0 ? Color.green : Color.red;
 
-                        playerUI.distance.text = distance > 200 ? $"{(distance / 1000):0.00}km" : $"{(int)distance}m";
+                        playerUI.distance.text = Mathf.Abs(distance) > 200 ? $"{(distance / 1000):0.00}km" : $"{(int)distance}m";
                     }
 
                     if (playerCar.Finished)

@@ -304,10 +304,10 @@ public class TrafficCar : MonoBehaviour
             Debug.LogFormat("Collision with [{0}] - {1}", c.gameObject.name, c.impulse.magnitude);
         }
 
-        // Above 4000 the car is wrecked: the event fires, every coroutine including the
-        // destination loop and horns stops, and the restart timer starts; the horn check below
-        // still runs for the same hit.
-        if (c.impulse.magnitude > IMPULSE_TO_DESTROY)
+        // Above 4000 a car not yet wrecked is wrecked: the event fires, every coroutine
+        // including the destination loop and horns stops, and the restart timer starts; the horn
+        // check below still runs for the same hit.
+        if (!IsCarDestroyed && c.impulse.magnitude > IMPULSE_TO_DESTROY)
         {
             GlobalEvents.OnTrafficCarDestroyed(gameObject, c.collider.gameObject);
 
@@ -320,7 +320,7 @@ public class TrafficCar : MonoBehaviour
 
         if (c.impulse.magnitude > IMPULSE_TO_HORN)
         {
-            StartCoroutine(EnableHorn(Random.Range(1f, 2f), Random.Range(1, 2)));
+            StartCoroutine(EnableHorn(Random.Range(1f, 2f), Random.Range(1, 3)));
         }
     }
 

@@ -131,7 +131,7 @@ public class Trailer : MonoBehaviour
             bool groundedRight = rightWheelColliders[i].wheelCollider.GetGroundHit(out wheelHit);
 
             if (groundedRight)
-                rightSuspensionTravel = (-rightWheelColliders[i].transform.InverseTransformPoint(wheelHit.point).y - leftWheelColliders[i].wheelCollider.radius) / leftWheelColliders[i].wheelCollider.suspensionDistance;
+                rightSuspensionTravel = (-rightWheelColliders[i].wheelColliderTransform.InverseTransformPoint(wheelHit.point).y - rightWheelColliders[i].wheelCollider.radius) / rightWheelColliders[i].wheelCollider.suspensionDistance;
 
             float antiRollForce = (leftSuspensionTravel - rightSuspensionTravel) * antiRoll;
 

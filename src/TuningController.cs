@@ -20,7 +20,7 @@ public class TuningController : TuningBehaviour
 
 	string PrefsTag { get { return carId.GetHashCode ().ToString (); } }
 
-	public float CarTear { get { return (currentState.BrakesTear + currentState.EngineTear + currentState.NitroTear + currentState.SuspensionTear) / 4; } }
+	public float CarTear { get { return (currentState.BrakesTear + currentState.EngineTear + currentState.NitroTear + currentState.SuspensionTear) / 4f; } }
 
 	void Awake ()
 	{
@@ -320,18 +320,18 @@ public class TuningController : TuningBehaviour
 		state.EngineTear = Mathf.Min ( tear, config.engineConfigs.Count - 1 );
 		state.NitroTear = Mathf.Min ( tear, config.nitroConfigs.Count - 1 );
 		state.SuspensionTear = Mathf.Min ( tear, config.suspensionConfigs.Count - 1 );
-		state.ChasisColor = UnityEngine.Random.Range ( 0, config.wheelColors.Count - 1 );
-		state.WheelColor = UnityEngine.Random.Range ( 0, config.wheelColors.Count - 1 );
-		state.Wheel = UnityEngine.Random.Range ( 0, config.wheelConfigs.Count - 1 );
+		state.ChasisColor = UnityEngine.Random.Range ( 0, config.chasisColors.Count );
+		state.WheelColor = UnityEngine.Random.Range ( 0, config.wheelColors.Count );
+		state.Wheel = UnityEngine.Random.Range ( 0, config.wheelConfigs.Count );
 		state.GlassTint = UnityEngine.Random.Range ( 0f, 1f );
 
 		if (UnityEngine.Random.Range ( 0f, 1f ) >= 0.5f)
 		{
-			state.ClirrensRear = UnityEngine.Random.Range ( config.clirrensConfig.min, config.clirrensConfig.max );
-			state.ClirrensFront = UnityEngine.Random.Range ( config.clirrensConfig.min, config.clirrensConfig.max );
+			state.ClirrensRear = UnityEngine.Random.Range ( 0f, 1f );
+			state.ClirrensFront = UnityEngine.Random.Range ( 0f, 1f );
 		}
 		else
-			state.ClirrensRear = state.ClirrensFront = UnityEngine.Random.Range ( config.clirrensConfig.min, config.clirrensConfig.max );
+			state.ClirrensRear = state.ClirrensFront = UnityEngine.Random.Range ( 0f, 1f );
 
 		return state;
 	}
