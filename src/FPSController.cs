@@ -1,10 +1,11 @@
 /*
  * Turns movement, jump, aim and boost requests into input for the required CharacterMotor and a
  * smoothed first-person view. Move flattens the camera's or this object's rotation to yaw and
- * turns the shaped direction into motor.inputMoveDirection. Aim only adds to the target yaw and
- * pitch in mouseDirection, scaled by the shared AimSenstivity. Update then eases the current
- * angles toward that target and rotates FPSmain, or this object when FPSmain is unset. Boost
- * raises motor.boostMults, which Update pulls back toward 1 every frame.
+ * turns the shaped direction into motor.inputMoveDirection. Aim adds to the target yaw and pitch
+ * in mouseDirection, scaled by the shared AimSenstivity, and holds the target pitch within 80
+ * degrees up or down. Update then eases the current angles toward that target and rotates
+ * FPSmain, or this object when FPSmain is unset. Boost raises motor.boostMults, which Update
+ * pulls back toward 1 every frame.
  */
 using UnityEngine;
 
@@ -90,6 +91,7 @@ public class FPSController : MonoBehaviour {
 	}
 	public void Aim(Vector2 direction) {
         mouseDirection += direction * AimSenstivity;
+        mouseDirection.y = Mathf.Clamp(mouseDirection.y, -80f, 80f);
 	}
 
 	void Update () {

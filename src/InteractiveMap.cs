@@ -101,7 +101,7 @@ public class InteractiveMap : MonoBehaviour
 
     private void CreatePoints()
     {
-        bottomRight3d = new Vector3(topRight.pos3d.x, topRight.pos3d.y, bottomLeft.pos3d.z);
+        bottomRight3d = new Vector3(topRight.pos3d.x, 0, bottomLeft.pos3d.z);
         bottomRight2d = new Vector3(topRight.pos2d.x, bottomLeft.pos2d.y, bottomLeft.pos2d.z);
     }
 

@@ -26,6 +26,7 @@ public class InteractiveObject : MonoBehaviour
 
     public virtual void Interact()
     {
+        StopAllCoroutines();
         StartCoroutine(InteractionCoroutine(time));
     }
     

@@ -43,8 +43,8 @@ public class InteractiveTransform : InteractiveObject
     {
         var targetRotation = IsOpened ? Quaternion.Euler(targetLocalRotation) : initialRotation;
         var targetPosition = IsOpened ? targetLocalPosition : initialPosition;
-        var initRotation = IsOpened ? initialRotation : Quaternion.Euler(targetLocalRotation);
-        var initPosition = IsOpened ? initialPosition : targetLocalPosition;
+        var initRotation = transform.localRotation;
+        var initPosition = transform.localPosition;
 
         yield return null;
         var timer = 0f;

@@ -49,6 +49,7 @@ public class RatingBar : MonoBehaviour
 
     private void ChangeRating(int rating)
     {
+        changinRating = true;
         onRatingChanged.Invoke(rating + 1);
 
         for (int i = 0; i < toggles.Length; i++)

@@ -73,7 +73,8 @@ public class StaticSoundManager : MonoBehaviour {
 
     void Start()
     {
-        // loop is forced on, so a clip repeats until something else stops the source.
+        // loop is forced on, so a lone clip with no list repeats; PlayCurrent turns it off for list
+        // clips, so Update moves on to the next one when a clip ends.
         Audio.bypassReverbZones = Audio.bypassListenerEffects = Audio.bypassEffects = Audio.loop = true;
 
         if (Audio.clip == null && musicLoop.Length == 0)
@@ -99,9 +100,10 @@ public class StaticSoundManager : MonoBehaviour {
 
     public void PlayCurrent()
 	{
-        if (currentSoundIndex != -1)
+        if (currentSoundIndex != -1 && musicLoop.Length > 0)
         {
             Audio.clip = musicLoop[currentSoundIndex];
+            Audio.loop = false;
             Audio.Play();
         }
 	}

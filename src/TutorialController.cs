@@ -35,6 +35,7 @@ public class TutorialController : TutorialBehaviour {
 				}
 				TutorialButton[] tutorButtons = canvas.overlay.GetComponentsInChildren<TutorialButton> ();
 				foreach (var btn in tutorButtons) {
+					btn.button.onClick.RemoveListener (CompleteStage);
 					btn.button.onClick.AddListener (CompleteStage);
 				}
 			} else {

@@ -237,6 +237,11 @@ namespace Tests
             Assert.Equal(2, stars.Count(s => s.isOn));
             Assert.Null(Named<Button>("Rate"));
             Click("Email");
+            Find<AppRater>().Hide();
+            Host.Run(0.2f);
+            Click("RateUs");
+            Assert.Equal(0, stars.Count(s => s.isOn));
+            Assert.Null(Named<Button>("Email"));
             Click("Share");
             Assert.DoesNotContain(AndroidJavaObject.recordedCalls, c => c.EndsWith("startActivity(android.content.Intent.createChooser)"));
             Host.Step();

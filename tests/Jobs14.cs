@@ -266,6 +266,12 @@ namespace Tests
             Load(Scenes.CityScene);
             Assert.Same(music, Assert.Single(Object.FindObjectsOfType<StaticSoundManager>()));
             Assert.Equal(music.musicLoop[0], music.Audio.clip);
+            var silence = new GameObject("Silence");
+            silence.SetActive(false);
+            silence.AddComponent<StaticSoundManager>().overrideLoop = true;
+            silence.SetActive(true);
+            Host.Step();
+            Assert.Same(music, Assert.Single(Object.FindObjectsOfType<StaticSoundManager>()));
 
             var jukebox = Named<MusicPlayer>("Jukebox");
             var source = jukebox.GetComponent<AudioSource>();
@@ -318,6 +324,17 @@ namespace Tests
             Host.Run(1f);
             Assert.False(door.IsOpened);
             Assert.Equal(new Vector3(0, 1, 0), door.transform.localPosition);
+            var states = new List<bool>();
+            door.onInteractionStateChanged += states.Add;
+            MoveTo(Player, door.transform.position + new Vector3(0, -1, -2));
+            Host.Run(0.2f);
+            var opened = door.transform.localPosition.x;
+            MoveTo(Player, door.transform.position + new Vector3(0, -1, -6));
+            for (int i = 0; i < 10; i++, Host.Step())
+                Assert.True(door.transform.localPosition.x <= opened);
+            Host.Run(1f);
+            Assert.Equal(new Vector3(0, 1, 0), door.transform.localPosition);
+            Assert.Equal(new[] { true, true, false }, states);
 
             var orbit = Named<MouseOrbitImproved>("PlazaCamera");
             Assert.True(orbit.transform.eulerAngles.y > 5);

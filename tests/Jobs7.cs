@@ -111,6 +111,12 @@ namespace Tests
             Game.fpsInput.FPSmotor.Reset();
             Host.Run(1f);
             Assert.Equal(0f, look.localEulerAngles.y, 1);
+
+            canvas.OnDrag(new PointerEventData { delta = new Vector2(0, 4000) });
+            Host.Run(1f);
+            canvas.OnDrag(new PointerEventData { delta = new Vector2(0, -400) });
+            Host.Run(1f);
+            Assert.Equal(60f, look.localEulerAngles.x, 1);
         }
 
         [Fact]

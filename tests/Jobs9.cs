@@ -148,6 +148,7 @@ namespace Tests
             Load(MenuScene);
             var tutorial = Find<TutorialController>();
             var overlay = Find<TutorialCanvas>().overlay;
+            tutorial.stages[1].nextStageButton.gameObject.AddComponent<TutorialButton>();
             Assert.True(tutorial.IsActive);
             Assert.False(BackButton.IsActive);
             for (int i = 0; i < 2; i++)
@@ -232,6 +233,12 @@ namespace Tests
             Near(new Vector3(-200, -100, 0), map.minimapRect.localPosition);
             var garage = map.minimapRect.GetComponentsInChildren<Image>().First(i => i.sprite == Resources.Load<Sprite>("Icons/Garage"));
             Near(new Vector3(10, -20, 0), garage.transform.localPosition);
+            map.bottomLeft.pos3dTransform.position += Vector3.up * 20;
+            map.topRight.pos3dTransform.position += Vector3.up * 20;
+            map.gameObject.SetActive(false);
+            map.gameObject.SetActive(true);
+            Host.Step();
+            Near(new Vector3(-200, -100, 0), map.minimapRect.localPosition);
             Assert.Equal("x2", Named<Text>("Zoom", map).text);
             var compass = Find<MinimapController>();
             Near(new Vector3(26.1f, 13.05f, 0), compass.positionRect.localPosition);

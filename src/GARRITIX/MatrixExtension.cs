@@ -1,6 +1,6 @@
 /*
  * Extension methods on Matrix4x4 that read only its upper-left 3x3 block: GetScale returns the
- * lengths of its three rows, and GetDeterminant expands that block by the rule of Sarrus.
+ * lengths of its three columns, and GetDeterminant expands that block by the rule of Sarrus.
  */
 using GARRITIX;
 using UnityEngine;
@@ -13,9 +13,9 @@ namespace GARRITIX
         {
             return new Vector3
                 (
-                    Vector3.Magnitude(new Vector3(mat.m00, mat.m01, mat.m02)),
-                    Vector3.Magnitude(new Vector3(mat.m10, mat.m11, mat.m12)),
-                    Vector3.Magnitude(new Vector3(mat.m20, mat.m21, mat.m22))
+                    Vector3.Magnitude(new Vector3(mat.m00, mat.m10, mat.m20)),
+                    Vector3.Magnitude(new Vector3(mat.m01, mat.m11, mat.m21)),
+                    Vector3.Magnitude(new Vector3(mat.m02, mat.m12, mat.m22))
                 );
         }
 
