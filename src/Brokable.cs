@@ -27,6 +27,10 @@ public class Brokable : MonoBehaviour, Hittable
             fragmentsContainer = transform;
 
         fragments = fragmentsContainer.GetComponentsInChildren<BrokenFragment>();
+        // Fragments under this object itself would be hidden with it, so they move beside it.
+        if (fragmentsContainer == transform)
+            foreach (BrokenFragment fragment in fragments)
+                fragment.transform.SetParent(transform.parent, true);
         IsBroken = false;
     }
 

@@ -1,7 +1,7 @@
 /*
  * A debris piece that falls under physics while active, then deactivates itself and returns to its
- * starting pose. Enabling adds a light Rigidbody and a 30 s timer. Once the piece nearly stops,
- * the body is removed and a shorter timer replaces the first one.
+ * starting pose. Enabling adds a light Rigidbody and a 30 s timer. Once the piece nearly stops after
+ * its first physics step, the body is removed and a shorter timer replaces the first one.
  */
 using System.Collections;
 using UnityEngine;
@@ -11,6 +11,7 @@ public class BrokenFragment : MonoBehaviour
     private const float LIFETIME = 10f;
 
     private Rigidbody rig;
+    private bool simulated;
     private Vector3 originPos = Vector3.zero;
     private Vector3 originEulers = Vector3.zero;
 
@@ -24,6 +25,7 @@ public class BrokenFragment : MonoBehaviour
     {
         rig = gameObject.AddComponent<Rigidbody>();
         rig.mass = 0.1f;
+        simulated = false;
         StartCoroutine(LifeTimeCoroutine(30f));
     }
 
@@ -38,9 +40,15 @@ public class BrokenFragment : MonoBehaviour
             Object.Destroy(rig);
     }
 
+    private void FixedUpdate()
+    {
+        // Until the physics step that follows, the new body has not moved yet.
+        simulated = true;
+    }
+
     private void Update()
     {
-        if (rig != null)
+        if (rig != null && simulated)
         {
             if (rig.velocity.magnitude < 0.01f)
             {

@@ -176,7 +176,7 @@ public class Civilian : MonoBehaviour, Hittable
 
     Vector3 GetNextPoint()
     {
-        Collider[] points = Physics.OverlapSphere(self.position + self.forward * nextPointMaxDistance, nextPointMaxDistance);
+        Collider[] points = Physics.OverlapSphere(self.position + self.forward * nextPointMaxDistance, nextPointMaxDistance, pointMask);
 
         return points.Length > 0 ? points[Random.Range(0, points.Length)].transform.position : self.position;
     }

@@ -136,7 +136,7 @@ public class GirlMission : Mission
         girl.Reset();
 
         // Positioning girl between random two girl positions
-        if (positions.Length > 2 && !isFirst)
+        if (positions.Length > 1 && !isFirst)
         {
             var start = Random.Range(0, positions.Length);
             var end = start;

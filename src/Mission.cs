@@ -189,6 +189,7 @@ public abstract class Mission : PhotonMatchmakerBehaviour {
 		gameController = FindObjectOfType<GameController>();
 		CarTrunk = gameController.CurrentCar.controller.GetComponentInChildren<TrunkController>();
 
+		gameController.CurrentCar.behaviour.onCarPartStateChanged -= OnPlayerCarPartStateChanged;
 		gameController.CurrentCar.behaviour.onCarPartStateChanged += OnPlayerCarPartStateChanged;
 
 		if (applyDayTime) ApplyDayTime(dayTime);

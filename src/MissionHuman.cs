@@ -77,6 +77,7 @@ public class MissionHuman : MonoBehaviour, Hittable {
 			CreateAgent();
 			agent.SetDestination(position);
 		
+			StopAllCoroutines();
 			StartCoroutine( UpdateDestination() ); 
 		}
 	}

@@ -126,13 +126,18 @@ namespace Tests
             var mission = Find<GirlMission>();
             var car = Game.CurrentCar;
             var girl = mission.girlStart.GetComponentInChildren<MissionHuman>();
+            int arrivals = 0;
+            girl.onReachDestination += h => arrivals++;
             GlobalEvents.OnPlayerInCarStateChanged(true, car.enterExit);
             MoveTo(car.controller, mission.startTrigger.position);
             Assert.Equal("200", mission.ui.reward.text);
             Game.OnHornEnabled(true);
             Assert.True(mission.Started);
+            Host.Step();
+            girl.MoveTo(car.controller.transform.position);
 
             Host.Run(3f);
+            Assert.Equal(1, arrivals);
             Assert.Same(car.controller.GetComponentInChildren<GirlSitPlace>().transform, girl.transform.parent);
             Assert.Equal(2, girl.GetComponent<Animator>().GetInteger("stage"));
             Assert.True(mission.endTrigger.GetComponent<CameraTarget>());

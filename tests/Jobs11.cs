@@ -66,12 +66,14 @@ namespace Tests
             var alarm = robbery.jewelryStore.GetComponentInChildren<AlarmSystem>();
             var glass = robbery.GetComponentsInChildren<BrokableGlassGroup>()[0];
             var thumbs = glass.group.objects.Select(o => o.GetComponentInChildren<InteractiveThumb>(true)).ToArray();
+            var shards = robbery.jewelryStore.GetComponentsInChildren<BrokenFragment>(true);
             StartAt(robbery, Player);
             Assert.False(robbery.IsTimerActive || thumbs[0].gameObject.activeSelf);
 
             Named<Button>("Fists").onClick.Invoke();
             Punch(robbery.mainGlass.transform);
             Assert.True(alarm.IsOn && robbery.IsTimerActive);
+            Assert.All(shards, s => Assert.True(s.gameObject.activeInHierarchy));
             Punch(glass.transform);
             Assert.True(thumbs.All(t => t.gameObject.activeSelf));
 

@@ -160,6 +160,7 @@ namespace Tests
                 Host.Run(1f);
                 Assert.All(cars, c => Assert.True((c.transform.position - start[System.Array.IndexOf(cars, c)]).magnitude > 3));
                 Assert.NotEqual(from, walkers.Select(w => w.transform.position));
+                Assert.All(walkers, w => Assert.Equal(Scenes.DistrictPlace.z - 36, w.transform.position.z, 1));
 
                 var wall = new GameObject("Wall").AddComponent<BoxCollider>();
                 for (int i = 0; i < 40; i++, Host.Step())
@@ -231,6 +232,13 @@ namespace Tests
             Assert.True(bin.audio.isPlaying);
             Assert.False(bin.gameObject.activeSelf);
             Assert.All(bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(true), f => Assert.True(f.gameObject.activeSelf));
+            bin.Reset();
+            bin.Hit(null, Player.gameObject);
+            var pause = Find<GamePause>();
+            Click(pause, "Pause");
+            Host.Step();
+            Assert.All(bin.fragmentsContainer.GetComponentsInChildren<BrokenFragment>(), f => Assert.True(f.GetComponent<Rigidbody>()));
+            Click(pause, "Resume");
 
             MoveTo(Player, Scenes.DistrictPlace + new Vector3(0, 0, -45));
             Host.Run(1.5f);

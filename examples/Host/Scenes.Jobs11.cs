@@ -49,6 +49,8 @@ namespace GameHost
             SoundOf(Add<AlarmSystem>("Alarm", store).gameObject, "Audio/Alarm", true);
             jewelry.mainGlass = Add<Brokable>("MainGlass", store);
             BoxOf(jewelry.mainGlass.gameObject, Vector3.up, new Vector3(3, 2, 0.1f));
+            for (int i = 0; i < 3; i++)
+                Add<BrokenFragment>("Shard" + i, jewelry.mainGlass.gameObject).transform.localPosition = new Vector3(i - 1, 1, 0);
             jewelry.bagTransform = Go("Bag", store, false).transform;
             for (int c = 0; c < 2; c++)
             {

@@ -144,7 +144,9 @@ namespace GameHost
             hips.transform.localPosition = new Vector3(0, 1, 0);
             hips.AddComponent<Rigidbody>().isKinematic = true;
             hips.AddComponent<CivilianRagdollPart>();
-            root.AddComponent<Civilian>().dieSounds = new[] { Resources.Load<AudioClip>("Audio/Scream") };
+            var civilian = root.AddComponent<Civilian>();
+            civilian.dieSounds = new[] { Resources.Load<AudioClip>("Audio/Scream") };
+            civilian.pointMask = 1 << WalkPointLayer;
         }
 
         // The city
