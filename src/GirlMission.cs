@@ -103,6 +103,7 @@ public class GirlMission : Mission
 
     protected override void OnMissionEnd(bool success)
     {
+        girl.Reset();
         MoveTo(girlEnd);
 
         girl.SetStage(0);

@@ -57,6 +57,8 @@ public class MissionHuman : MonoBehaviour, Hittable {
 	#endregion
 
 	public virtual void Reset() { 
+		StopAllCoroutines();
+		DestroyAgent();
 		SetStage(defaultStage);
 		transform.rotation = originRot;
 		transform.position = originPos;

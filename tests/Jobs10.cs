@@ -152,6 +152,18 @@ namespace Tests
             Assert.Equal(200, Find<PlayerMoney>().Money);
             Assert.True(mission.ui.finishUI.IsShown);
             Assert.Same(mission.girlEnd, girl.transform.parent);
+
+            // Exited while the girl walks to the car: she stays at the end and takes no seat.
+            PlayerPrefs.DeleteAll();
+            Load(Scenes.CityScene);
+            mission = Find<GirlMission>();
+            girl = mission.girlStart.GetComponentInChildren<MissionHuman>();
+            MoveTo(Game.CurrentCar.controller, mission.startTrigger.position);
+            mission.OnHorn();
+            Host.Step();
+            mission.ui.OnExitMission();
+            Host.Run(3f);
+            Assert.Equal(mission.girlEnd.position, girl.transform.position);
         }
 
         [Fact]
