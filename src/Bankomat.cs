@@ -16,7 +16,7 @@ public class Bankomat : Mission
     {
         get
         {
-            return (int)(baseReward * ((float)GameState.CharityBonus / 100f + 1f) + generatedRewardSpread);
+            return (int)(baseReward * (GameState.CharityBonus / 100f + 1f) + generatedRewardSpread);
         }
     }
 

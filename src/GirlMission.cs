@@ -15,7 +15,7 @@ public class GirlMission : Mission
     [Space]
     public string destinationTargetTextId;
     [Space]
-    public LayerMask carLayer = (LayerMask)0;
+    public LayerMask carLayer = 0;
 
     public int Reward { get; private set; }
 
@@ -174,8 +174,7 @@ public class GirlMission : Mission
 
     private void EnableGirlColliders(bool enable)
     {
-        var peekColliders = girl.GetComponentsInChildren<Collider>(true);
-        foreach (var collider in peekColliders)
+        foreach (var collider in girl.GetComponentsInChildren<Collider>(true))
         {
             collider.enabled = enable;
         }

@@ -19,7 +19,7 @@ public class LayerCullDistances : MonoBehaviour
         }
         [HideInInspector]
         public string name = "name";
-        public LayerMask mask = (LayerMask)0;
+        public LayerMask mask = 0;
         public int distance = 500;
     }
 

@@ -7,7 +7,7 @@ using UnityEngine;
 public class WeaponMeele : Weapon
 {
 	[Space]
-	public LayerMask mask = (LayerMask)0;
+	public LayerMask mask = 0;
 
 	[Header("Animation")]
 	public string fireTriggerName = "fire";
