@@ -82,7 +82,7 @@ public abstract class TimedMission : Mission {
 		}
 
 		Log("Mission timer finished");
-		FinishMission(successAtTimerEnd ? true : false);
+		FinishMission(successAtTimerEnd);
 
 		yield return null; // wait until mission finish
 	}
