@@ -241,7 +241,7 @@ public abstract class Mission : PhotonMatchmakerBehaviour {
 		if (showAlways) {
 			ResetMission();
 		} else {
-			StartCoroutine(ResetMissionDelayed(TimeToUnlock / 10000000f));
+			StartCoroutine(ResetMissionDelayed(TimeToUnlock / (float)TimeSpan.TicksPerSecond));
 		}
 	}
 
