@@ -17,9 +17,9 @@ public class EmitRenderer : MonoBehaviour
     {
         get
         {
-            var mesh_renderer = GetComponent<MeshRenderer>();
+            var meshRenderer = GetComponent<MeshRenderer>();
 
-            return useSharedMaterial ? mesh_renderer.sharedMaterials[materialIndex] : mesh_renderer.materials[materialIndex];
+            return useSharedMaterial ? meshRenderer.sharedMaterials[materialIndex] : meshRenderer.materials[materialIndex];
         }
     }
 }

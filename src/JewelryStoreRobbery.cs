@@ -61,8 +61,8 @@ public class JewelryStoreRobbery : ObjectTransportationMission
     {
         base.OnMissionStart();
 
-        var transportableObjects = GetComponentsInChildren<Brokable>(true);
-        foreach (var brokable in transportableObjects)
+        var objects = GetComponentsInChildren<Brokable>(true);
+        foreach (var brokable in objects)
             brokable.enabled = true;
 
         StartCoroutine(ShowHelpDialog());

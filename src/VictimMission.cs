@@ -150,9 +150,9 @@ public class VictimMission : Mission {
         if (stage != MissionState.HELP_VICTIM) {
             stage = MissionState.HELP_VICTIM;
             StartCoroutine(MakeBanditsEngry());
-            CarPart trunk = gameController.CurrentCar.behaviour.Get(CarPartType.DOOR_FR);
-            if (trunk) {
-                victim.MoveTo(trunk.transform.position + (trunk.transform.right * 0.5f));
+            CarPart doorFR = gameController.CurrentCar.behaviour.Get(CarPartType.DOOR_FR);
+            if (doorFR) {
+                victim.MoveTo(doorFR.transform.position + (doorFR.transform.right * 0.5f));
             } else {
                 victim.MoveTo(gameController.CurrentCar.controller.transform.position);
             }

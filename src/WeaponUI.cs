@@ -7,16 +7,16 @@ public class WeaponUI : MonoBehaviour
 
 	public Image fireImage;
 
-	private WeaponHolder weapon;
+	private WeaponHolder weaponHolder;
 
 	private void Awake()
 	{
-		weapon = FindObjectOfType<WeaponHolder>();
+		weaponHolder = FindObjectOfType<WeaponHolder>();
 	}
 
 	private void OnEnable()
 	{
-		ui.SetVisible(weapon.IsWeaponShown);
+		ui.SetVisible(weaponHolder.IsWeaponShown);
 
 		WeaponHolder.onWeaponChanged += GunHolder_onGunChanged; ;
 	}
@@ -40,6 +40,6 @@ public class WeaponUI : MonoBehaviour
 
 	public void OnFirePressed()
 	{
-		weapon.Fire();
+		weaponHolder.Fire();
 	}
 }
