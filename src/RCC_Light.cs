@@ -52,7 +52,7 @@ public class RCC_Light : RCC_LightBase {
         {
 			// Each projector gets its own material copy, so the colour written in Lighting does
 			// not change other projectors sharing the asset.
-			projector.ignoreLayers = (int)Settings.projectorIgnoreLayer;
+			projector.ignoreLayers = Settings.projectorIgnoreLayer;
             projector.enabled = Settings.useLightProjectorForLightingEffect;
             projector.material = new Material(projector.material);
         }
