@@ -46,7 +46,7 @@ public class GasolineUI : MonoBehaviour
 
         if (gasoline && indicator)
         {
-            indicator.localScale = gasoline.gasoline > 0.01f ? originalScale : Vector3.Lerp(originalScale, originalScale * maxScale, timer);
+            indicator.localScale = gasoline.gasoline > Gasoline.GASOLINE_TRESHOLD ? originalScale : Vector3.Lerp(originalScale, originalScale * maxScale, timer);
         }
     }
 
