@@ -45,7 +45,7 @@ public abstract class RCC_LightBase : MonoBehaviour {
         {
             case RCC_LightType.HeadLight:
                 if (carController.lowBeamHeadLightsOn || carController.highBeamHeadLightsOn)
-                    LightIntencity = 1f;
+                    LightIntencity = MAX_LIGHT_INTENCITY;
                 else
                     LightIntencity = 0f;
                 break;
@@ -53,14 +53,14 @@ public abstract class RCC_LightBase : MonoBehaviour {
                 // Braking input above 0.1 gives 1, otherwise a running engine gives the 0.4
                 // running-light level, otherwise 0.
                 if (carController._brakeInput > .1f)
-                    LightIntencity = 1f;
+                    LightIntencity = MAX_LIGHT_INTENCITY;
                 else if (carController.engineRunning)
                     LightIntencity = RUNNING_LIGHT_INTENCITY;
                 else
                     LightIntencity = 0f;
                 break;
             case RCC_LightType.ReverseLight:
-                LightIntencity = carController.direction == -1 ? 1f : 0f;
+                LightIntencity = carController.direction == -1 ? MAX_LIGHT_INTENCITY : 0f;
                 break;
             case RCC_LightType.Indicator:
                 Indicators();
@@ -85,7 +85,7 @@ public abstract class RCC_LightBase : MonoBehaviour {
                     // The light is on while the timer is below 0.5 and off from 0.5 to 1, so 0.3
                     // gives 1 and 0.7 gives 0. At 1 the shared timer is reset, and the cycle
                     // repeats.
-                    LightIntencity = carController.indicatorTimer >= .5f ? 0f : 1f;
+                    LightIntencity = carController.indicatorTimer >= .5f ? 0f : MAX_LIGHT_INTENCITY;
 
                     if (carController.indicatorTimer >= 1f)
                         carController.indicatorTimer = 0f;
@@ -97,7 +97,7 @@ public abstract class RCC_LightBase : MonoBehaviour {
                     LightIntencity = 0f;
                 else
                 {
-                    LightIntencity = carController.indicatorTimer >= .5f ? 0f : 1f;
+                    LightIntencity = carController.indicatorTimer >= .5f ? 0f : MAX_LIGHT_INTENCITY;
 
                     if (carController.indicatorTimer >= 1f)
                         carController.indicatorTimer = 0f;
@@ -105,7 +105,7 @@ public abstract class RCC_LightBase : MonoBehaviour {
 
                 break;
             case RCC_CarControllerV3.IndicatorsOn.All:
-                LightIntencity = carController.indicatorTimer >= .5f ? 0f : 1f;
+                LightIntencity = carController.indicatorTimer >= .5f ? 0f : MAX_LIGHT_INTENCITY;
 
                 if (carController.indicatorTimer >= 1f)
                     carController.indicatorTimer = 0f;
