@@ -166,8 +166,7 @@ public class TuningController : TuningBehaviour
 	{
 		currentState.SuspensionTear = Mathf.Clamp ( suspension, 0, config.suspensionConfigs.Count - 1 );
 		SuspensionConfig suspensionConfig = config.suspensionConfigs[currentState.SuspensionTear];
-		var co = carController.FrontLeftWheelCollider.wheelCollider;
-		JointSpring jsFL = co.suspensionSpring;
+		JointSpring jsFL = carController.FrontLeftWheelCollider.wheelCollider.suspensionSpring;
 		JointSpring jsFR = carController.FrontRightWheelCollider.wheelCollider.suspensionSpring;
 		JointSpring jsRL = carController.RearLeftWheelCollider.wheelCollider.suspensionSpring;
 		JointSpring jsRR = carController.RearRightWheelCollider.wheelCollider.suspensionSpring;
