@@ -21,14 +21,14 @@ public class TrailerTransportation : TimedMission {
 
     TrailerInteractiveThumb thumb;
 
-    Rigidbody trailerRIg;
+    Rigidbody trailerRigidbody;
 
     protected override void Awake() {
         base.Awake();
         originTrailerPos = trailer.transform.position;
         originTrailerRot = trailer.transform.rotation;
         thumb = trailer.GetComponentInChildren<TrailerInteractiveThumb>();
-        trailerRIg = trailer.GetComponent<Rigidbody>();
+        trailerRigidbody = trailer.GetComponent<Rigidbody>();
     }
 
     private void Trailer_onConnectionStateChanged(Trailer trailer, bool connected) {
@@ -49,7 +49,7 @@ public class TrailerTransportation : TimedMission {
 
     protected override void OnMissionStart() {
         base.OnMissionStart();
-        trailerRIg.isKinematic = false;
+        trailerRigidbody.isKinematic = false;
         endTrigger.gameObject.SetActive(false);
         thumb.gameObject.SetActive(true);
         ApplyTarget(thumb.transform, trailerTargetTextId, true, false);
@@ -63,7 +63,7 @@ public class TrailerTransportation : TimedMission {
     protected override void OnMissionReset() {
         thumb.gameObject.SetActive(false);
         trailer.gameObject.SetActive(true);
-        trailerRIg.isKinematic = true;
+        trailerRigidbody.isKinematic = true;
     }
 
     protected override void OnReward() {
