@@ -141,7 +141,7 @@ public class TrafficCar : MonoBehaviour
 
     void Awake()
     {
-        agent = CreateNavMeshAgent();
+        agent = GetNavMeshAgent();
         obstacle = GetComponent<NavMeshObstacle>();
 
         self = transform;
@@ -432,7 +432,7 @@ public class TrafficCar : MonoBehaviour
         return soundConfig.source;
     }
 
-    NavMeshAgent CreateNavMeshAgent()
+    NavMeshAgent GetNavMeshAgent()
     {
         return GetComponent<NavMeshAgent>();
     }

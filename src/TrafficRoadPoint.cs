@@ -11,9 +11,9 @@ public class TrafficRoadPoint : MonoBehaviour
 
     void Awake()
     {
-        SphereCollider sa = gameObject.AddComponent<SphereCollider>();
-        sa.isTrigger = true;
-        sa.radius = 0.3f;
+        SphereCollider sphere = gameObject.AddComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = 0.3f;
     }
 
     public TrafficRoadPoint GetNextPoint()
