@@ -40,9 +40,7 @@ public class SinglePlayerRace : BaseRace
 
         gamePlayerCar.gameObject.SetActive(false);
 
-        GameObject playerCarPlaceholder = null;
-
-        playerCarPlaceholder = CarSettings.Instance.FindCarById(GameState.DefaultCar).InstantiateGameModel(Vector3.zero, Quaternion.identity, null, false);
+        GameObject playerCarPlaceholder = CarSettings.Instance.FindCarById(GameState.DefaultCar).InstantiateGameModel(Vector3.zero, Quaternion.identity, null, false);
         RCC_EnterExitCar playerEnterExit = playerCarPlaceholder.GetComponent<RCC_EnterExitCar>();
         GlobalEvents.OnPlayerInCarStateChanged(true, playerEnterExit);
 
