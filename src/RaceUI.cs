@@ -137,7 +137,7 @@ public class RaceUI : OnlineMissionUI
         }
         else
         {
-            bestLapText.text = $"{"-"}:{"-"}";
+            bestLapText.text = "-:-";
             bestLapMillsText.text = string.Empty;
         }
     }
