@@ -93,9 +93,9 @@ public class MouseOrbitImproved : MonoBehaviour
     {
         // Must be captured before Reset, which reads it: Euler y becomes the yaw and Euler x
         // becomes the pitch.
-        initialAngles = base.transform.eulerAngles;
+        initialAngles = transform.eulerAngles;
         Reset();
-        if ((bool)GetComponent<Rigidbody>())
+        if (GetComponent<Rigidbody>())
         {
             // Stops physics from turning the camera body, so only this script sets its rotation.
             GetComponent<Rigidbody>().freezeRotation = true;
@@ -129,7 +129,7 @@ public class MouseOrbitImproved : MonoBehaviour
 
     private void Update()
     {
-        if ((bool)target && (bool)GetComponent<Camera>())
+        if (target && GetComponent<Camera>())
         {
             if (!isManualRotate && autoRotate)
             {
@@ -150,14 +150,14 @@ public class MouseOrbitImproved : MonoBehaviour
             // about a sixth of the remaining gap per frame at 60 fps.
             x = Mathf.Lerp(x, targetX, Time.deltaTime * 10f);
             y = Mathf.Lerp(y, targetY, Time.deltaTime * 10f);
-            Quaternion quaternion = Quaternion.Euler(y, x, 0f);
-            Vector3 vector = new Vector3(0f, 0f, -distance);
+            Quaternion rotation = Quaternion.Euler(y, x, 0f);
+            Vector3 negDistance = new Vector3(0f, 0f, -distance);
             // Rotates a point distance units back along local z by the orbit angles and offsets it
             // from the target. With both angles at 0 and distance 1.5, the camera sits 1.5 units
             // toward -z from the target.
-            Vector3 position = quaternion * vector + target.position;
-            base.transform.rotation = Quaternion.Lerp(base.transform.rotation, Quaternion.Euler(quaternion.eulerAngles + offsetRotation), Time.deltaTime * 10f);
-            base.transform.position = Vector3.Lerp(base.transform.position, position, Time.deltaTime * 10f);
+            Vector3 position = rotation * negDistance + target.position;
+            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(rotation.eulerAngles + offsetRotation), Time.deltaTime * 10f);
+            transform.position = Vector3.Lerp(transform.position, position, Time.deltaTime * 10f);
         }
     }
 
