@@ -22,7 +22,7 @@ public class VirtualJoistick : MonoBehaviour {
 
 	Vector2 joistickPos;
 	bool isPointDown;
-	float clotherPointDistance;
+	float closestPointDistance;
 	float distance;
 
 	[System.Serializable]public class Vector3UnityEvent : UnityEvent<Vector3>{}
@@ -43,7 +43,7 @@ public class VirtualJoistick : MonoBehaviour {
 	void Update () {
 
 		isPointDown = false;
-		clotherPointDistance = float.MaxValue;
+		closestPointDistance = float.MaxValue;
 		foreach (var point in Input.touches) {
 			RectTransformUtility.ScreenPointToLocalPointInRectangle (joistick, point.position, canvas.worldCamera, out joistickPos);
 			if (!Pressed) {
@@ -54,9 +54,9 @@ public class VirtualJoistick : MonoBehaviour {
 				}
 			} else {
 				distance = Mathf.Abs ((localJoistickPos - joistickPos).magnitude);
-				if (distance < clotherPointDistance) {
+				if (distance < closestPointDistance) {
 					localJoistickPos = joistickPos;
-					clotherPointDistance = distance;
+					closestPointDistance = distance;
 				}
 			}
 		}
@@ -69,7 +69,7 @@ public class VirtualJoistick : MonoBehaviour {
 			// one frame, for example 200 with width 200 and scale 1.
 			Pressed = (isPointDown || Input.touchCount > 0) && Mathf.Abs ((localJoistickPos - lastJoistickPos).magnitude) < (canvas.scaleFactor * joistick.sizeDelta.x);
 			lastJoistickPos = localJoistickPos;
-			localJoistickPos = (Vector2)Vector3.ClampMagnitude (localJoistickPos, joistick.sizeDelta.x / 2f);
+			localJoistickPos = Vector3.ClampMagnitude (localJoistickPos, joistick.sizeDelta.x / 2f);
 		}
 		if (!Pressed) {
 			localJoistickPos = joistick.rect.center;
