@@ -26,12 +26,12 @@ public class InteractiveToggleThumb : InteractiveThumb
 
         if (toggle.image)
         {
-             var marImage = toggle.toggle.graphic as Image;
+             var markImage = toggle.toggle.graphic as Image;
             originButtonAlpha = toggle.image.color.a;
-            originMarkAlpha = marImage.color.a;
-            toggle.image.sprite = marImage.sprite = buttonSprite;
+            originMarkAlpha = markImage.color.a;
+            toggle.image.sprite = markImage.sprite = buttonSprite;
             toggle.image.color = imageColor;
-            marImage.color = checkMarkColor;
+            markImage.color = checkMarkColor;
         }
     }
     protected override void OnThumbDestroyed()
