@@ -104,14 +104,14 @@ public class GUIGroup : MonoBehaviour {
 	/*
 	 * Interpolate between two values of alpha
 	 */
-    protected virtual System.Collections.IEnumerator FadeCoroutine(float diration, float fromAlpha, float toAlpha, GUIGroup.Delegate end = null) {
+    protected virtual System.Collections.IEnumerator FadeCoroutine(float duration, float fromAlpha, float toAlpha, GUIGroup.Delegate end = null) {
         yield return FadeCoroutine(fadeDuration, fromAlpha, toAlpha, 1, 1, end);
     }
     
 	/*
 	 * Interpolate from one scale and one transparency to another 
 	 */
-    protected virtual System.Collections.IEnumerator FadeCoroutine(float diration, float fromAlpha, float toAlpha, float fromScale, float toScale, GUIGroup.Delegate end = null) {
+    protected virtual System.Collections.IEnumerator FadeCoroutine(float duration, float fromAlpha, float toAlpha, float fromScale, float toScale, GUIGroup.Delegate end = null) {
         float timer = 0;
         Group.alpha = fromAlpha;
         yield return null;
