@@ -40,7 +40,6 @@ public class MinimapController : MonoBehaviour
 		if(target && minimapRect) {
 			Vector3 pos = positionOffset + target.position * scaleFactor;
 
-			pos = positionOffset + target.position * scaleFactor;
 			float save = pos.y;
 			pos.y = pos.z;
 			pos.z = save;
