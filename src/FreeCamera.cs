@@ -20,6 +20,6 @@ public class FreeCamera : MonoBehaviour
         {
             FastMode = 2.0f;
         }
-        this.transform.position += ((((this.transform.forward * Input.GetAxis("Vertical")) + (this.transform.right * Input.GetAxis("Horizontal")))) * this.Speed * FastMode * Time.deltaTime);
+        transform.position += (transform.forward * Input.GetAxis("Vertical") + transform.right * Input.GetAxis("Horizontal")) * Speed * FastMode * Time.deltaTime;
     }
 }
