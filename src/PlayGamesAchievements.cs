@@ -65,7 +65,7 @@ public class PlayGamesAchievements : MonoBehaviour
 	{
 
 		if (arg1.GetType() == typeof(MultiplayerRace) && arg2) {
-			PlayGamesInstance.Instance.ReportScore("LEADERBOARD_ID_RACE_TIME", (long)((arg1 as MultiplayerRace).BestTime * 10000000 / 10000));
+			PlayGamesInstance.Instance.ReportScore("LEADERBOARD_ID_RACE_TIME", (long)((arg1 as MultiplayerRace).BestTime * System.TimeSpan.TicksPerSecond / System.TimeSpan.TicksPerMillisecond));
 		}
 
 		if (arg1.GetType () == typeof(GirlMission) && arg2) {
