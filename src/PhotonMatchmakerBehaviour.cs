@@ -67,7 +67,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 
 		tempRoomType = RoomType.UNDEFINED;
 		tempRoomMap = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED;
-		tempMaxPlayers = 0;
+		tempMaxPlayers = PhotonMatchmaker.MAX_PLAYERS_NO_LIMIT;
 
 		OnMatchmakerEvent(MatchmakerEventType.ROOM_JOINED);
 	}
@@ -89,7 +89,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 			Debug.Log ("Failed to join room. Empty temp state! Exit matchmaker.");
 			tempRoomType = RoomType.UNDEFINED;
 			tempRoomMap = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED;
-			tempMaxPlayers = 0;
+			tempMaxPlayers = PhotonMatchmaker.MAX_PLAYERS_NO_LIMIT;
 			OnMatchmakerEvent(MatchmakerEventType.FAIL_TO_JOIN_ROOM);
 		}
 	}
@@ -123,7 +123,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 		}
 		tempRoomType = RoomType.UNDEFINED;
 		tempRoomMap = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED;
-		tempMaxPlayers = 0;
+		tempMaxPlayers = PhotonMatchmaker.MAX_PLAYERS_NO_LIMIT;
 	}
 
 	public override void OnPhotonCreateRoomFailed (object[] codeAndMsg)
