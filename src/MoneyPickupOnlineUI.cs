@@ -10,7 +10,7 @@ public class MoneyPickupOnlineUI : OnlineMissionUI
     protected override void OnAttachedMissionChanged(Mission attachedMission)
     {
         base.OnAttachedMissionChanged(attachedMission);
-        mission = attachedMission != null && attachedMission is MoneyPickupOnline ? attachedMission as MoneyPickupOnline : null;
+        mission = attachedMission as MoneyPickupOnline;
 
         if (mission)
             reward.text = string.Format("0 - {0}", mission.MaxReward);
