@@ -61,23 +61,23 @@ public class PlayGamesAchievements : MonoBehaviour
 		odometers.Add (car.GetComponent<Odometer>());
 	}
 
-	private void GlobalEvents_onMissionEnd (Mission arg1, bool arg2)
+	private void GlobalEvents_onMissionEnd (Mission mission, bool success)
 	{
 
-		if (arg1.GetType() == typeof(MultiplayerRace) && arg2) {
-			PlayGamesInstance.Instance.ReportScore("LEADERBOARD_ID_RACE_TIME", (long)((arg1 as MultiplayerRace).BestTime * System.TimeSpan.TicksPerSecond / System.TimeSpan.TicksPerMillisecond));
+		if (mission.GetType() == typeof(MultiplayerRace) && success) {
+			PlayGamesInstance.Instance.ReportScore("LEADERBOARD_ID_RACE_TIME", (long)((mission as MultiplayerRace).BestTime * System.TimeSpan.TicksPerSecond / System.TimeSpan.TicksPerMillisecond));
 		}
 
-		if (arg1.GetType () == typeof(GirlMission) && arg2) {
+		if (mission.GetType () == typeof(GirlMission) && success) {
 			PlayGamesInstance.Instance.UnlockAchievement ("ACHIEVEMENT_ID_GIRL_MISSION");
 		}
 
-		if (arg1.GetType () == typeof(HomelessGuyMission)) {
-			PlayGamesInstance.Instance.UnlockAchievement (arg2 ? "ACHIEVEMENT_ID_HOMELESS_SUCCESS" : "ACHIEVEMENT_ID_HOMELESS_FAIL");
+		if (mission.GetType () == typeof(HomelessGuyMission)) {
+			PlayGamesInstance.Instance.UnlockAchievement (success ? "ACHIEVEMENT_ID_HOMELESS_SUCCESS" : "ACHIEVEMENT_ID_HOMELESS_FAIL");
 		}
 
-		if (arg1.GetType () == typeof(VictimMission)) {
-			switch ((arg1 as VictimMission).stage) {
+		if (mission.GetType () == typeof(VictimMission)) {
+			switch ((mission as VictimMission).stage) {
 			case VictimMission.MissionState.HELP_MAFIA:
 				PlayGamesInstance.Instance.UnlockAchievement ("ACHIEVEMENT_ID_HELP_MAFIA");
 				break;
@@ -86,18 +86,18 @@ public class PlayGamesAchievements : MonoBehaviour
 				break;
 			}
 		}
-		if (arg1.GetType () == typeof(ObjectTransportationMission) && arg2) {
+		if (mission.GetType () == typeof(ObjectTransportationMission) && success) {
 			PlayGamesInstance.Instance.UnlockAchievement ("ACHIEVEMENT_ID_TRANSPORTATION");
 		}
-		if (arg1.GetType () == typeof(StealingATM) && arg2 && !StealingATMMissionComplete) {
+		if (mission.GetType () == typeof(StealingATM) && success && !StealingATMMissionComplete) {
 			StealingATMMissionComplete = true;
 			PlayGamesInstance.Instance.IncrementAchievement ("ACHIEVEMENT_ID_ROBBERIES", 1, 0);
 		}
-		if (arg1.GetType () == typeof(StealingWheelsMission) && arg2 && !WheelsMissionComplete) {
+		if (mission.GetType () == typeof(StealingWheelsMission) && success && !WheelsMissionComplete) {
 			WheelsMissionComplete = true;
 			PlayGamesInstance.Instance.IncrementAchievement ("ACHIEVEMENT_ID_ROBBERIES", 1, 0);
 		}
-		if (arg1.GetType () == typeof(JewelryStoreRobbery) && arg2 && !JewelryMissionComplete) {
+		if (mission.GetType () == typeof(JewelryStoreRobbery) && success && !JewelryMissionComplete) {
 			JewelryMissionComplete = true;
 			PlayGamesInstance.Instance.IncrementAchievement ("ACHIEVEMENT_ID_ROBBERIES", 1, 0);
 		}
