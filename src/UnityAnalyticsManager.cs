@@ -121,19 +121,19 @@ public class UnityAnalyticsManager : MonoBehaviour
             .Build());
     }
 
-    private void GlobalEvents_onMissionEnd(Mission arg1, bool arg2)
+    private void GlobalEvents_onMissionEnd(Mission mission, bool success)
     {
-        if (arg1 is VictimMission)
+        if (mission is VictimMission)
         {
-            Analytics.CustomEvent(arg2 ? AnalyticsEvent.MISSION_COMPLETE : AnalyticsEvent.MISSION_FAIL, new AnalyticsParameterBuilder()
-            .Add("mission", arg1.missionID)
-            .Add("victim_helped", (arg1 as VictimMission).stage == VictimMission.MissionState.HELP_VICTIM)
+            Analytics.CustomEvent(success ? AnalyticsEvent.MISSION_COMPLETE : AnalyticsEvent.MISSION_FAIL, new AnalyticsParameterBuilder()
+            .Add("mission", mission.missionID)
+            .Add("victim_helped", (mission as VictimMission).stage == VictimMission.MissionState.HELP_VICTIM)
             .Build());
         }
         else
         {
-            Analytics.CustomEvent(arg2 ? AnalyticsEvent.MISSION_COMPLETE : AnalyticsEvent.MISSION_FAIL, new AnalyticsParameterBuilder()
-            .Add("mission", arg1.missionID)
+            Analytics.CustomEvent(success ? AnalyticsEvent.MISSION_COMPLETE : AnalyticsEvent.MISSION_FAIL, new AnalyticsParameterBuilder()
+            .Add("mission", mission.missionID)
             .Build());
         }
     }
