@@ -189,7 +189,7 @@ public class Civilian : MonoBehaviour, Hittable
         IsKnockedOut = true;
         StopAllCoroutines();
 
-        animator.SetInteger("stage", -1);
+        animator.SetInteger(AnimationUtil.STAGE_TAG, AnimationUtil.STAGE_DEAD);
         agent.enabled = false;
         collider.enabled = false;
 
@@ -208,7 +208,7 @@ public class Civilian : MonoBehaviour, Hittable
 
         StartCoroutine(UpdateDestinationCoroutine());
 
-        animator.SetInteger("stage", 0);
+        animator.SetInteger(AnimationUtil.STAGE_TAG, AnimationUtil.STAGE_IDLE);
         agent.enabled = true;
         collider.enabled = true;
     }

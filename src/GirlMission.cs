@@ -54,7 +54,7 @@ public class GirlMission : Mission
         var sit = gameController.CurrentCar.controller.GetComponentInChildren<GirlSitPlace>(true);
         MoveTo(sit.transform);
 
-        girl.SetStage(2);
+        girl.SetStage(AnimationUtil.STAGE_SIT);
         ApplyTarget(endTrigger, destinationTargetTextId, true);
     }
 
@@ -106,7 +106,7 @@ public class GirlMission : Mission
         girl.Reset();
         MoveTo(girlEnd);
 
-        girl.SetStage(0);
+        girl.SetStage(AnimationUtil.STAGE_IDLE);
 
         ApplyTarget(null, string.Empty, false);
 

@@ -19,7 +19,7 @@ public class Homeless : MonoBehaviour, Hittable
     public void Hit(Weapon weapon, GameObject hitter)
     {
         mission.OnGuyHit();
-        animator.SetInteger("stage", -1);
+        animator.SetInteger(AnimationUtil.STAGE_TAG, AnimationUtil.STAGE_DEAD);
         IsDead = true;
         
         StopAllCoroutines();
@@ -27,22 +27,22 @@ public class Homeless : MonoBehaviour, Hittable
 
     public void Reset()
     {
-        animator.SetInteger("stage", 0);
+        animator.SetInteger(AnimationUtil.STAGE_TAG, AnimationUtil.STAGE_IDLE);
         IsDead = false;
     }
 
     public void SayHello()
     {
         IsDead = false;
-        animator.SetInteger("stage", 5);
-        StartCoroutine(SwitchStage(5,0));
+        animator.SetInteger(AnimationUtil.STAGE_TAG, AnimationUtil.STAGE_HELLO);
+        StartCoroutine(SwitchStage(5, AnimationUtil.STAGE_IDLE));
     }
 
     private IEnumerator SwitchStage(float delay, int stage)
     {
         yield return new WaitForSeconds(delay);
 
-        animator.SetInteger("stage", stage);
-        IsDead = stage == -1;
+        animator.SetInteger(AnimationUtil.STAGE_TAG, stage);
+        IsDead = stage == AnimationUtil.STAGE_DEAD;
     }
 }

@@ -45,7 +45,7 @@ public class MissionHuman : MonoBehaviour, Hittable {
 	public virtual void Hit(Weapon weapon, GameObject hitter) {
 
 		if (hittable && !IsDead) {
-			animator.SetInteger("stage", -1);
+			animator.SetInteger(AnimationUtil.STAGE_TAG, AnimationUtil.STAGE_DEAD);
 			IsDead = true;
 
 			if (onDead != null) onDead(this);
@@ -68,8 +68,8 @@ public class MissionHuman : MonoBehaviour, Hittable {
 
 		if (! animator) Initialize();
 		 
-		animator.SetInteger("stage", stage);
-		IsDead = stage == -1;
+		animator.SetInteger(AnimationUtil.STAGE_TAG, stage);
+		IsDead = stage == AnimationUtil.STAGE_DEAD;
 	}
 
 	public void MoveTo(Vector3 position) {

@@ -13,15 +13,15 @@ public class Policeman : MonoBehaviour, Hittable {
     void Awake() {
         animator = GetComponentInChildren<Animator>();
         post = GetComponentInParent<PolicePost>();
-        if (animator) animator.SetInteger("stage", defaultStage);
+        if (animator) animator.SetInteger(AnimationUtil.STAGE_TAG, defaultStage);
     }
 
     public void OnCaughtCriminal() {
-        if (animator) animator.SetInteger("stage", caughtStage);
+        if (animator) animator.SetInteger(AnimationUtil.STAGE_TAG, caughtStage);
     }
 
     public void OnReleased() {
-        if (animator) animator.SetInteger("stage", defaultStage);
+        if (animator) animator.SetInteger(AnimationUtil.STAGE_TAG, defaultStage);
     }
 
     public void Hit(Weapon weapon, GameObject hitter) {

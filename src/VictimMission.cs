@@ -108,7 +108,7 @@ public class VictimMission : Mission {
 
     protected override void OnMissionDisable() {
         foreach (MissionHuman bandit in bandits) {
-            bandit.SetStage(0);
+            bandit.SetStage(AnimationUtil.STAGE_IDLE);
         }
         deadVictim.gameObject.SetActive(false);
         victim.gameObject.SetActive(false);
@@ -141,7 +141,7 @@ public class VictimMission : Mission {
         UpdateTriggers();
         UpdateHumans();
         foreach (MissionHuman bandit in bandits) {
-            bandit.SetStage(0);
+            bandit.SetStage(AnimationUtil.STAGE_IDLE);
         }
         ApplyTarget(victim.transform, objectTargetTextId, true, false);
     }
@@ -163,7 +163,7 @@ public class VictimMission : Mission {
 
     void Victim_onReachDestination(MissionHuman human) {
         GirlSitPlace girlSitPlace = gameController.CurrentCar.controller.GetComponentInChildren<GirlSitPlace>();
-        victim.SetStage(2);
+        victim.SetStage(AnimationUtil.STAGE_SIT);
         victim.transform.SetParent(girlSitPlace.transform);
         victim.transform.localPosition = Vector3.zero;
         victim.transform.localRotation = Quaternion.identity;
@@ -192,7 +192,7 @@ public class VictimMission : Mission {
 
     IEnumerator MakeBanditsEngry() {
         foreach (MissionHuman bandit in bandits) {
-            if (!bandit.IsDead) bandit.SetStage(3);
+            if (!bandit.IsDead) bandit.SetStage(AnimationUtil.STAGE_ENGRY);
         }
         while (Started && !Finished) {
             foreach (MissionHuman bandit in bandits) {
@@ -205,7 +205,7 @@ public class VictimMission : Mission {
            yield return new WaitForSeconds(0.1f);
         }
         foreach (MissionHuman bandit in bandits) {
-            if (!bandit.IsDead) bandit.SetStage(0);
+            if (!bandit.IsDead) bandit.SetStage(AnimationUtil.STAGE_IDLE);
         }
     }
 
